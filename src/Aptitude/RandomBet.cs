@@ -1,0 +1,4 @@
+namespace Aptitude
+{
+    public enum RandomBet { FULL, PARTIAL, NONE };
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+public class WinAnim : MonoBehaviour
+{
+    public void OnAnimationEnd()
+    {
+        gameObject.SetActive(false);
+    }
+}
