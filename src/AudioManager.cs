@@ -6,30 +6,6 @@ using UnityEngine;
 /// Effect and Music values are matched by name in the switches below; an enum value with no case
 /// plays nothing.
 /// </summary>
-public enum Effects {
-	    WHEEL1,
-        WHEEL2,
-        FINAL_CHANCE,
-        WIN,
-        WIN_JJ,
-        COIN_ANIMATION,
-        NO_MORE_BET,
-        PLACE_YOUR_CHIPS,
-        PLACE_BETS,
-        WIN_AB,
-        FINAL_NUMBER_LC
-}
-
-public enum Music {
-	    BUTTON,
-        CHIPS,
-        UNDO,
-        BUTTON_AB,
-        CHIPS_AB,
-        UNDO_AB,
-        INFO_AB
-}
-
 public class AudioManager : MonoBehaviour {
 	public AudioSource wheelSpinSound;
     public AudioClip wheel1Clip;

@@ -6,7 +6,6 @@ using Sfs2X.Core;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
-using Sfs2X.Requests.Game;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

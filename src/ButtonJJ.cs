@@ -61,7 +61,7 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
     {
         inputField = transform.GetChild(2).GetChild(0).GetComponent<InputField>();
         inputField.onValueChanged.RemoveAllListeners();
-        if (UIManager.Instance.inputType == InputType.InputField)
+        if (UIManager.Instance.inputType == InputType.Keyboard)
         {
             inputField.onValueChanged.AddListener((string data) => SendBetRequest(data));
         }
@@ -296,7 +296,7 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
 
         if (chip > 0)
         {
-            if (UIManager.Instance.inputType == InputType.InputField)
+            if (UIManager.Instance.inputType == InputType.Keyboard)
             {
                 inputField.text = chip.ToString();
             }
@@ -311,7 +311,7 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
             transform.GetChild(1).GetComponent<Image>().sprite = gameS.betSprite;
             transform.GetChild(1).GetComponent<SpriteChangeJJ>().currentSprite = gameS.betSprite;
 
-            if (UIManager.Instance.inputType == InputType.InputField && inputField.gameObject.activeInHierarchy)
+            if (UIManager.Instance.inputType == InputType.Keyboard && inputField.gameObject.activeInHierarchy)
             {
                 valueChipG.GetComponent<Image>().enabled = false;
             }

@@ -8,6 +8,7 @@ public class Constants {
     public static string NOT_ENOUGH_POINTS_ADMIN = "PLEASE TOP UP YOUR ACCOUNT";
     public static string CONNECTION_ERROR = "Network Connectivity Error..!";
     public static string SLOW_NETWORK = "Slow Internet Connection";
+    internal static string BET_ACCEPTED = "Your bet has been Accepted";
     internal static string BET_NOT_ACCEPTED = "Your bet has been not Accepted";
     public static string PASSWORD_CHANGED_MSG = "Your password has been changed SUCCESSFULLY!";
     public static string PASSWORD_CHANGED_INVALID = "Please check your current password!";

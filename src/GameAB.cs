@@ -162,7 +162,7 @@ public class GameAB : MonoBehaviour, GameCentre
 
     void Update()
     {
-        if (UIManager.Instance.inputType == UIManager.InputType.KeyboardMouse)
+        if (UIManager.Instance.inputType == InputType.Keyboard)
         {
             if (EventSystem.current.currentSelectedGameObject != null)
             {

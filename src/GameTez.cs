@@ -155,7 +155,7 @@ public class GameTez : MonoBehaviour, GameCentre
                 SwitchToTrack(false);
                 infoPanel.EnablePanel(false);
                 // The static betButtons list is shared by every instance of this screen, so it is
-                // emptied on each init. The shown code never adds to it.
+                // emptied on each init; InitButtonPanels below registers the seats again.
                 betButtons.Clear();
                 // Listeners are added on every INITIATED. Running Init more than once stacks
                 // handlers, and each click then fires once per init.
@@ -743,9 +743,7 @@ public class GameTez : MonoBehaviour, GameCentre
             {
                 foreach (var data in GameController.Instance.gameHistory)
                 {
-                    // The matching ticket is found with GameController's ticketID, not with the
-                    // tid returned here.
-                    if (data.ticketId.ToString() == GameController.Instance.ticketID)
+                    if (data.ticketId.ToString() == tid)
                     {
                         UIManager.Instance.printjob.CreateData(data,
                             PrinterJob.PrintType.CANCEL, 0);

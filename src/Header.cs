@@ -195,6 +195,7 @@ public class Header : MonoBehaviour
 			case UIManager.GameType.LC12_1:
 			case UIManager.GameType.SC1:
 			case UIManager.GameType.FC1:
+			case UIManager.GameType.TEZ1:
                 headerButtonBlocker.gameObject.SetActive(false);
                 amuseTxt.gameObject.SetActive(false);
 				balChipTxt.color = new Color32(0, 0, 0, 255);

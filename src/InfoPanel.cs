@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using Assets.Scripts.Unity_Scripts.GameLC1.Scripts;
 
 public class InfoPanel : MonoBehaviour
 {
@@ -223,6 +224,10 @@ public class InfoPanel : MonoBehaviour
             case UIManager.GameType.FC1:
                 url2 = "http://games.example/admin/api/printerGameResult.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "FC1" + "&fromDate=" + fromDate + "&toDate=" + toDate + "&time=" + time + "&offset=" + currentOffset;
                 break;
+
+            case UIManager.GameType.TEZ1:
+                url2 = "http://games.example/admin/api/printerGameResult.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "HR1" + "&fromDate=" + fromDate + "&toDate=" + toDate + "&time=" + time + "&offset=" + currentOffset;
+                break;
         }
         Debug.Log(url2);
         WWW url = new WWW(url2);
@@ -288,6 +293,10 @@ public class InfoPanel : MonoBehaviour
             case UIManager.GameType.FC1:
                 url2 = "http://games.example/admin/api/listTodayGames.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "FC1" + "&fromDate=" + fromDate + "&toDate=" + toDate + "&time=" + time + "&offset=" + currentOffset;
                 break;
+
+            case UIManager.GameType.TEZ1:
+                url2 = "http://games.example/admin/api/listTodayGames.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "HR1" + "&fromDate=" + fromDate + "&toDate=" + toDate + "&time=" + time + "&offset=" + currentOffset;
+                break;
         }
         Debug.Log(url2);
         WWW url = new WWW(url2);
@@ -352,6 +361,10 @@ public class InfoPanel : MonoBehaviour
 
             case UIManager.GameType.FC1:
                 url2 = "http://games.example/admin/api/unclaimedList.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "FC1" + "&fromDate=" + fromDate + "&toDate=" + toDate + "&time=" + time + "&offset=" + currentOffset;
+                break;
+
+            case UIManager.GameType.TEZ1:
+                url2 = "http://games.example/admin/api/unclaimedList.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "HR1" + "&fromDate=" + fromDate + "&toDate=" + toDate + "&time=" + time + "&offset=" + currentOffset;
                 break;
         }
         Debug.Log(url2);
@@ -601,6 +614,13 @@ public class InfoPanel : MonoBehaviour
                     gameIDE = gameID.Substring(c, gameID.Length - c);
                     gameID = gameIDB + "FC" + gameIDE;
                     break;
+
+                case UIManager.GameType.TEZ1:
+                    c = gameID.Length / 2;
+                    gameIDB = gameID.Substring(0, c);
+                    gameIDE = gameID.Substring(c, gameID.Length - c);
+                    gameID = gameIDB + "TZ" + gameIDE;
+                    break;
             }
 
             for (int j = 0; j < jsonData2[i]["bets"].Count; j++)
@@ -769,6 +789,13 @@ public class InfoPanel : MonoBehaviour
                     gameIDB = gameID.Substring(0, c);
                     gameIDE = gameID.Substring(c, gameID.Length - c);
                     gameID = gameIDB + "FC" + gameIDE;
+                    break;
+
+                case UIManager.GameType.TEZ1:
+                    c = gameID.Length / 2;
+                    gameIDB = gameID.Substring(0, c);
+                    gameIDE = gameID.Substring(c, gameID.Length - c);
+                    gameID = gameIDB + "TZ" + gameIDE;
                     break;
             }
 
@@ -977,6 +1004,10 @@ public class InfoPanel : MonoBehaviour
             case UIManager.GameType.FC1:
                 url2 = "http://games.example/admin/api/unclaimedList.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "FC1" + "&fromDate=" + fromDate + "&toDate=" + toDateStamp + "&time=" + time + "&offset=" + currentOffset;
                 break;
+
+            case UIManager.GameType.TEZ1:
+                url2 = "http://games.example/admin/api/unclaimedList.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "HR1" + "&fromDate=" + fromDate + "&toDate=" + toDateStamp + "&time=" + time + "&offset=" + currentOffset;
+                break;
         }
 
         WWW url = new WWW(url2);
@@ -1035,6 +1066,10 @@ public class InfoPanel : MonoBehaviour
 
             case UIManager.GameType.FC1:
                 url2 = "http://games.example/admin/api/unclaimedList.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "FC1" + "&fromDate=" + fromDate + "&toDate=" + toDate + "&time=" + time + "&offset=" + currentOffset;
+                break;
+
+            case UIManager.GameType.TEZ1:
+                url2 = "http://games.example/admin/api/unclaimedList.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "HR1" + "&fromDate=" + fromDate + "&toDate=" + toDate + "&time=" + time + "&offset=" + currentOffset;
                 break;
         }
         WWW url = new WWW(url2);
@@ -1125,6 +1160,10 @@ public class InfoPanel : MonoBehaviour
             case UIManager.GameType.FC1:
                 url2 = "http://games.example/admin/api/printerGameResult.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "FC1" + "&fromDate=" + fromDate + "&toDate=" + toDateStamp + "&time=" + time + "&offset=" + currentOffset;
                 break;
+
+            case UIManager.GameType.TEZ1:
+                url2 = "http://games.example/admin/api/printerGameResult.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "HR1" + "&fromDate=" + fromDate + "&toDate=" + toDateStamp + "&time=" + time + "&offset=" + currentOffset;
+                break;
         }
 
         WWW url = new WWW(url2);
@@ -1189,6 +1228,10 @@ public class InfoPanel : MonoBehaviour
                 case UIManager.GameType.FC1:
                     url2 = "http://games.example/admin/api/printerGameResult.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "FC1" + "&fromDate=" + fromDate + "&toDate=" + toDate + "&time=" + time;
                     break;
+
+                case UIManager.GameType.TEZ1:
+                    url2 = "http://games.example/admin/api/printerGameResult.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "HR1" + "&fromDate=" + fromDate + "&toDate=" + toDate + "&time=" + time;
+                    break;
             }
             WWW url = new WWW(url2);
             StartCoroutine(loadData(url));
@@ -1228,6 +1271,10 @@ public class InfoPanel : MonoBehaviour
 
                 case UIManager.GameType.FC1:
                     url2 = "http://games.example/admin/api/listTodayGames.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "FC1" + "&fromDate=" + fromDate + "&toDate=" + fromDate + "&time=" + time;
+                    break;
+
+                case UIManager.GameType.TEZ1:
+                    url2 = "http://games.example/admin/api/listTodayGames.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "HR1" + "&fromDate=" + fromDate + "&toDate=" + fromDate + "&time=" + time;
                     break;
             }
             WWW url = new WWW(url2);
@@ -1363,6 +1410,10 @@ public class InfoPanel : MonoBehaviour
 
             case UIManager.GameType.FC1:
                 url2 = "http://games.example/admin/api/listTodayGames.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "FC1" + "&fromDate=" + fromDate + "&toDate=" + toDate + "&time=" + time;
+                break;
+
+            case UIManager.GameType.TEZ1:
+                url2 = "http://games.example/admin/api/listTodayGames.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "HR1" + "&fromDate=" + fromDate + "&toDate=" + toDate + "&time=" + time;
                 break;
         }
 
@@ -1561,6 +1612,7 @@ public class InfoPanel : MonoBehaviour
                 break;
 
             case UIManager.GameType.FC1:
+            case UIManager.GameType.TEZ1:
                 reportBtn.GetComponent<Image>().sprite = tabNormalSprite;
                 rulesBtn.GetComponent<Image>().sprite = tabNormalSprite;
                 historyBtn.GetComponent<Image>().sprite = tabPressedSprite;
@@ -2073,6 +2125,7 @@ public class InfoPanel : MonoBehaviour
                 {
                     case UIManager.GameType.TC1:
                     case UIManager.GameType.TC2:
+                    case UIManager.GameType.TEZ1:
                         slot.transform.Find("GameIdTxt").GetComponent<Text>().text = gh.gameId;
 
                         if (gh.gameId == Aptitude.GameController.Instance.spinID)
@@ -2560,6 +2613,7 @@ public class InfoPanel : MonoBehaviour
                 {
                     case UIManager.GameType.TC1:
                     case UIManager.GameType.TC2:
+                    case UIManager.GameType.TEZ1:
                         slot.transform.Find("GameIdTxt").GetComponent<Text>().text = gh.gameId;
 
                         if (gh.gameId == Aptitude.GameController.Instance.spinID)

@@ -62,12 +62,29 @@ public class PasswordDialog : MonoBehaviour
 	/// </summary>
 	void OnEnable()
 	{
+		SFSConnect.Instance.onExtensionResponse += OnPasswordChangeResponse;
 		newPassword.text = string.Empty;
 		curPassword.text = string.Empty;
 		confirmPassword.text = string.Empty;
 
 		curPassword.Select();
 		curPassword.ActivateInputField();
+	}
+
+	void OnDisable()
+	{
+		SFSConnect.Instance.onExtensionResponse -= OnPasswordChangeResponse;
+	}
+
+	/// <summary>
+	/// The server answers "password_change" with "success"; the lobby has no other listener for it.
+	/// </summary>
+	void OnPasswordChangeResponse(string cmd, ISFSObject dt)
+	{
+		if (cmd == "password_change")
+		{
+			UIManager.Instance.ShowAlertDialog(dt.GetBool("success") ? Constants.PASSWORD_CHANGED_MSG : Constants.PASSWORD_CHANGED_INVALID);
+		}
 	}
 
 	void Update()

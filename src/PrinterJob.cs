@@ -628,6 +628,9 @@ public class PrinterJob : MonoBehaviour
 			case UIManager.GameType.FC1: 
 				gameName = "52 SMART CARDS"; 
 				break;
+			case UIManager.GameType.TEZ1: 
+				gameName = "HORSE RACE"; 
+				break;
 		}
 		return gameName;
 	}
@@ -674,6 +677,9 @@ public class PrinterJob : MonoBehaviour
 			case UIManager.GameType.LC12_1:
 				data = "DKD";
 				break;
+			case UIManager.GameType.TEZ1:
+				data = "TZ";
+				break;
 		}
 		return data;
 	}
@@ -683,7 +689,7 @@ public class PrinterJob : MonoBehaviour
     /// Builds the ticket sections for the given print type and sends them to the printer only when
     /// printing is enabled. The index argument is passed along but not used for layout.
     /// </summary>
-    public void CreateData(GameHistory gameHistory, PrintType pType, int index)
+    public void CreateData(GameHistory gameHistory, PrintType pType, int index = 0)
     {
 		string header = string.Empty;
 		string header2 = string.Empty;

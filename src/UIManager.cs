@@ -6,7 +6,6 @@ using Aptitude;
 using Assets.Scripts.Unity_Scripts.GameLC1.Scripts;
 using FC1;
 using OnBarcode.Barcode;
-using OnBarcode.Barcode.Computer;
 using SC1;
 using Sfs2X.Entities.Data;
 using UnityEngine;
@@ -106,6 +105,9 @@ public class UIManager : MonoBehaviour {
 						break;
 					case GameType.FC1:
 						panel = game.GetComponent<GameFC> ().infoPanel.gameObject;
+						break;
+					case GameType.TEZ1:
+						panel = game.GetComponent<GameTez> ().infoPanel.gameObject;
 						break;
 				}
 			}
@@ -563,6 +565,9 @@ public class UIManager : MonoBehaviour {
 			case GameType.FC1:
 				name = "52 SMART CARDS TIMER";
 				break;
+			case GameType.TEZ1:
+				name = "HORSE RACE TIMER";
+				break;
 		}
 		return name;
 	}
@@ -683,6 +688,7 @@ public class UIManager : MonoBehaviour {
 			case GameType.GameJJ:
 			case GameType.SC1:
 			case GameType.FC1:
+			case GameType.TEZ1:
 				if (lobby) {
 					SwapLobbyTabSprite (true);
 					SwapTCTabSprite (false);
@@ -890,6 +896,10 @@ public class UIManager : MonoBehaviour {
 			case GameType.FC1:
 				gameInterface = new FC1.GameFC ();
 				gameInterface = game.GetComponent<FC1.GameFC> ();
+				break;
+			case GameType.TEZ1:
+				gameInterface = new GameTez ();
+				gameInterface = game.GetComponent<GameTez> ();
 				break;
 		}
 	}

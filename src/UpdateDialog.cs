@@ -17,7 +17,6 @@ public class UpdateDialog : MonoBehaviour
     {
         slider.minValue = 0;
         slider.maxValue = 1;
-        Upgrade();
     }
 
     public void Upgrade()

@@ -441,6 +441,9 @@ namespace Aptitude
 						case UIManager.GameType.FC1:
 							gidStr = strFirstPart + "FC" + strSecPart;
 							break;
+						case UIManager.GameType.TEZ1:
+							gidStr = strFirstPart + "TZ" + strSecPart;
+							break;
 						}
 						long tId = btDt.GetLong("ticket_id");
 						string drawTime = btDt.GetText("next_spin");
@@ -655,6 +658,9 @@ namespace Aptitude
 			case UIManager.GameType.LC12_1:
 				url = baseURL + "printerGameResult.php?username=" + GameController.Instance.userName + "&game=LC12_1" + "&fromDate=" + str + "&toDate=" + str;
 					break;
+			case UIManager.GameType.TEZ1:
+				url = baseURL + "printerGameResult.php?username=" + GameController.Instance.userName + "&game=HR1" + "&fromDate=" + str + "&toDate=" + str;
+					break;
 			}
 			WWW www = new WWW (url);
 			StartCoroutine (loadData (www, printType));
@@ -768,6 +774,12 @@ namespace Aptitude
 					strFirstPart = gid.Substring(0, stLen);
 					strSecPart = gid.Substring(stLen, gid.Length - stLen);
 					gid = strFirstPart + "FC" + strSecPart;
+					break;
+				case UIManager.GameType.TEZ1:
+					stLen = gid.Length / 2;
+					strFirstPart = gid.Substring(0, stLen);
+					strSecPart = gid.Substring(stLen, gid.Length - stLen);
+					gid = strFirstPart + "TZ" + strSecPart;
 					break;
 				}
 

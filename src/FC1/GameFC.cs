@@ -6,7 +6,6 @@ using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Aptitude;
-using Aptitude.Extensions;
 using Sfs2X.Entities;
 
 namespace FC1 {
@@ -707,8 +706,8 @@ namespace FC1 {
 		}
 
 		/// <summary>
-		/// Inserts "SC" at the midpoint, with the longer half on the right. "1234" becomes "12SC34"
-		/// and "12345" becomes "12SC345". One character only gets "SC" appended, and null throws.
+		/// Inserts "FC" at the midpoint, with the longer half on the right. "1234" becomes "12FC34"
+		/// and "12345" becomes "12FC345". One character only gets "FC" appended, and null throws.
 		/// </summary>
 		public void UpdateRoomID(string roomid) {
 
@@ -718,9 +717,9 @@ namespace FC1 {
 				string p1 = roomid.Substring(0, split);
 				string p2 = roomid.Substring(split, roomid.Length - split);
 
-				roomid = p1 + "SC" + p2;
+				roomid = p1 + "FC" + p2;
 			} else {
-				roomid += "SC";
+				roomid += "FC";
 			}
 
 			if (roomIDTxt) {

@@ -1,0 +1,79 @@
+using System;
+using System.Collections;
+using LitJson;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The report tab of the games that use InfoPanel: the player's totals for today in the current
+/// game, read from playerGames.php.
+/// </summary>
+public class Report : MonoBehaviour
+{
+    public Text userName;
+    public Text bet;
+    public Text win;
+    public Text claim;
+    public Text unclaim;
+    public Text commi;
+    public Text ntp;
+
+    public void OnReportPressed()
+    {
+        // The panel is made active first: a coroutine does not start on an inactive object.
+        gameObject.SetActive(true);
+
+        DateTime baseDate = new DateTime(1970, 1, 1);
+        DateTime today = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
+        TimeSpan diff = today - baseDate;
+        string fromDate = diff.TotalMilliseconds.ToString("####");
+        string toDate = diff.TotalMilliseconds.ToString("####");
+
+        string uri = Aptitude.GameController.baseURL + "playerGames.php?" + "username=" + Aptitude.GameController.Instance.userName + "&game=" + GameName() + "&fromDate=" + fromDate + "&toDate=" + toDate;
+        WWW url = new WWW(uri);
+
+        StartCoroutine(loadReportData(url));
+    }
+
+    private string GameName()
+    {
+        switch (UIManager.Instance.gameType)
+        {
+            case UIManager.GameType.TC1:
+                return "TC1";
+            case UIManager.GameType.TC2:
+                return "TCC";
+            case UIManager.GameType.GameS2W_P:
+                return "STW1";
+            case UIManager.GameType.GameJJ:
+                return "JJ1";
+            case UIManager.GameType.SC1:
+                return "SC1";
+            case UIManager.GameType.FC1:
+                return "FC1";
+            case UIManager.GameType.LC12_1:
+                return "LC12_1";
+            case UIManager.GameType.TEZ1:
+                return "HR1";
+        }
+        return string.Empty;
+    }
+
+    private IEnumerator loadReportData(WWW url)
+    {
+        while (!url.isDone)
+            yield return null;
+
+        Debug.Log(url.url);
+
+        JsonData json = JsonMapper.ToObject(url.text);
+
+        userName.text = Aptitude.GameController.Instance.userName;
+        bet.text = ((double)json["playedChips"]).ToString("F");
+        win.text = ((double)json["winChips"]).ToString("F");
+        claim.text = ((double)json["claimedChips"]).ToString("F");
+        unclaim.text = ((double)json["unClaimedChips"]).ToString("F");
+        commi.text = ((double)json["stokezPoints"]).ToString("F");
+        ntp.text = ((double)json["ntp"]).ToString("F");
+    }
+}

@@ -1,0 +1,7 @@
+namespace SC1
+{
+    /// <summary>
+    /// The table's messages: those of Constants.
+    /// </summary>
+    public class Constants_SC : Constants { }
+}
