@@ -28,12 +28,4 @@ public static partial class Program
 		});
 	}
 
-	static void BuildTC(Game game) { }
-	static void BuildSTW(GameSpinPrint game) { }
-	static void BuildJJ(GameJoker game) { }
-	static void BuildAB(GameAB game) { }
-	static void BuildLC12(GameLC12 game) { }
-	static void BuildTez(GameTez game) { }
-	static void BuildSC(SC1.GameSC game) { }
-	static void BuildFC(FC1.GameFC game) { }
 }
