@@ -13,13 +13,14 @@ using Xunit;
 public sealed class ServerFixture : IDisposable
 {
 	public const int RoundSeconds = 12;
-	public readonly int SfsPort = 9945, HttpPort = FreePort();
+	public readonly int SfsPort = FreePort(), HttpPort = FreePort();
 	Process server;
 
 	public ServerFixture()
 	{
 		Start();
 		Environment.SetEnvironmentVariable("SFS_HOST", "127.0.0.1");
+		Environment.SetEnvironmentVariable("SFS_PORT", SfsPort.ToString());
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + HttpPort);
 		Environment.SetEnvironmentVariable("TEMP", Path.GetTempPath());
 	}

@@ -98,7 +98,7 @@ namespace Sfs2X
 		}
 
 		// Connects on a background thread and raises CONNECTION with success true or false.
-		// The environment variable SFS_HOST, when set, names the host instead of cfg.Host.
+		// The environment variables SFS_HOST and SFS_PORT, when set, name the host and port instead of cfg's.
 		public void Connect(ConfigData cfg)
 		{
 			if (connected || connecting) return;
@@ -107,7 +107,8 @@ namespace Sfs2X
 			CurrentZone = cfg.Zone;
 			string host = Environment.GetEnvironmentVariable("SFS_HOST");
 			if (string.IsNullOrEmpty(host)) host = cfg.Host;
-			int port = cfg.Port;
+			string portSetting = Environment.GetEnvironmentVariable("SFS_PORT");
+			int port = string.IsNullOrEmpty(portSetting) ? cfg.Port : int.Parse(portSetting);
 			new Thread(() =>
 			{
 				var c = new TcpClient();
