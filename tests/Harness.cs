@@ -119,9 +119,14 @@ public abstract class ClientTest : IDisposable
 		WaitUntil(() => Screen().Contains(text), seconds, text);
 	}
 
+	protected static void WaitForConnection()
+	{
+		WaitUntil(() => SFSConnect.IsConnected && Find<UnityEngine.UI.Button>("loginButton").interactable, 15, "connection");
+	}
+
 	protected void Login(string user = "demo", string password = "demo")
 	{
-		WaitUntil(() => Find<UnityEngine.UI.Button>("loginButton").interactable, 15, "connection");
+		WaitForConnection();
 		Do("type nameInput " + user);
 		Do("type passInput " + password);
 		Do("click loginButton");

@@ -42,6 +42,24 @@ namespace GameServer
 			t.Start();
 		}
 
+		static byte[] update;
+
+		// The update: a small program that notes, beside itself, each time it is started.
+		static byte[] UpdateFile()
+		{
+			if (update == null)
+			{
+				string path = Path.Combine(Path.GetTempPath(), "update-" + Guid.NewGuid().ToString("N") + ".exe");
+				var options = new System.CodeDom.Compiler.CompilerParameters { GenerateExecutable = true, OutputAssembly = path };
+				new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(options,
+					"class Update { static void Main() { string self = System.Reflection.Assembly.GetEntryAssembly().Location;" +
+					" System.IO.File.AppendAllText(self + \".log\", \"started\\n\"); System.Console.WriteLine(\"The game is up to date.\"); } }");
+				update = File.ReadAllBytes(path);
+				File.Delete(path);
+			}
+			return update;
+		}
+
 		static string ReadLine(Stream s)
 		{
 			List<byte> bytes = new List<byte>();
@@ -76,6 +94,7 @@ namespace GameServer
 				string page = path.Substring(path.LastIndexOf('/') + 1);
 
 				string status = "200 OK", type = "application/json", body;
+				byte[] content = null;
 				lock (game.Lock)
 				{
 					switch (page)
@@ -93,7 +112,8 @@ namespace GameServer
 							break;
 						case "update":
 							type = "application/octet-stream";
-							body = "#!/bin/sh\necho \"The game is up to date.\"\n";
+							body = string.Empty;
+							content = UpdateFile();
 							break;
 						default:
 							status = "404 Not Found";
@@ -102,7 +122,7 @@ namespace GameServer
 					}
 				}
 
-				byte[] content = Encoding.UTF8.GetBytes(body);
+				content = content ?? Encoding.UTF8.GetBytes(body);
 				string head = "HTTP/1.0 " + status + "\r\nContent-Type: " + type + "\r\nContent-Length: " + content.Length + "\r\nConnection: close\r\n\r\n";
 				byte[] h = Encoding.ASCII.GetBytes(head);
 				stream.Write(h, 0, h.Length);
