@@ -61,6 +61,7 @@ public static partial class Program
 		login.loader = Make("loader", ui.login);
 		login.loader.SetActive(false);
 		ui.gameVersion = new[] { MakeText("version", ui.login) };
+		MakeButton("exitButton", ui.login, gm.Exit);
 		lc.msgBox = Make("msgBox", ui.frontPanel);
 		lc.errorText = MakeText("errorText", lc.msgBox);
 		lc.msgBox.SetActive(false);
@@ -92,6 +93,8 @@ public static partial class Program
 		header.keyBtn = MakeButton("keyBtn", ui.header, header.OnPasswordChange);
 		ui.keyBtn = header.keyBtn.gameObject;
 		header.exitBtn = MakeButton("exitBtn", ui.header, gm.Exit);
+		header.minBtn = Make("minBtn", ui.header).AddComponent<Button>();
+		header.minBtn.gameObject.AddComponent<Image>();
 		header.balance = Make("balance", ui.header);
 		header.balance.AddComponent<Image>();
 		header.balChipTxt = MakeText("balChipTxt", header.balance);

@@ -137,8 +137,10 @@ public abstract class ClientTest : IDisposable
 	protected void EnterRoom(string room, string user = "demo", string password = "demo")
 	{
 		Login(user, password);
+		bool init = false;
+		SFSConnect.Instance.onExtensionResponse += (cmd, data) => init |= cmd == "init";
 		Do("click " + room);
-		WaitUntil(() => UIManager.Instance.game != null && GameController.Instance.betPriceMap.Count > 0, 20, "init of " + room);
+		WaitUntil(() => init && UIManager.Instance.game != null, 20, "init of " + room);
 	}
 
 	public void Dispose()

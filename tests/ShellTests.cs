@@ -152,4 +152,25 @@ public class ShellTests : ClientTest
 		Login();
 		Assert.True(UIManager.Instance.lobby.activeSelf);
 	}
+
+	[Fact]
+	public void LobbyButtonsEnterEachGameAndCloseGameLogoutAndExitGoBack()
+	{
+		Login();
+		foreach (string room in new[] { "TC1", "TCC", "STW1", "JJ1", "SC1", "FC1", "AB1", "LC12_1", "HR1" })
+		{
+			bool init = false;
+			Aptitude.SFSConnect.Instance.onExtensionResponse += (cmd, data) => init |= cmd == "init";
+			Do("click " + room);
+			WaitUntil(() => init && UIManager.Instance.game != null && !UIManager.Instance.frontPanel.activeSelf, 20, "init of " + room);
+			Assert.False(string.IsNullOrEmpty(UIManager.Instance.GameNameTxt.text));
+			WaitUntil(() => UIManager.Instance.header.GetComponent<Header>().closeGameBtn.interactable, 20, "close game of " + room);
+			Do("click closeGameBtn");
+			WaitUntil(() => UIManager.Instance.lobby.activeSelf && UIManager.Instance.game == null, 10, "lobby after " + room);
+		}
+		Do("click exitBtn");
+		WaitUntil(() => UIManager.Instance.login.activeSelf, 10, "login after logout");
+		Do("click exitButton");
+		WaitUntil(() => Engine.HasQuit, 2, "quit");
+	}
 }
