@@ -214,7 +214,7 @@ public class BetButtonAB : MonoBehaviour,IPointerClickHandler,IPointerEnterHandl
 
 			// On undo the total is shown but not recorded again, or the removed step would be
 			// pushed straight back onto the history.
-			if (!undo)
+			if (!undo && chip != lastBet)
 			{
 				// betHistory holds the increments, not totals: going from 100 to 250 records 150,
 				// so undo can step back one bet at a time.

@@ -94,6 +94,8 @@ public class Button_TZ : MonoBehaviour, IPointerClickHandler
         if (eventData.button == PointerEventData.InputButton.Right)
         {
             gameS.PlayMusic(Music.UNDO);
+            // An open field would echo the undone amount back as a typed bet.
+            gameS.DisableInputFields();
             // Only the last increment is taken off; GameTez answers through OnUndo.
             if (betHistory.Count > 0)
             {

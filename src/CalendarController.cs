@@ -75,7 +75,7 @@ public class CalendarController : MonoBehaviour
         int k = 0;
         for (int i = 0; i < _totalDateNum; i++)
         {
-            Text label = _dateItems[i].GetComponentInChildren<Text>();
+            Text label = _dateItems[i].GetComponentInChildren<Text>(true);
             _dateItems[i].SetActive(false);
 
             if (i >= day)

@@ -1964,7 +1964,7 @@ public class GameAB : MonoBehaviour, GameCentre
         {
             try
             {
-                ValidateSingleBet(currentBet, seat);
+                ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat);
                 if (seatBetDict.ContainsKey(seat))
                 {
                     inPlay -= seatBetDict[seat];
@@ -2630,7 +2630,7 @@ public class GameAB : MonoBehaviour, GameCentre
         {
             string number = g.Value.luckyNo;
             var newString = (number).Substring(0, 2);
-            UpdateGamePlayHistory(g.Key, newString, g.Value.bonusSpin);
+            UpdateGamePlayHistory(g.Key, newString, g.Value.bonusSpin, g.Value.drawTime);
         }
     }
 

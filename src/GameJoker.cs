@@ -1,10 +1,8 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Sfs2X.Entities.Data;
 using Aptitude;
 
 /// <summary>
@@ -14,26 +12,15 @@ using Aptitude;
 /// included) and groupBetDict what each group put on its seats. The Bet button sends the seats
 /// with PRINTER_BET as {seat, bet}, and bet_saved prints the ticket.
 /// </summary>
-public class GameJoker : MonoBehaviour, GameCentre
+public class GameJoker : PrintGame
 {
-    GameState gameState;
-    int gameTime;
-    [HideInInspector]
-    public int curChip { get; set; }
-    public int inPlay { get; set; }
-    int GameCentre.inplay { get { return inPlay; } set { inPlay = value; } }
-
-    public int gameTimeR { get { return gameTime; } set { gameTime = value; } }
-
     public static List<ButtonJJ> betButtons = new List<ButtonJJ>();
 
-    public Dictionary<string, int> seatBetDict { get; set; }
     public Dictionary<string, int> groupBetDict { get; set; }
     public Dictionary<string, int> previousBet { get; set; }
     public Dictionary<string, int> previousGroupBet { get; set; }
 
     public ButtonJJ[] betButton;
-    public GameObject chipVPrefab;
 
     public Sprite normalSprite;
     public Sprite betSprite;
@@ -45,53 +32,38 @@ public class GameJoker : MonoBehaviour, GameCentre
     public Button clearBtn;
     public Button repeatBtn;
     public Button doubleBtn;
-    public Button infoBtn;
     public Button betBtn;
 
-    public GameObject infoPanel;
-
     public Text Result;
-    public Text winTxt;
-    public Text txtInPlay;
-    public Text txtTimer;
-    public Text txtMsg;
-    public Text txtRoomID;
-    public Text nextSpin;
 
-    private readonly object lock_ = new object();
-    IEnumerator countdownTimerCo;
-    IEnumerator waitForGame;
     ButtonJJ luckySeat;
 
-    public void Init(string gid)
+    protected override string Marker { get { return "JJ"; } }
+
+    protected override bool Spins { get { return true; } }
+
+    protected override Effects WinEffect { get { return Effects.WIN_JJ; } }
+
+    public override void Init(string gid)
     {
-        AudioManager.Instance.Mute(false);
-        seatBetDict = new Dictionary<string, int>();
+        base.Init(gid);
         groupBetDict = new Dictionary<string, int>();
         previousBet = new Dictionary<string, int>();
         previousGroupBet = new Dictionary<string, int>();
-        infoPanel.SetActive(false);
 
         clearBtn.onClick.AddListener(() => { AudioManager.Instance.PlayMusic(Music.UNDO); SendClearRequest(); });
         doubleBtn.onClick.AddListener(() => { AudioManager.Instance.PlayMusic(Music.CHIPS); SendDoubleRequest(OnError); });
         repeatBtn.onClick.AddListener(() => { AudioManager.Instance.PlayMusic(Music.CHIPS); SendRebetRequest(OnError); });
-        infoBtn.onClick.AddListener(() => { AudioManager.Instance.PlayMusic(Music.BUTTON); infoPanel.GetComponent<InfoPanel>().OnInfoPressed(); });
         betBtn.onClick.AddListener(() => { AudioManager.Instance.PlayMusic(Music.CHIPS); OnBetBtnClick(); });
-
-        EnablePlayButton(ButtonType.INFO, false);
-        EnablePlayButton(ButtonType.CLEAR, false);
-        EnablePlayButton(ButtonType.REPEAT, false);
-        EnablePlayButton(ButtonType.DOUBLE, false);
-        EnablePlayButton(ButtonType.BET, false);
         SwitchDouble(true);
 
-        // The seats register themselves in betButtons when they start; each gets its chip marker
-        // here, hidden until it holds a bet.
+        // The seats register themselves in betButtons when they start. Each seat's chip marker is
+        // its child 3, which ButtonJJ also shows and clears as such; it stays hidden until the
+        // seat holds a bet.
         foreach (ButtonJJ btn in betButton)
         {
-            GameObject obj = Instantiate(chipVPrefab, btn.transform);
-            obj.GetComponent<Image>().enabled = false;
-            btn.valueChipG = obj;
+            btn.valueChipG = btn.transform.GetChild(3).gameObject;
+            btn.valueChipG.GetComponent<Image>().enabled = false;
             btn.DisableInputField();
         }
 
@@ -99,10 +71,6 @@ public class GameJoker : MonoBehaviour, GameCentre
         chip.selected = true;
         curChip = chip.chips;
         chipHighlight.localPosition = selectedChip[0].transform.localPosition;
-
-        Result.text = string.Empty;
-        winTxt.text = string.Empty;
-        UpdateInPlayChips(0);
     }
 
     public void OnError(Exception e)
@@ -117,26 +85,20 @@ public class GameJoker : MonoBehaviour, GameCentre
         }
     }
 
-    public void EnablePlayButton(ButtonType bttonType, bool enable)
+    protected override Button PlayButton(ButtonType type)
     {
-        switch (bttonType)
+        switch (type)
         {
             case ButtonType.CLEAR:
-                clearBtn.interactable = enable;
-                break;
+                return clearBtn;
             case ButtonType.REPEAT:
-                repeatBtn.interactable = enable;
-                break;
+                return repeatBtn;
             case ButtonType.DOUBLE:
-                doubleBtn.interactable = enable;
-                break;
-            case ButtonType.INFO:
-                infoBtn.interactable = enable;
-                break;
+                return doubleBtn;
             case ButtonType.BET:
-                betBtn.interactable = enable;
-                break;
+                return betBtn;
         }
+        return base.PlayButton(type);
     }
 
     /// <summary>
@@ -186,12 +148,6 @@ public class GameJoker : MonoBehaviour, GameCentre
             groupBetDict.Remove(grp.name);
             if (total > 0) groupBetDict.Add(grp.name, total);
         }
-    }
-
-    int BetLimit(string seat)
-    {
-        GameController gc = GameController.Instance;
-        return seat.Length == 1 ? gc.singleBetLimit : seat.Length == 2 ? gc.doubleBetLimit : gc.tripleBetLimit;
     }
 
     /// <summary>
@@ -428,48 +384,20 @@ public class GameJoker : MonoBehaviour, GameCentre
 
     public void SendAllBetRequest()
     {
-        ISFSArray array = new SFSArray();
-        foreach (KeyValuePair<string, int> item in seatBetDict)
-        {
-            ISFSObject obj = new SFSObject();
-            obj.PutText("seat", item.Key);
-            obj.PutInt("bet", item.Value);
-            array.AddSFSObject(obj);
-        }
-
         if (seatBetDict.Count > 0)
         {
             previousBet = new Dictionary<string, int>(seatBetDict);
             previousGroupBet = new Dictionary<string, int>(groupBetDict);
         }
-
-        ISFSObject param = new SFSObject();
-        param.PutSFSArray("bets", array);
-        param.PutUtfString("cmd", "bet");
-        SFSConnect.Instance.SendExtensionRequest("PRINTER_BET", param);
-    }
-
-    public void SendClearRequest(bool betClr = false)
-    {
-        if (gameState == GameState.COUNTDOWN)
-        {
-            if (!betClr)
-            {
-                GameController.Instance.balance += inPlay;
-            }
-            inPlay = 0;
-            UpdateInPlayChips(inPlay);
-            UpdateBalance(GameController.Instance.balance);
-            Clear();
-        }
+        SendBets();
     }
 
     /// <summary>
     /// Empties the seats and the groups. timeOver leaves the seat labels blank instead of "Play".
     /// </summary>
-    public void Clear(bool timeOver = false)
+    public override void Clear(bool timeOver = false)
     {
-        seatBetDict.Clear();
+        base.Clear(timeOver);
         groupBetDict.Clear();
         foreach (GroupButtonJJ grp in FindObjectsOfType<GroupButtonJJ>())
         {
@@ -486,25 +414,6 @@ public class GameJoker : MonoBehaviour, GameCentre
         EnablePlayButton(ButtonType.BET, false);
     }
 
-    public void UpdateStatusMsg(string msg)
-    {
-        txtMsg.text = msg;
-    }
-
-    public void UpdateRoomID(string roomid)
-    {
-        txtRoomID.text = WithMarker(roomid);
-    }
-
-    /// <summary>
-    /// Puts the game's marker "JJ" in the middle of an id: "123456" becomes "123JJ456".
-    /// </summary>
-    static string WithMarker(string id)
-    {
-        int half = id.Length / 2;
-        return id.Substring(0, half) + "JJ" + id.Substring(half);
-    }
-
     /// <summary>
     /// "12" is the queen of spades: "QS".
     /// </summary>
@@ -513,78 +422,20 @@ public class GameJoker : MonoBehaviour, GameCentre
         return seat.Length == 2 ? "JQK".Substring(int.Parse(seat.Substring(0, 1)), 1) + "HSDC".Substring(int.Parse(seat.Substring(1, 1)), 1) : seat;
     }
 
-    public void UpdateInPlayChips(int inp)
+    protected override void SetSeat(string seat, int chips)
     {
-        txtInPlay.text = inp.ToString();
+        base.SetSeat(seat, chips);
+        UpdateChipsOnSeat(seat, chips);
     }
 
-    public void UpdateBalance(int bal)
+    protected override string SavedMsg(string ticketID)
     {
-        UIManager.Instance.UpdateBalance(bal);
+        return ticketID == "0" ? Constants.BET_NOT_ACCEPTED : Constants.BET_ACCEPTED;
     }
 
-    void UpdateTimer(int sec)
+    protected override void StartBetting()
     {
-        txtTimer.text = sec.ToString("D2");
-    }
-
-    public void UpdateGameTimer(int seconds, bool hide)
-    {
-        lock (lock_)
-        {
-            gameTime -= seconds;
-            if (gameTime < 0) gameTime = 0;
-        }
-    }
-
-    public IEnumerator StartCountdown()
-    {
-        while (gameTime > 0 && (gameState == GameState.COUNTDOWN || gameState == GameState.STOP_BETTING))
-        {
-            yield return new WaitForSeconds(1);
-            UpdateGameTimer(1, false);
-            UpdateTimer(gameTime);
-
-            if (gameTime == 15)
-            {
-                AudioManager.Instance.PlayEffects(Effects.FINAL_CHANCE);
-                UpdateStatusMsg(Constants.LAST_CHANCE);
-            }
-
-            // Bets not sent by five seconds go back to the balance, and betting closes.
-            if (gameTime == 5)
-            {
-                GameController.Instance.balance += inPlay;
-                inPlay = 0;
-                UpdateInPlayChips(inPlay);
-                UpdateBalance(GameController.Instance.balance);
-                Clear(true);
-                DisableUI();
-            }
-
-            if (gameTime <= 0)
-            {
-                gameState = GameState.STOP_COUNTDOWN;
-            }
-        }
-    }
-
-    void StartRound()
-    {
-        if (countdownTimerCo != null)
-        {
-            StopCoroutine(countdownTimerCo);
-        }
-        countdownTimerCo = StartCountdown();
-        StartCoroutine(countdownTimerCo);
-    }
-
-    void EnableBetting()
-    {
-        gameState = GameState.COUNTDOWN;
-        UpdateStatusMsg(Constants.PLACE_YOUR_CHIPS);
-        AudioManager.Instance.PlayEffects(Effects.PLACE_BETS);
-        EnablePlayButton(ButtonType.INFO, true);
+        base.StartBetting();
         if (previousBet.Count > 0)
         {
             EnablePlayButton(ButtonType.REPEAT, true);
@@ -592,385 +443,47 @@ public class GameJoker : MonoBehaviour, GameCentre
         }
     }
 
-    public void DisableUI(bool notification = true)
+    protected override void DisableUI(bool notification = true)
     {
-        gameState = GameState.STOP_BETTING;
         DisableInputFields();
-        if (notification)
-        {
-            UpdateStatusMsg(Constants.NO_MORE_PLAY);
-            AudioManager.Instance.PlayEffects(Effects.NO_MORE_BET);
-        }
-        if (infoPanel.activeSelf)
-        {
-            infoPanel.GetComponent<InfoPanel>().OnCloseInfoDialog();
-        }
-        UIManager.Instance.header.GetComponent<Header>().EnableCloseGameBtn(false);
         foreach (ButtonJJ btn in betButtons)
         {
             btn.clearPlay(true);
         }
-        EnablePlayButton(ButtonType.CLEAR, false);
-        EnablePlayButton(ButtonType.DOUBLE, false);
-        EnablePlayButton(ButtonType.REPEAT, false);
-        EnablePlayButton(ButtonType.BET, false);
-        EnablePlayButton(ButtonType.INFO, false);
+        base.DisableUI(notification);
     }
 
-    public void UpdateInitResponse(int balance, int inplay, string roomID, int gTime, string rules, int singleBetLimit, int doubleBetLimit, int tripleBetLimit, bool powerSpinM, int powerSpinV, List<SpinHistory> spinHistory, bool gameStarted, string spinID, string nextSpin)
+    protected override void ShowResult(string luckyNo)
     {
-        gameTime = gTime;
-        if (spinHistory.Count > 0)
-        {
-            Result.text = CardName(spinHistory[0].luckyNo);
-        }
-
-        if (gameTime <= 5)
-        {
-            DisableUI();
-        }
-        else
-        {
-            EnableBetting();
-        }
-
-        UpdateBalance(balance);
-        UpdateRoomID(roomID);
-        UpdateTimer(gameTime);
-        UpdateInPlayChips(inplay);
-        GameController.Instance.spinID = WithMarker(spinID);
-        this.nextSpin.text = nextSpin;
-
-        if (balance <= 0)
-        {
-            UIManager.Instance.EnablePasswordButton(false);
-        }
-        StartRound();
-    }
-
-    public void UpdateLuckyResponse(string luckyNumber, bool hasWin, int winAmount, TotalWinAmount totalWinValue, List<SpinHistory> spinHistory, int bal, string gID, bool powerSpinM, int powerSpinV)
-    {
-        if (waitForGame != null)
-        {
-            StopCoroutine(waitForGame);
-        }
-        waitForGame = WaitForGameOver(luckyNumber, hasWin ? winAmount : 0);
-        StartCoroutine(waitForGame);
-    }
-
-    IEnumerator WaitForGameOver(string lucky, int winAmount)
-    {
-        // The draw starts when the local countdown ends, even if the result came earlier.
-        while (gameTime > 0)
-        {
-            yield return null;
-        }
-        StartCoroutine(ShowResult(lucky, winAmount));
+        Result.text = CardName(luckyNo);
     }
 
     /// <summary>
-    /// The draw sounds for five seconds; then the card shows in Result and on its seat, with the
-    /// win message.
+    /// After the five-second draw the card shows in Result and on its seat.
     /// </summary>
-    IEnumerator ShowResult(string lucky, int winAmount)
+    protected override void ShowLucky(string luckyNo, int winAmount, TotalWinAmount totalWin)
     {
-        gameState = GameState.SPINNING;
-        Result.text = string.Empty;
-        winTxt.text = string.Empty;
-        AudioManager.Instance.wheelSpinSound.Play();
-
-        yield return new WaitForSeconds(5f);
-
-        AudioManager.Instance.wheelSpinSound.Stop();
-        Result.text = CardName(lucky);
-        luckySeat = GetSeat(lucky);
+        ShowResult(luckyNo);
+        luckySeat = GetSeat(luckyNo);
         if (luckySeat != null)
         {
             luckySeat.transform.GetChild(1).GetComponent<Image>().sprite = winSprite;
         }
-
-        if (winAmount > 0)
-        {
-            winTxt.text = winAmount.ToString();
-            UpdateStatusMsg(Constants.YOU_WIN);
-            AudioManager.Instance.PlayEffects(Effects.WIN_JJ);
-        }
-        else
-        {
-            UpdateStatusMsg(Constants.GOOD_LUCK_NEXT);
-        }
-
-        gameState = GameState.SHOWING_RESULT;
-        UpdateBalance(GameController.Instance.balance);
-        UIManager.Instance.header.GetComponent<Header>().EnableCloseGameBtn(true);
-        if (UIManager.Instance.Print && GameController.Instance.AutoClaim && UIManager.Instance.claimPrint)
-        {
-            GameController.Instance.loadHistory(PrinterJob.PrintType.AUTO_CLAIM);
-        }
     }
 
-    public void UpdateResetResponse(string roomID, int gTime, bool powerM, int powerV, string spinID, string nextSpin)
+    protected override void ResetResult()
     {
-        gameTime = gTime;
-        GameController.Instance.spinID = WithMarker(spinID);
-        GameController.Instance.lagProcessed = false;
-
         // The winning seat goes back to the sprite it had before the result.
         if (luckySeat != null)
         {
             luckySeat.transform.GetChild(1).GetComponent<Image>().sprite = luckySeat.transform.GetChild(1).GetComponent<SpriteChangeJJ>().currentSprite;
             luckySeat = null;
         }
-        winTxt.text = string.Empty;
-
-        inPlay = 0;
-        Clear();
-        UpdateInPlayChips(inPlay);
-        UpdateBalance(GameController.Instance.balance);
-        UIManager.Instance.header.GetComponent<Header>().EnableCloseGameBtn(true);
-        UpdateRoomID(roomID);
-        UpdateTimer(gameTime);
-        this.nextSpin.text = nextSpin;
-        EnableBetting();
-        StartRound();
     }
 
-    public void UpdateBetSavedResponse(GameHistory ticketData, int balance, string ticketID, string nextSpinHis)
+    public override void ClearGame()
     {
-        if (ticketID == "0")
-        {
-            UpdateStatusMsg(Constants.BET_NOT_ACCEPTED);
-        }
-        else
-        {
-            UpdateStatusMsg(Constants.BET_ACCEPTED);
-            if (UIManager.Instance.Print)
-            {
-                UIManager.Instance.printjob.CreateData(ticketData, PrinterJob.PrintType.BETSAVED);
-            }
-        }
-        UpdateBalance(balance);
-    }
-
-    public void UpdateClaimTicketResponse(string ticketID, int bal)
-    {
-        if (ticketID == "0")
-        {
-            UpdateStatusMsg(Constants.INVALID_CLAIM);
-        }
-        else
-        {
-            GameController.Instance.balance = bal;
-            UpdateBalance(bal);
-            UpdateStatusMsg(Constants.TICKET_CLAIMED);
-            if (UIManager.Instance.Print && UIManager.Instance.claimPrint)
-            {
-                PrintTicket(ticketID, PrinterJob.PrintType.CLAIM);
-            }
-            if (infoPanel.activeSelf) infoPanel.GetComponent<InfoPanel>().OnHistoryPressed(false);
-        }
-    }
-
-    public void UpdateDeleteResponse(string tid, int balance)
-    {
-        if (tid == "0")
-        {
-            UpdateStatusMsg(Constants.TICKET_CANCEL_FAILED);
-        }
-        else
-        {
-            GameController.Instance.balance = balance;
-            UpdateBalance(balance);
-            UpdateStatusMsg(Constants.TICKET_CANCELED);
-            if (infoPanel.activeSelf) infoPanel.GetComponent<InfoPanel>().OnHistoryPressed(false);
-            if (UIManager.Instance.Print && UIManager.Instance.cancelPrint)
-            {
-                PrintTicket(tid, PrinterJob.PrintType.CANCEL);
-            }
-        }
-    }
-
-    void PrintTicket(string ticketID, PrinterJob.PrintType printType)
-    {
-        foreach (GameHistory gh in GameController.Instance.gameHistory)
-        {
-            if (gh.ticketId.ToString() == ticketID)
-            {
-                UIManager.Instance.printjob.CreateData(gh, printType);
-            }
-        }
-    }
-
-    public void UpdateAdjustPointResponse(int data)
-    {
-        // Taken from the balance, or after clearing the table when only balance plus in-play
-        // covers it.
-        if (GameController.Instance.balance >= data)
-        {
-            GameController.Instance.balance -= data;
-        }
-        else if (GameController.Instance.balance + inPlay >= data)
-        {
-            UIManager.Instance.ShowAlertDialog("Insufficient Balance..\nContact admin.");
-            SendClearRequest();
-            GameController.Instance.balance -= data;
-        }
-        UpdateBalance(GameController.Instance.balance);
-        UpdateStatusMsg("Rs." + data + " has been deducted from your balance.");
-    }
-
-    public void UpdateTransferPointResponse(int data)
-    {
-        GameController.Instance.balance += data;
-        UpdateBalance(GameController.Instance.balance);
-        UpdateStatusMsg("Rs." + data + " has been added to your balance.");
-    }
-
-    public void GameHistoryItemClicked(string a)
-    {
-        infoPanel.GetComponent<InfoPanel>().GHClicked(a);
-    }
-
-    public void StopGame()
-    {
-        gameState = GameState.STOP_COUNTDOWN;
-    }
-
-    public void ClearGame()
-    {
-        Clear();
-        Result.text = string.Empty;
+        base.ClearGame();
         curChip = selectedChip[0].GetComponent<HoverButton>().chips;
-    }
-
-    public void UpdateStopBettingResponse()
-    {
-        DisableUI(false);
-    }
-
-    public void UpdateBetResponse(int bal, int betInplay)
-    {
-        if (betInplay > 0)
-        {
-            UpdateStatusMsg(Constants.BET_ACCEPTED);
-        }
-        else
-        {
-            UpdateStatusMsg(Constants.BET_NOT_ACCEPTED);
-            SendClearRequest();
-        }
-    }
-
-    public void UpdateBetNotSavedResponse()
-    {
-        UpdateStatusMsg(Constants.BET_NOT_ACCEPTED);
-        SendClearRequest();
-    }
-
-    // Answers that no request of this game asks for: each puts on the seats, the balance and
-    // in-play what it carries.
-    void UpdateBets(ISFSArray bets, int bal, int betInplay)
-    {
-        if (bets != null)
-        {
-            foreach (SFSObject obj in bets)
-            {
-                SetSeat(obj.GetText("seat"), obj.GetInt("bet"));
-            }
-        }
-        inPlay = betInplay;
-        UpdateBalance(bal);
-        UpdateInPlayChips(inPlay);
-    }
-
-    void SetSeat(string seat, int chips)
-    {
-        seatBetDict.Remove(seat);
-        if (chips > 0) seatBetDict.Add(seat, chips);
-        UpdateChipsOnSeat(seat, chips);
-    }
-
-    public void UpdateBettingResponse(ISFSObject dt, int bal, int betInplay)
-    {
-        SetSeat(dt.GetText("seatno"), dt.GetInt("bet"));
-        UpdateBets(null, bal, betInplay);
-    }
-
-    public void UpdateDoubleResponse(int bal, int betInplay, ISFSArray seatsChipsDoubeArr)
-    {
-        if (seatsChipsDoubeArr != null)
-        {
-            foreach (SFSObject obj in seatsChipsDoubeArr)
-            {
-                string key = obj.GetKeys()[0];
-                SetSeat(key, obj.GetInt(key));
-            }
-        }
-        UpdateBets(null, bal, betInplay);
-    }
-
-    public void UpdateClearResponse(int bal, int betInplay)
-    {
-        Clear();
-        UpdateBets(null, bal, betInplay);
-    }
-
-    public void UpdateRebetResponse(ISFSArray seatsChipsArr, int bal, int betInplay)
-    {
-        UpdateBets(seatsChipsArr, bal, betInplay);
-    }
-
-    public void UpdateClrSbResponse(int bal, string seatNo, int lastBet, int betInplay)
-    {
-        SetSeat(seatNo, lastBet);
-        UpdateBets(null, bal, betInplay);
-    }
-
-    public void UpdateBetArrResponse(ISFSArray bets, int betInplay, int bal)
-    {
-        UpdateBets(bets, bal, betInplay);
-    }
-
-    public void UpdateClrMbResponse(ISFSArray undobets, int bal, int betInplay)
-    {
-        UpdateBets(undobets, bal, betInplay);
-    }
-
-    public void UpdateRandomBetResponse(ISFSArray betsArray, int bal, int betInplay)
-    {
-        UpdateBets(betsArray, bal, betInplay);
-    }
-
-    public void UpdatePaySlipResponse(string cmd, SFSObject obj)
-    {
-        infoPanel.GetComponent<InfoPanel>().OnPayCheckPressed();
-    }
-
-    public void UpdateCheckNetworkResponse(string cmd, SFSObject obj)
-    {
-    }
-
-    public void UpdateStopResponse(string cmd, SFSObject obj)
-    {
-    }
-
-    public void UpdateBonusResponse(bool powerMode, int powerValue)
-    {
-    }
-
-    public void UpdateHistoryResponse(string cmd, SFSObject obj)
-    {
-    }
-
-    public void UpdateAutoClaimResponse(string cmd, SFSObject obj)
-    {
-    }
-
-    public void UpdateClaimTodayTicketResponse(string cmd, SFSObject obj)
-    {
-    }
-
-    public void UpdateNotClaimedResponse(string cmd, SFSObject obj)
-    {
     }
 }

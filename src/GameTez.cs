@@ -211,6 +211,11 @@ public class GameTez : MonoBehaviour, GameCentre
                     prevSpinPanel.gameObject.SetActive(true);
                 }
                 PlayMusic(Music.NO_MORE_BET);
+                // Bets never sent with Bet go back to the balance.
+                balance += inPlay;
+                inPlay = 0;
+                UpdateBalance(balance);
+                UpdateInPlayChips(inPlay);
                 infoPanel.EnablePanel(false);
                 EnableBlocker(true);
                 DisableInputFields();
@@ -244,6 +249,7 @@ public class GameTez : MonoBehaviour, GameCentre
                 // winNumer is parsed as an index into horselist. A non-numeric value or one out of
                 // range throws here, and the rest of the result display is skipped.
                 winDialog.SetWinData(totalWinAmount, winTotal, horselist[int.Parse(lucky)]);
+                UpdateBalance(balance);
                 UIManager.Instance.header.GetComponent<Header>().EnableCloseGameBtn(true);
                 EnablePlayButton(ButtonType.INFO, true);
                 break;
@@ -387,11 +393,13 @@ public class GameTez : MonoBehaviour, GameCentre
 
     void OnDoubleBtnClick()
     {
+        DisableInputFields();
         SendDoubleRequest(OnError);
     }
 
     void OnRepeatBtnClick()
     {
+        DisableInputFields();
         SendRebetRequest(OnError);
     }
 
@@ -560,6 +568,8 @@ public class GameTez : MonoBehaviour, GameCentre
 
         UpdateBalance(balance);
         UpdateRoomID(roomID);
+        int n = spinID.Length / 2;
+        GameController.Instance.spinID = spinID.Substring(0, n) + "TZ" + spinID.Substring(n);
 
         UpdateTimer(gameTime, TimeFormat.SEC);
         UpdateInPlayChips(inplay);
@@ -641,6 +651,8 @@ public class GameTez : MonoBehaviour, GameCentre
         }
         ResetBetButtons();
         UpdateRoomID(roomID);
+        int n = spinID.Length / 2;
+        GameController.Instance.spinID = spinID.Substring(0, n) + "TZ" + spinID.Substring(n);
 
         gameTime = gTime;
         UpdateTimer(gameTime, TimeFormat.SEC);
@@ -1528,9 +1540,8 @@ public class GameTez : MonoBehaviour, GameCentre
         inPlay -= lastBet;
         UpdateBalance(balance);
         UpdateInPlayChips(inPlay);
-        // The seat total is reduced only for a positive amount. The balance and in-play change
-        // even when it is zero.
-        if (lastBet > 0)
+        // A negative amount undoes a typed lowering of the seat, which raises it back.
+        if (lastBet != 0)
         {
             // The seat must already have a stake, or the indexer throws.
             int bet = seatBetDict[seat];

@@ -287,7 +287,7 @@ public class InfoPanel : MonoBehaviour
                 break;
 
             case UIManager.GameType.SC1:
-                url2 = "http://games.example/admin/api/listTodayGames.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "SC" + "&fromDate=" + fromDate + "&toDate=" + toDate + "&time=" + time + "&offset=" + currentOffset;
+                url2 = "http://games.example/admin/api/listTodayGames.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "SC1" + "&fromDate=" + fromDate + "&toDate=" + toDate + "&time=" + time + "&offset=" + currentOffset;
                 break;
 
             case UIManager.GameType.FC1:
@@ -310,8 +310,8 @@ public class InfoPanel : MonoBehaviour
         DateTime date1 = new DateTime(1970, 1, 1);
         var epoch = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
         var timeSpan = epoch - date1;
-        string fromDate = gameHistory0.date;
-        string toDate = gameHistory1.date;
+        string fromDate = unclaimed0.date;
+        string toDate = unclaimed1.date;
         Debug.Log(fromDate + " " + toDate);
         if (increase)
         {
@@ -369,7 +369,7 @@ public class InfoPanel : MonoBehaviour
         }
         Debug.Log(url2);
         WWW url = new WWW(url2);
-        StartCoroutine(loadData(url));
+        StartCoroutine(loadUnclaimedData(url));
         unclaimPageControl.EnableBlocker(true);
     }
 
@@ -1210,7 +1210,7 @@ public class InfoPanel : MonoBehaviour
                     break;
 
                 case UIManager.GameType.GameS2W_P:
-                    url2 = "http://games.example/admin/api/printerGameResult.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "STW" + "&fromDate=" + fromDate + "&toDate=" + toDate + "&time=" + time + "&offset=" + currentOffset;
+                    url2 = "http://games.example/admin/api/printerGameResult.php?username=" + Aptitude.GameController.Instance.userName + "&game=" + "STW1" + "&fromDate=" + fromDate + "&toDate=" + toDate + "&time=" + time + "&offset=" + currentOffset;
                     break;
 
                 case UIManager.GameType.GameJJ:
@@ -1294,7 +1294,7 @@ public class InfoPanel : MonoBehaviour
 
         totalCurrentEntry = 0;
         JsonData jsonData2 = readerData["data"];
-        int totalEntrys = 0;
+        int totalEntrys = (int)readerData["totalCount"];
         totalPages = 0;
 
         Debug.Log(totalEntrys + " total entrys");
@@ -1516,6 +1516,7 @@ public class InfoPanel : MonoBehaviour
                         else
                         {
                             UIManager.Instance.UpdateStatusMsg(Constants.TICKET_CANCEL_FAILED);
+                            return;
                         }
                     }
                     c++;
@@ -1879,9 +1880,12 @@ public class InfoPanel : MonoBehaviour
                 slot.transform.GetChild(2).GetComponent<Text>().text = gh.chips.ToString();
                 slot.transform.GetChild(3).GetComponent<Text>().text = gh.prize.ToString();
             }
-            slot.transform.GetChild(0).GetComponent<Text>().text = ghs + " " + gh.seatNo;
-            slot.transform.GetChild(1).GetComponent<Text>().text = gh.chips.ToString();
-            slot.transform.GetChild(2).GetComponent<Text>().text = gh.prize.ToString();
+            else
+            {
+                slot.transform.GetChild(0).GetComponent<Text>().text = ghs + " " + gh.seatNo;
+                slot.transform.GetChild(1).GetComponent<Text>().text = gh.chips.ToString();
+                slot.transform.GetChild(2).GetComponent<Text>().text = gh.prize.ToString();
+            }
             slot.name = gh.seatNo + "D";
             betList.Add(slot);
             slot.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
@@ -2021,9 +2025,12 @@ public class InfoPanel : MonoBehaviour
                 slot.transform.GetChild(2).GetComponent<Text>().text = gh.chips.ToString();
                 slot.transform.GetChild(3).GetComponent<Text>().text = gh.prize.ToString();
             }
-            slot.transform.GetChild(0).GetComponent<Text>().text = ghs + " " + gh.seatNo;
-            slot.transform.GetChild(1).GetComponent<Text>().text = gh.chips.ToString();
-            slot.transform.GetChild(2).GetComponent<Text>().text = gh.prize.ToString();
+            else
+            {
+                slot.transform.GetChild(0).GetComponent<Text>().text = ghs + " " + gh.seatNo;
+                slot.transform.GetChild(1).GetComponent<Text>().text = gh.chips.ToString();
+                slot.transform.GetChild(2).GetComponent<Text>().text = gh.prize.ToString();
+            }
             slot.name = gh.seatNo + "D";
             betList.Add(slot);
             slot.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
@@ -2177,7 +2184,7 @@ public class InfoPanel : MonoBehaviour
                             {
                                 slot.transform.Find("ClaimTxt").GetComponent<Text>().text = "PENDING";
                                 slot.transform.Find("ClaimTxt").GetComponent<Text>().color = Color.blue;
-                                allClaimGH.interactable = true;
+                                allClaimButton_UC_GH.interactable = true;
                             }
                         }
                         else
@@ -2251,7 +2258,7 @@ public class InfoPanel : MonoBehaviour
                             {
                                 slot.transform.Find("ClaimTxt").GetComponent<Text>().text = "PENDING";
                                 slot.transform.Find("ClaimTxt").GetComponent<Text>().color = Color.blue;
-                                allClaimGH.interactable = true;
+                                allClaimButton_UC_GH.interactable = true;
                             }
                         }
                         else
@@ -2966,6 +2973,7 @@ public class InfoPanel : MonoBehaviour
                             {
                                 slot.transform.Find("ClaimTxt").GetComponent<Text>().text = "PENDING";
                                 slot.transform.Find("ClaimTxt").GetComponent<Text>().color = Color.blue;
+                                allClaimGH.interactable = true;
                             }
                         }
                         else

@@ -602,8 +602,8 @@ public class InfoPanelAB : MonoBehaviour
         string fromDate = diff.TotalMilliseconds.ToString("####");
         string toDate = diff.TotalMilliseconds.ToString("####");
 
-        string dateF = gameHistory0.date;
-        string dateT = gameHistory1.date;
+        string dateF = unclaimed0.date;
+        string dateT = unclaimed1.date;
 
         Debug.Log(dateF + ' ' + dateT);
 
@@ -634,9 +634,9 @@ public class InfoPanelAB : MonoBehaviour
         Debug.Log(uri);
         WWW url = new WWW(uri);
 
-        StartCoroutine(loadData(url));
+        StartCoroutine(loadUnclaimedData(url));
 
-        hisPageControl.blocker.SetActive(true);
+        unclaimPageControl.blocker.SetActive(true);
     }
 
     /*help button click*/
@@ -1623,6 +1623,9 @@ public class InfoPanelAB : MonoBehaviour
                         if (gh.gameId == GameController.Instance.spinID)
                         {
                             long.TryParse(gh.ticketId.ToString(), out ticketLong);
+                            sfsObject.PutLong("ticket_id", ticketLong);
+                            sfsObject.PutUtfString("cmd", "delete");
+                            SFSConnect.Instance.SendExtensionRequest("PRINTER_DELETE", sfsObject);
                         }
 
                         else
@@ -1631,9 +1634,6 @@ public class InfoPanelAB : MonoBehaviour
                         }
                     }
                 }
-                sfsObject.PutLong("ticket_id", ticketLong);
-                sfsObject.PutUtfString("cmd", "delete");
-                SFSConnect.Instance.SendExtensionRequest("PRINTER_DELETE", sfsObject);
             }
         }
     }
@@ -1735,6 +1735,7 @@ public class InfoPanelAB : MonoBehaviour
         {
             int.TryParse(selectedTicket.Substring(0, 4), out dummy);
         }
+        dummy = GameController.Instance.gameHistory.FindIndex(gh => gh.ticketId.ToString() == selectedTicket);
 
         Debug.Log(dummy + "selected bet");
 
@@ -1890,6 +1891,7 @@ public class InfoPanelAB : MonoBehaviour
         {
             int.TryParse(selectedTicket.Substring(0, 4), out dummy);
         }
+        dummy = GameController.Instance.gameHistory.FindIndex(gh => gh.ticketId.ToString() == selectedTicket);
 
         Debug.Log(dummy + "selected bet");
 
@@ -2033,13 +2035,13 @@ public class InfoPanelAB : MonoBehaviour
         foreach (string seat in seatBetDict.Keys)
         {
             int chip = seatBetDict[seat];
-            int prizeFactor = controller.betPriceMap[seat.Length];
+            int prizeFactor = controller.betPriceMap[char.IsDigit(seat[0]) ? seat.Length : 1];
             PayslipSlot slot = new PayslipSlot(seat, chip, chip * prizeFactor);
 
             switch (seat.Length)
             {
                 case 2:
-                    if (seat.Substring(0, 1) == "A")
+                    if (!char.IsDigit(seat[0]))
                         linkedListSingles.AddLast(slot);
 
                     else
@@ -2051,7 +2053,7 @@ public class InfoPanelAB : MonoBehaviour
             }
         }
 
-        List<PayslipSlot> singleSlots = linkedListSingles.OrderBy(t => Convert.ToInt32(t.seat)).ToList();
+        List<PayslipSlot> singleSlots = linkedListSingles.OrderBy(t => t.seat).ToList();
         List<PayslipSlot> doubleSlots = linkedListDoubles.OrderBy(t => Convert.ToInt32(t.seat)).ToList();
         List<PayslipSlot> tripleSlots = linkedListTriples.OrderBy(t => Convert.ToInt32(t.seat)).ToList();
 

@@ -619,6 +619,9 @@ public class PrinterJob : MonoBehaviour
 			case UIManager.GameType.GameJJ: 
 				gameName = "JEETO JOKER"; 
 				break;
+			case UIManager.GameType.AB1: 
+				gameName = "DOUBLE CHANCE"; 
+				break;
 			case UIManager.GameType.LC12_1: 
 				gameName = "DHAS KA DHAM"; 
 				break;

@@ -3,16 +3,15 @@ using UnityEngine;
 
 /// <summary>
 /// GameTez's race track. The horses run from startX to finishX along their lanes (local x); the
-/// winner, whose index is the lucky seat, arrives first, and GameTez is told when the last horse
-/// is in.
+/// winner, whose index is the lucky seat, arrives first, and GameTez is told when it is in.
 /// </summary>
 public class TrackController : MonoBehaviour
 {
     public Horse[] horses;
     public float startX = -400f;
     public float finishX = 400f;
-    // Seconds the winner takes to the finish; the others take up to two seconds more.
-    public float raceTime = 8f;
+    // Seconds the winner takes to the finish: the race ends before the server resets the round.
+    public float raceTime = 2.5f;
 
     GameTez gameS
     {
@@ -46,20 +45,15 @@ public class TrackController : MonoBehaviour
         int count = horses.Length;
         float[] finishTime = new float[count];
         float[] pace = new float[count];
-        float lastTime = raceTime;
         for (int i = 0; i < count; i++)
         {
-            finishTime[i] = i == winner ? raceTime : raceTime + UnityEngine.Random.Range(0.3f, 2f);
+            finishTime[i] = i == winner ? raceTime : raceTime * UnityEngine.Random.Range(1.05f, 1.3f);
             // Each horse runs faster early or late, so the field changes places on the way.
             pace[i] = UnityEngine.Random.Range(-0.8f, 0.8f);
-            if (finishTime[i] > lastTime)
-            {
-                lastTime = finishTime[i];
-            }
         }
 
         float time = 0f;
-        while (time < lastTime)
+        while (time < raceTime)
         {
             time += Time.deltaTime;
             for (int i = 0; i < count; i++)

@@ -747,6 +747,7 @@ public class UIManager : MonoBehaviour {
 
 	public void OnHistoryPressed () {
 		if (game != null) {
+			if (gameType == GameType.AB1) infoPanel.GetComponent<InfoPanelAB> ().OnHistoryPressed (false); else
 			infoPanel.GetComponent<InfoPanel> ().OnHistoryPressed (false);
 		}
 	}

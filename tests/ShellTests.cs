@@ -17,9 +17,9 @@ public class ShellTests : ClientTest
 	public void LoginReachesTheLobbyWithNameAndBalance()
 	{
 		WaitForScreen("login/version \"V 1.0\"");
-		Login();
-		WaitForScreen("usernameTxt \"Welcome, demo\"");
-		Assert.Contains("balChipTxt \"10000\"", Screen());
+		Login("bob", "bob123");
+		WaitForScreen("usernameTxt \"Welcome, bob\"");
+		Assert.Contains("balChipTxt \"0\"", Screen());
 	}
 
 	[Fact]

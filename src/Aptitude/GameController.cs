@@ -850,7 +850,7 @@ namespace Aptitude
 			int i = 0;
 			foreach (GameHistory h in gameHistory) {
 				// The print index counts only matching entries, so it runs 0, 1, 2 with no gaps.
-				if (h.gameId == gameID) {
+				if (h.gameId == spinID) {
 					UIManager.Instance.printjob.CreateData (h, printType, i);
 					i++;
 				}

@@ -274,9 +274,9 @@ namespace FC1 {
 					EnablePlayButton(ButtonType.INFO, true);
 					break;
 				case GameState.STOP_BETTING:
-					// Only the NORMAL device refunds and drops unsent stakes when betting closes.
-					// On PRINT, stakes stay as they are.
+					// Stakes never sent with Bet are refunded and dropped when betting closes.
 					switch (deviceType) {
+						case GameDeviceType.PRINT:
 						case GameDeviceType.NORMAL:
 							balance += inPlay;
 							seatBetDict.Clear();

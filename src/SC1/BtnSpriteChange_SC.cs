@@ -24,7 +24,7 @@ namespace SC1
             for (int i = 0; i < 6; i++)
             {
                 img.sprite = i % 2 == 0 ? gameS.winSprite : current;
-                yield return new WaitForSeconds(0.4f);
+                yield return new WaitForSeconds(0.2f);
             }
             img.sprite = gameS.winSprite;
         }

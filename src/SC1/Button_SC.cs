@@ -87,6 +87,7 @@ namespace SC1
             groupBetCount = 0;
             parentName.Clear();
             lastbetGroup = false;
+            inputField.text = string.Empty;
             if (!inputField.gameObject.activeSelf)
                 Show(0);
         }

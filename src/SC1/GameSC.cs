@@ -267,9 +267,10 @@ namespace SC1
                 case GameState.STOP_BETTING:
                     switch (deviceType)
                     {
+                        case GameDeviceType.PRINT:
                         case GameDeviceType.NORMAL:
-                            // In NORMAL mode the chips still on the table go back to the balance
-                            // when betting closes.
+                            // The chips still on the table, never sent with Bet, go back to the
+                            // balance when betting closes.
                             balance = balance + inPlay;
                             seatBetDict.Clear();
                             inPlay = 0;
@@ -1956,12 +1957,12 @@ namespace SC1
             string Seat = null;
             if (row == true)//row
             {
-                for (int j = 0; j < 3; j++)
+                for (int j = 0; j < 4; j++)
                 {
-                    // A row takes 3 seats (j + tab) and a column takes 4 (tab + j). The whole
+                    // A row takes 4 seats (j + tab) and a column takes 4 (tab + j). The whole
                     // group's cost must fit the balance, and each seat must also pass the
                     // single-bet checks.
-                    totBet = betChipsController.curSelectedChip * 3;
+                    totBet = betChipsController.curSelectedChip * 4;
                     if (totBet > balance)
                     {
                         throw new NotEnoughCoinsException();

@@ -19,6 +19,7 @@ namespace SC1
         {
             winTxt.text = winAmount.ToString();
             gameObject.SetActive(true);
+            CancelInvoke("DisablePanel");
             Invoke("DisablePanel", 4f);
         }
     }

@@ -415,7 +415,7 @@ namespace GameServer
 		void Claim(User u, long ticketId)
 		{
 			Ticket t = Tickets.FirstOrDefault(x => x.Id == ticketId);
-			bool ok = t != null && t.User == u && t.Unclaimed;
+			bool ok = t != null && t.User == u && t.Room == u.GameRoom && t.Unclaimed;
 			if (ok)
 			{
 				t.Claimed = true;

@@ -75,12 +75,18 @@ namespace UnityEngine
         /// Looks at this object and its descendants, active ones only, depth first.
         public T GetComponentInChildren<T>()
         {
-            if (!activeInHierarchy) return default(T);
+            return GetComponentInChildren<T>(false);
+        }
+
+        /// The same, inactive ones included when includeInactive is set.
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            if (!includeInactive && !activeInHierarchy) return default(T);
             T found = GetComponent<T>();
             if (found != null) return found;
             foreach (Transform child in m_Transform.Children())
             {
-                found = child.gameObject.GetComponentInChildren<T>();
+                found = child.gameObject.GetComponentInChildren<T>(includeInactive);
                 if (found != null) return found;
             }
             return default(T);
