@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
 using System.Linq;
 using Aptitude;
 using UnityEngine;
@@ -18,8 +15,6 @@ public class ABTests : ClientTest
 	static GameAB Game { get { return UIManager.Instance.game.GetComponent<GameAB>(); } }
 
 	static string Status { get { return Game.txtMsg.text; } }
-
-	static int Balance { get { return int.Parse(TextAt("balChipTxt")); } }
 
 	static string InPlay { get { return Game.txtInPlay.text; } }
 
@@ -62,73 +57,6 @@ public class ABTests : ClientTest
 		return int.Parse(Status.Substring(Constants.TICKET_SAVED.Length));
 	}
 
-	static readonly string PdfDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "PDF");
-
-	static string Run(string file, string args)
-	{
-		var info = new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
-		using (Process p = Process.Start(info))
-		{
-			string output = p.StandardOutput.ReadToEnd();
-			p.WaitForExit();
-			return output;
-		}
-	}
-
-	/// <summary>Waits for a PDF printed since the given time whose text holds all the given lines; returns its path.</summary>
-	static string WaitForPrint(DateTime since, float seconds, params string[] lines)
-	{
-		string found = null;
-		var poll = Stopwatch.StartNew();
-		WaitUntil(() =>
-		{
-			if (poll.ElapsedMilliseconds < 300) return false;
-			poll.Restart();
-			found = PrintedSince(since, lines);
-			return found != null;
-		}, seconds, "a printed ticket with " + string.Join(" / ", lines));
-		return found;
-	}
-
-	static string PrintedSince(DateTime since, params string[] lines)
-	{
-		if (!Directory.Exists(PdfDir)) return null;
-		foreach (FileInfo f in new DirectoryInfo(PdfDir).GetFiles("*.pdf").Where(f => f.LastWriteTime >= since.AddSeconds(-1)))
-		{
-			string text = Run("pdftotext", "-layout \"" + f.FullName + "\" -");
-			if (lines.All(text.Contains)) return f.FullName;
-		}
-		return null;
-	}
-
-	/// <summary>The Code 128 barcode printed on the page, read back from the page's image.</summary>
-	static string Barcode(string pdf)
-	{
-		string prefix = Path.Combine(Path.GetTempPath(), "ab-ticket-" + Guid.NewGuid().ToString("N"));
-		Run("pdfimages", "-png \"" + pdf + "\" \"" + prefix + "\"");
-		string png = prefix + "-000.png";
-		try
-		{
-			using (var image = new Bitmap(png))
-			using (var page = new Bitmap(image.Width * 3 + 60, image.Height * 3 + 60))
-			using (Graphics g = Graphics.FromImage(page))
-			{
-				// On white paper, with room around it, as a reader sees it.
-				g.Clear(System.Drawing.Color.White);
-				g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.NearestNeighbor;
-				g.DrawImage(image, 30, 30, image.Width * 3, image.Height * 3);
-				var reader = new ZXing.BarcodeReader();
-				reader.Options.PossibleFormats = new List<ZXing.BarcodeFormat> { ZXing.BarcodeFormat.CODE_128 };
-				ZXing.Result result = reader.Decode(page);
-				return result == null ? null : result.Text;
-			}
-		}
-		finally
-		{
-			File.Delete(png);
-		}
-	}
-
 	static float Angle(Transform wheel)
 	{
 		Quaternion q = wheel.localRotation;
@@ -140,7 +68,7 @@ public class ABTests : ClientTest
 	{
 		EnterFreshRound();
 		GameAB game = Game;
-		Assert.Equal(GameController.Instance.balance, Balance);
+		Assert.Equal(GameController.Instance.balance, Balance());
 		string round = game.txtRoomID.text;
 		Assert.Contains("AB", round);
 		int timer = int.Parse(game.txtTimer.text);
@@ -151,13 +79,13 @@ public class ABTests : ClientTest
 		try
 		{
 			// A bet on every andar seat always wins once: 10 chips at 9 times, times the round's power spin.
-			int before = Balance;
+			int before = Balance();
 			for (int i = 0; i < 10; i++)
 			{
 				Bet("A" + i, "10");
 			}
 			SaveBet();
-			Assert.Equal(before - 100, Balance);
+			Assert.Equal(before - 100, Balance());
 			WaitUntil(() => int.Parse(game.txtTimer.text) < timer, 3, "the countdown");
 
 			bool noMorePlay = false, won = false, dialog = false;
@@ -168,7 +96,7 @@ public class ABTests : ClientTest
 				noMorePlay |= Status == Constants.NO_MORE_PLAY;
 				won |= Status == Constants.YOU_WIN && game.winTxt.text == prize.ToString();
 				dialog |= win.gameObject.activeSelf && win.totalTxt.text == prize.ToString() && win.andarTxt.text == prize.ToString() && win.doubleTxt.text == "0";
-				return noMorePlay && won && dialog && Balance == before - 100 + prize && game.txtRoomID.text != round;
+				return noMorePlay && won && dialog && Balance() == before - 100 + prize && game.txtRoomID.text != round;
 			}, 40, "no more play, the win, its dialog, the new balance and the next round");
 
 			string lucky = game.Result.text;
@@ -200,19 +128,19 @@ public class ABTests : ClientTest
 	public void BoardBetsKeepTheBoardInPlayAndBalanceRight()
 	{
 		EnterFreshRound();
-		int start = Balance;
+		int start = Balance();
 
 		// A typed amount, then right-click undoes it one typed step at a time.
 		Bet("A3", "50");
 		Assert.Equal("50", Chips("A3"));
 		Assert.Equal("50", InPlay);
-		Assert.Equal(start - 50, Balance);
+		Assert.Equal(start - 50, Balance());
 		Do("rclick A3");
 		Assert.Equal("5", Chips("A3"));
 		Do("rclick A3");
 		Assert.Equal(string.Empty, Chips("A3"));
 		Assert.Equal("0", InPlay);
-		Assert.Equal(start, Balance);
+		Assert.Equal(start, Balance());
 
 		// The selected chip goes on a row's ten seats; right-click takes them off again.
 		Do("click chip10");
@@ -222,7 +150,7 @@ public class ABTests : ClientTest
 		Assert.Equal("100", InPlay);
 		Do("rclick R4");
 		Assert.All(Enumerable.Range(40, 10), n => Assert.Equal(string.Empty, Chips(n.ToString())));
-		Assert.Equal(start, Balance);
+		Assert.Equal(start, Balance());
 
 		// A column, then double.
 		Do("click C7");
@@ -230,19 +158,19 @@ public class ABTests : ClientTest
 		Do("click doubleUpBtn");
 		Assert.All(Enumerable.Range(0, 10), n => Assert.Equal("20", Chips(n + "7")));
 		Assert.Equal("200", InPlay);
-		Assert.Equal(start - 200, Balance);
+		Assert.Equal(start - 200, Balance());
 
 		// Five random double seats take the place of the double seats held.
 		Do("click random5");
 		Assert.Equal(5, Enumerable.Range(0, 100).Count(n => Chips(n.ToString("D2")) == "10"));
 		Assert.Equal(0, Enumerable.Range(0, 100).Count(n => Chips(n.ToString("D2")) == "20"));
 		Assert.Equal("50", InPlay);
-		Assert.Equal(start - 50, Balance);
+		Assert.Equal(start - 50, Balance());
 
 		Do("click clearBtn");
 		Assert.Equal(0, Enumerable.Range(0, 100).Count(n => Chips(n.ToString("D2")) != string.Empty));
 		Assert.Equal("0", InPlay);
-		Assert.Equal(start, Balance);
+		Assert.Equal(start, Balance());
 
 		// Repeat puts the saved bet back on the board.
 		Bet("B2", "30");
@@ -251,7 +179,7 @@ public class ABTests : ClientTest
 		Do("click rebetBtn");
 		Assert.Equal("30", Chips("B2"));
 		Assert.Equal("30", InPlay);
-		Assert.Equal(start - 60, Balance);
+		Assert.Equal(start - 60, Balance());
 
 		// With a mouse, a seat click places the selected chip.
 		UIManager.Instance.inputType = InputType.Mouse;
@@ -261,14 +189,14 @@ public class ABTests : ClientTest
 		Assert.Equal("10", Chips("55"));
 		Assert.Equal("40", InPlay);
 		Do("click clearBtn");
-		Assert.Equal(start - 30, Balance);
+		Assert.Equal(start - 30, Balance());
 	}
 
 	[Fact]
 	public void BetsOverTheBalanceOrTheLimitShowTheirMessages()
 	{
 		EnterFreshRound("bob", "bob123");
-		Assert.Equal(0, Balance);
+		Assert.Equal(0, Balance());
 		Do("click chip10");
 		Do("click R1");
 		Assert.Equal(Constants.NOT_ENOUGH_POINTS, Status);
@@ -282,7 +210,7 @@ public class ABTests : ClientTest
 
 		Restart();
 		EnterFreshRound("carol", "carol123");
-		int start = Balance;
+		int start = Balance();
 		Bet("A2", "10001");
 		Assert.Equal(Constants.MAX_LIMIT_REACHED, Status);
 		Assert.Equal("1000", Chips("A2"));
@@ -294,24 +222,24 @@ public class ABTests : ClientTest
 		Assert.Equal(Constants.MAX_LIMIT_REACHED, Status);
 		Assert.Equal("10000", Chips("B2"));
 		Assert.Equal("2000", Chips("A2"));
-		Assert.Equal(start - 12000, Balance);
+		Assert.Equal(start - 12000, Balance());
 		Do("click clearBtn");
-		Assert.Equal(start, Balance);
+		Assert.Equal(start, Balance());
 	}
 
 	[Fact]
 	public void BetPrintsItsTicketWithBarcodeUnlessPrintingIsOffWhichIsRemembered()
 	{
 		EnterFreshRound();
-		int start = Balance;
+		int start = Balance();
 		Bet("A5", "10");
 		Bet("23", "20");
 		DateTime since = DateTime.Now;
 		int ticket = SaveBet();
-		Assert.Equal(start - 30, Balance);
+		Assert.Equal(start - 30, Balance());
 		Assert.Equal("0", InPlay);
 		Assert.Equal(string.Empty, Chips("A5"));
-		string pdf = WaitForPrint(since, 20, "GAME NAME : DOUBLE CHANCE", "Ticket ID: " + ticket, "Total Point : 30", "A5", "23");
+		string pdf = WaitForPrint(since, "GAME NAME : DOUBLE CHANCE", "Ticket ID: " + ticket, "Total Point : 30", "A5", "23").Pdf;
 		Assert.Equal(ticket.ToString(), Barcode(pdf));
 
 		Do("click printCheckBox");
@@ -319,7 +247,7 @@ public class ABTests : ClientTest
 		Bet("B1", "10");
 		since = DateTime.Now;
 		int second = SaveBet();
-		Assert.Equal(start - 40, Balance);
+		Assert.Equal(start - 40, Balance());
 		Engine.RunFor(3);
 		Assert.Null(PrintedSince(since, "Ticket ID: " + second));
 
@@ -333,7 +261,7 @@ public class ABTests : ClientTest
 	public void TicketsAreCancelledInTheirRoundThenClaimedByIdScanOrAllAndReprinted()
 	{
 		EnterFreshRound();
-		int start = Balance;
+		int start = Balance();
 		for (int i = 0; i < 10; i++)
 		{
 			Bet("A" + i, "10");
@@ -344,7 +272,7 @@ public class ABTests : ClientTest
 			Do("click rebetBtn");
 			tickets.Add(SaveBet());
 		}
-		Assert.Equal(start - 400, Balance);
+		Assert.Equal(start - 400, Balance());
 
 		// Cancel the last one while its round runs: refunded, and its cancel ticket printed.
 		Do("click infoBtn");
@@ -354,8 +282,8 @@ public class ABTests : ClientTest
 		DateTime since = DateTime.Now;
 		Do("click cancelButtonGH");
 		WaitUntil(() => Status == Constants.TICKET_CANCELED, 5, "the cancel");
-		Assert.Equal(start - 300, Balance);
-		WaitForPrint(since, 20, "CANCEL TICKET", "GAME NAME : DOUBLE CHANCE", "TICKET ID: " + tickets[3], "Total Point : 100");
+		Assert.Equal(start - 300, Balance());
+		WaitForPrint(since, "CANCEL TICKET", "GAME NAME : DOUBLE CHANCE", "TICKET ID: " + tickets[3], "Total Point : 100");
 
 		// Once the round is over, a cancel of its tickets is refused without asking the server.
 		string round = GameController.Instance.spinID;
@@ -378,42 +306,42 @@ public class ABTests : ClientTest
 		Assert.Null(GameObject.Find(unclaimed + tickets[3]));
 
 		// By id typed in the claim popup.
-		int balance = Balance;
+		int balance = Balance();
 		since = DateTime.Now;
 		Do("type ticketID " + tickets[0]);
 		Do("click claimBtn");
-		WaitUntil(() => Balance == balance + won, 5, "the typed claim");
+		WaitUntil(() => Balance() == balance + won, 5, "the typed claim");
 		Assert.Equal(Constants.TICKET_CLAIMED, Status);
-		WaitForPrint(since, 20, "CLAIM TICKET", "TICKET ID: " + tickets[0], "CLAIM POINTS : " + prize);
+		WaitForPrint(since, "CLAIM TICKET", "TICKET ID: " + tickets[0], "CLAIM POINTS : " + prize);
 
 		// Claimed once only.
 		Do("type ticketID " + tickets[0]);
 		Do("click claimBtn");
 		WaitUntil(() => Status == Constants.INVALID_CLAIM, 5, "the refused claim");
-		Assert.Equal(balance + won, Balance);
+		Assert.Equal(balance + won, Balance());
 
 		// By id scanned into the claim popup.
 		since = DateTime.Now;
 		Do("scan " + tickets[1]);
 		Do("click claimBtn");
-		WaitUntil(() => Balance == balance + 2 * won, 5, "the scanned claim");
-		WaitForPrint(since, 20, "CLAIM TICKET", "TICKET ID: " + tickets[1], "CLAIM POINTS : " + prize);
+		WaitUntil(() => Balance() == balance + 2 * won, 5, "the scanned claim");
+		WaitForPrint(since, "CLAIM TICKET", "TICKET ID: " + tickets[1], "CLAIM POINTS : " + prize);
 
 		// All of today's.
 		Do("click historyBtn");
 		WaitUntil(() => Find<Button>("allClaimButtonGH").interactable, 5, "a pending ticket");
 		since = DateTime.Now;
 		Do("click allClaimButtonGH");
-		WaitUntil(() => Balance == balance + 3 * won, 5, "the claim of all");
+		WaitUntil(() => Balance() == balance + 3 * won, 5, "the claim of all");
 		Assert.Equal(Constants.ALL_TICKETS_CLAIMED, Status);
-		WaitForPrint(since, 20, "CLAIM TICKET", "TICKET ID: " + tickets[2], "CLAIM POINTS : " + prize);
+		WaitForPrint(since, "CLAIM TICKET", "TICKET ID: " + tickets[2], "CLAIM POINTS : " + prize);
 		WaitUntil(() => TextAt(row + tickets[2] + "/ClaimTxt") == "DONE", 5, "the history's refresh");
 
 		// Reprint from the history.
 		Do("click " + row + tickets[0]);
 		since = DateTime.Now;
 		Do("click printBtn");
-		string pdf = WaitForPrint(since, 20, "*DUPLICATE COPY*", "Ticket ID: " + tickets[0], "Total Point : 100");
+		string pdf = WaitForPrint(since, "*DUPLICATE COPY*", "Ticket ID: " + tickets[0], "Total Point : 100").Pdf;
 		Assert.Equal(tickets[0].ToString(), Barcode(pdf));
 	}
 

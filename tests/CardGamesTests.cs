@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Aptitude;
 using Sfs2X.Entities.Data;
 using UnityEngine;
@@ -12,33 +9,16 @@ using Xunit;
 
 /// <summary>Lucky card (SC1; GameSC, 16 cards "00"-"33", rank then suit) and 52 smart cards (FC1; GameFC,
 /// suit digit then rank 0-12).</summary>
-public class CardGamesTests : ClientTest, IDisposable
+public class CardGamesTests : ClientTest
 {
 	public CardGamesTests(ServerFixture server) : base(server) { }
 
-	void IDisposable.Dispose()
-	{
-		if (watcher != null) watcher.Dispose();
-		Dispose();
-	}
-
-	readonly List<KeyValuePair<string, ISFSObject>> answers = new List<KeyValuePair<string, ISFSObject>>();
-	readonly DateTime started = DateTime.Now;
 	string room;
 
 	void Enter(string room, string user, string password)
 	{
 		this.room = room;
-		Login(user, password);
-		SFSConnect.Instance.onExtensionResponse += (cmd, data) => answers.Add(new KeyValuePair<string, ISFSObject>(cmd, data));
-		Do("click " + room);
-		WaitAnswer("init");
-	}
-
-	ISFSObject WaitAnswer(string cmd, int count = 1, float seconds = 25)
-	{
-		Until(() => answers.Count(a => a.Key == cmd) >= count, seconds, cmd);
-		return answers.Where(a => a.Key == cmd).ElementAt(count - 1).Value;
+		EnterRoomRecordingAnswers(room, user, password);
 	}
 
 	bool SC { get { return room == "SC1"; } }
@@ -50,7 +30,6 @@ public class CardGamesTests : ClientTest, IDisposable
 	string Msg() { return (SC ? Sc.instructionPanel : Fc.instructionPanel).msgTxt.text; }
 	SC1.WheelController_SC Wheel { get { return SC ? Sc.wheelController : (SC1.WheelController_SC)Fc.wheelController; } }
 	GameObject Blocker { get { return SC ? Sc.buttonBlocker : Fc.buttonBlocker; } }
-	static int Balance() { return int.Parse(TextAt("balChipTxt")); }
 	int InPlay() { return int.Parse(TextAt(G + "/inplayTxt")); }
 	int Timer() { return int.Parse(TextAt(G + "/timerTxt")); }
 	int On(string seat) { int chips; return Game.seatBetDict.TryGetValue(seat, out chips) ? chips : 0; }
@@ -68,16 +47,10 @@ public class CardGamesTests : ClientTest, IDisposable
 		}
 	}
 
-	static string Marked(long id, string mark)
-	{
-		string s = id.ToString();
-		return s.Substring(0, s.Length / 2) + mark + s.Substring(s.Length / 2);
-	}
-
 	/// <summary>Waits until betting is open with at least the given seconds left (else for the next round).</summary>
 	void WaitForBetting(int seconds = 8)
 	{
-		Until(() => !Blocker.activeSelf && Timer() >= seconds, 25, "betting with " + seconds + " s left");
+		WaitUntil(() => !Blocker.activeSelf && Timer() >= seconds, 25, "betting with " + seconds + " s left");
 	}
 
 	void Type(string seat, int chips)
@@ -100,89 +73,9 @@ public class CardGamesTests : ClientTest, IDisposable
 
 	long SendBet()
 	{
-		int count = answers.Count(a => a.Key == "bet_saved");
-		Do("click betBtn");
-		long id = WaitAnswer("bet_saved", count + 1).GetLong("ticket_id");
+		long id = DoAndWaitAnswer("click betBtn", "bet_saved", 25).GetLong("ticket_id");
 		Assert.NotEqual(0, id);
 		return id;
-	}
-
-	/// <summary>Waits for a ticket printed to the PDF printer since the test began that holds every text
-	/// (whitespace folded to single spaces); returns the text and the list of its images.</summary>
-	string WaitPrint(params string[] texts)
-	{
-		string found = null;
-		try
-		{
-			Until(() => (found = prints.FirstOrDefault(t => texts.All(t.Contains))) != null, 20, "a print with " + string.Join(" | ", texts));
-		}
-		catch (TimeoutException e)
-		{
-			throw new TimeoutException("PRINTS SEEN:\n" + string.Join("\n", prints) + "\n" + e.Message);
-		}
-		return found;
-	}
-
-	/// <summary>Runs frames until the condition holds, reading each PDF the printer writes as it comes (the
-	/// printer writes every job to the same file).</summary>
-	void Until(Func<bool> condition, float seconds, string what)
-	{
-		WaitUntil(() => { ScanPrints(); return condition(); }, seconds, what);
-	}
-
-	readonly List<string> prints = new List<string>();
-	readonly HashSet<string> read = new HashSet<string>();
-	readonly System.Collections.Concurrent.ConcurrentQueue<byte[]> written = new System.Collections.Concurrent.ConcurrentQueue<byte[]>();
-	FileSystemWatcher watcher;
-
-	/// <summary>Copies each PDF as soon as the printer writes it (it writes every job to the same file),
-	/// and reads the copies' text and images.</summary>
-	void ScanPrints()
-	{
-		string dir = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
-		if (watcher == null && Directory.Exists(dir))
-		{
-			watcher = new FileSystemWatcher(dir, "*.pdf");
-			FileSystemEventHandler copy = (sender, e) =>
-			{
-				for (int i = 0; i < 20; i++)
-				{
-					try
-					{
-						written.Enqueue(File.ReadAllBytes(e.FullPath));
-						return;
-					}
-					catch (IOException)
-					{
-						System.Threading.Thread.Sleep(10);
-					}
-				}
-			};
-			watcher.Created += copy;
-			watcher.Changed += copy;
-			watcher.EnableRaisingEvents = true;
-			foreach (FileInfo f in new DirectoryInfo(dir).GetFiles("*.pdf"))
-			{
-				if (f.LastWriteTime >= started.AddSeconds(-1)) written.Enqueue(File.ReadAllBytes(f.FullName));
-			}
-		}
-		byte[] pdf;
-		while (written.TryDequeue(out pdf))
-		{
-			if (pdf.Length == 0 || !read.Add(Convert.ToBase64String(System.Security.Cryptography.MD5.Create().ComputeHash(pdf)))) continue;
-			string file = Path.GetTempFileName();
-			File.WriteAllBytes(file, pdf);
-			prints.Add(Regex.Replace(Run("pdftotext", "\"" + file + "\" -"), @"\s+", " ") + "\n" + Run("pdfimages", "-list \"" + file + "\""));
-			File.Delete(file);
-		}
-	}
-
-	static string Run(string exe, string args)
-	{
-		var p = Process.Start(new ProcessStartInfo(exe, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
-		string output = p.StandardOutput.ReadToEnd();
-		p.WaitForExit();
-		return output;
 	}
 
 	[Theory]
@@ -208,13 +101,13 @@ public class CardGamesTests : ClientTest, IDisposable
 
 			Do("click autoClaimCheckBox");
 			Assert.True(WaitAnswer("auto_claim").GetBool("auto_claim"));
-			Until(() => Msg() == Constants.LAST_CHANCE, 10, "last chance");
+			WaitUntil(() => Msg() == Constants.LAST_CHANCE, 10, "last chance");
 			Assert.Equal(15, Timer());
 
 			BetEveryCard();
 			int before = Balance() + Game.inplay;
 			long ticket = SendBet();
-			Until(() => Msg() == Constants.NO_MORE_PLAY, 15, "no more play");
+			WaitUntil(() => Msg() == Constants.NO_MORE_PLAY, 15, "no more play");
 			Assert.Equal(4, Timer());
 			Assert.True(Blocker.activeSelf);
 			Assert.False(Interactable("clearBtn") || Interactable("doubleBtn") || Interactable("repeatBtn") || Interactable("infoBtn"));
@@ -224,7 +117,7 @@ public class CardGamesTests : ClientTest, IDisposable
 			string card = lucky.GetText("tc");
 			int win = lucky.GetInt("win");
 			Assert.Equal(10 * (SC ? 15 : 50) * lucky.GetInt("psv"), win);
-			Until(() => Msg() == Constants.YOU_WIN, 8, "the result");
+			WaitUntil(() => Msg() == Constants.YOU_WIN, 8, "the result");
 			Assert.Equal("00", TextAt(G + "/timerTxt"));
 			int slot = int.Parse(card.Substring(0, 1)) * (Seats.Count / 4) + int.Parse(card.Substring(1));
 			Quaternion at = Wheel.wheel.localRotation, expected = Quaternion.Euler(0f, 0f, slot * 360f / Seats.Count);
@@ -246,10 +139,10 @@ public class CardGamesTests : ClientTest, IDisposable
 			Assert.StartsWith(card + (lucky.GetInt("psv") > 1 ? " " + lucky.GetInt("psv") + "X" : "") + "  " + lucky.GetSFSArray("lucky_nos").GetSFSObject(0).GetText("time"),
 				TextAt(G + "/scoreCard/historyTxt"));
 			// Auto claim on: the round's claimed ticket prints.
-			WaitPrint("CLAIM TICKET", "TICKET ID: " + ticket, "CLAIM POINTS : " + win);
+			WaitForPrint("CLAIM TICKET", "TICKET ID: " + ticket, "CLAIM POINTS : " + win);
 
 			ISFSObject reset = WaitAnswer("reset");
-			Until(() => Msg() == Constants.PLACE_YOUR_CHIPS, 5, "the next round");
+			WaitUntil(() => Msg() == Constants.PLACE_YOUR_CHIPS, 5, "the next round");
 			Assert.Equal(reset.GetInt("spin_no") + Mark, TextAt(G + "/roomIDTxt"));
 			Assert.Equal(reset.GetText("next_spin"), TextAt(G + "/drawTime"));
 			Assert.Equal(Marked(reset.GetLong("game_id"), Mark), GameController.Instance.spinID);
@@ -369,9 +262,9 @@ public class CardGamesTests : ClientTest, IDisposable
 		Assert.Equal(3500, Balance());
 
 		// Chips never sent with Bet go back to the balance when the next round starts.
-		int resets = answers.Count(x => x.Key == "reset");
+		int resets = AnswerCount("reset");
 		WaitAnswer("reset", resets + 1);
-		Until(() => Msg() == Constants.PLACE_YOUR_CHIPS, 5, "the next round");
+		WaitUntil(() => Msg() == Constants.PLACE_YOUR_CHIPS, 5, "the next round");
 		Assert.Equal(start, Balance());
 		Assert.Equal(0, InPlay());
 		Assert.Empty(Game.seatBetDict);
@@ -397,8 +290,8 @@ public class CardGamesTests : ClientTest, IDisposable
 		Assert.True(Interactable("repeatBtn"));
 
 		string gameId = Marked(saved.GetSFSObject("bet_data").GetInt("game_id"), Mark);
-		string print = WaitPrint("GAME NAME : " + (SC ? "LUCKY CARD" : "52 SMART CARDS"), "Ticket ID: " + id, "Game ID : " + gameId,
-			"Total Point : 150", "Item point Item point", (SC ? "AH" : "HA") + " 120", (SC ? "KC" : "CK") + " 30", Marked(id, Mark) + " **Ticket not for sale**");
+		string print = WaitForPrint("GAME NAME : " + (SC ? "LUCKY CARD" : "52 SMART CARDS"), "Ticket ID: " + id, "Game ID : " + gameId,
+			"Total Point : 150", "Item point Item point", (SC ? "AH" : "HA") + " 120", (SC ? "KC" : "CK") + " 30", Marked(id, Mark) + " **Ticket not for sale**").Text;
 		Assert.Contains(" image ", print);
 
 		Do("click repeatBtn");
@@ -418,17 +311,17 @@ public class CardGamesTests : ClientTest, IDisposable
 		Enter("FC1", "demo", "demo");
 		string panel = G + "/infoPanel/", history = panel + "historyTab/gameHistoryCont/Viewport/Content/";
 		WaitForBetting();
-		int draws = answers.Count(x => x.Key == "lucky"), resets = answers.Count(x => x.Key == "reset");
+		int draws = AnswerCount("lucky"), resets = AnswerCount("reset");
 		BetEveryCard();
 		long ticket = SendBet();
 		string round = GameController.Instance.spinID;
 		ISFSObject lucky = WaitAnswer("lucky", draws + 1);
 		WaitAnswer("reset", resets + 1);
-		Until(() => Interactable("infoBtn"), 5, "the info button");
+		WaitUntil(() => Interactable("infoBtn"), 5, "the info button");
 		Do("click infoBtn");
 
 		// History: the drawn ticket with the FC-marked round id, its win pending.
-		Until(() => GameObject.Find(history + ticket) != null, 10, "the ticket in the history");
+		WaitUntil(() => GameObject.Find(history + ticket) != null, 10, "the ticket in the history");
 		int win = 10 * 50 * lucky.GetInt("psv");
 		Assert.Equal(round, TextAt(history + ticket + "/GameIdTxt"));
 		Assert.Equal("520", TextAt(history + ticket + "/BetTxt"));
@@ -442,9 +335,9 @@ public class CardGamesTests : ClientTest, IDisposable
 			Do("click " + panel + "historyTab/" + calendar + "/_calendarPanel/Grid/Item15");
 		}
 		Do("click " + panel + "historyTab/historyViewBtn");
-		Until(() => GameObject.Find(history + ticket) == null && Info.historyViewBtn.interactable, 10, "no ticket last month");
+		WaitUntil(() => GameObject.Find(history + ticket) == null && Info.historyViewBtn.interactable, 10, "no ticket last month");
 		Info.hisPageControl.increaseBtn.onClick.Invoke();
-		Until(() => Info.historyViewBtn.interactable, 10, "the history page");
+		WaitUntil(() => Info.historyViewBtn.interactable, 10, "the history page");
 		Assert.Null(GameObject.Find(history + ticket));
 
 		// Results: the draw's card, suit then rank, and its bonus; the page turns on FC1's results.
@@ -452,18 +345,18 @@ public class CardGamesTests : ClientTest, IDisposable
 		string card = lucky.GetText("tc");
 		string name = "HSDC"[card[0] - '0'] + new[] { "A", "2", "3", "4", "5", "6", "7", "8", "9", "10", "J", "Q", "K" }[int.Parse(card.Substring(1))];
 		string results = panel + "ResultTab/resultCont/Viewport/Content/0R/Result/";
-		Until(() => GameObject.Find(results + "Image") != null && Info.resultViewBtn.interactable, 10, "the results");
+		WaitUntil(() => GameObject.Find(results + "Image") != null && Info.resultViewBtn.interactable, 10, "the results");
 		Assert.Equal(name, Find<Image>(results + "Image").sprite.name);
 		Assert.Equal("-" + (lucky.GetInt("psv") > 1 ? lucky.GetInt("psv").ToString() : "") + "K", TextAt(results + "Text"));
 		Info.resPageControl.increaseBtn.onClick.Invoke();
-		Until(() => Info.resultViewBtn.interactable && GameObject.Find(results + "Image") != null, 10, "the results page");
+		WaitUntil(() => Info.resultViewBtn.interactable && GameObject.Find(results + "Image") != null, 10, "the results page");
 		Assert.Equal(name, Find<Image>(results + "Image").sprite.name);
 
 		// Unclaimed lists the ticket; the report counts its play and win.
 		Do("click " + panel + "unclaimedBtn");
-		Until(() => GameObject.Find(panel + "unclaimTab/unclaimedCont/Viewport/Content/" + ticket) != null, 10, "the unclaimed ticket");
+		WaitUntil(() => GameObject.Find(panel + "unclaimTab/unclaimedCont/Viewport/Content/" + ticket) != null, 10, "the unclaimed ticket");
 		Do("click " + panel + "reportBtn");
-		Until(() => TextAt(panel + "reportPanel/userName") == "demo", 10, "the report");
+		WaitUntil(() => TextAt(panel + "reportPanel/userName") == "demo", 10, "the report");
 		Assert.True(double.Parse(TextAt(panel + "reportPanel/bet")) >= 520);
 		Assert.True(double.Parse(TextAt(panel + "reportPanel/unclaim")) >= win);
 	}
@@ -472,7 +365,7 @@ public class CardGamesTests : ClientTest, IDisposable
 	void PickTicket(long id, string claim)
 	{
 		string row = "gameHistoryCont/Viewport/Content/" + id;
-		Until(() => GameObject.Find(row) != null && TextAt(row + "/ClaimTxt") == claim, 10, "ticket " + id + " listed as '" + claim + "'");
+		WaitUntil(() => GameObject.Find(row) != null && TextAt(row + "/ClaimTxt") == claim, 10, "ticket " + id + " listed as '" + claim + "'");
 		Do("click " + row);
 	}
 
@@ -484,7 +377,7 @@ public class CardGamesTests : ClientTest, IDisposable
 		Enter(game, "alice", "alice123");
 		Assert.False(WaitAnswer("init").GetBool("auto_claim"));
 		WaitForBetting(10);
-		int draws = answers.Count(x => x.Key == "lucky"), resets = answers.Count(x => x.Key == "reset");
+		int draws = AnswerCount("lucky"), resets = AnswerCount("reset");
 		int start = Balance();
 		BetEveryCard();
 		long first = SendBet();
@@ -505,7 +398,7 @@ public class CardGamesTests : ClientTest, IDisposable
 		WaitAnswer("delete");
 		Assert.Equal(Constants.TICKET_CANCELED, Msg());
 		Assert.Equal(start - 3 * stake, Balance());
-		WaitPrint("CANCEL TICKET", "TICKET ID: " + cancelled, "Total Point : 70");
+		WaitForPrint("CANCEL TICKET", "TICKET ID: " + cancelled, "Total Point : 70");
 		Do("click infoPanel/closeBtn");
 
 		// After the draw, in the next round: claim one from the history, one by its id, the last with claim all.
@@ -513,16 +406,16 @@ public class CardGamesTests : ClientTest, IDisposable
 		int win = 10 * (SC ? 15 : 50) * lucky.GetInt("psv");
 		Assert.Equal(start - 3 * stake, Balance());
 		WaitAnswer("reset", resets + 1);
-		Until(() => Interactable("infoBtn"), 5, "the info button");
+		WaitUntil(() => Interactable("infoBtn"), 5, "the info button");
 		Do("click infoBtn");
 		PickTicket(first, "PENDING");
 		Do("click historyTab/reprintBtn");
-		WaitPrint("Ticket ID: " + first, "*DUPLICATE COPY*", "Total Point : " + stake);
+		WaitForPrint("Ticket ID: " + first, "*DUPLICATE COPY*", "Total Point : " + stake);
 		Do("click claimButtonGH");
 		WaitAnswer("claim_ticket");
 		Assert.Equal(Constants.TICKET_CLAIMED, Msg());
 		Assert.Equal(start - 3 * stake + win, Balance());
-		WaitPrint("CLAIM TICKET", "TICKET ID: " + first, "CLAIM POINTS : " + win);
+		WaitForPrint("CLAIM TICKET", "TICKET ID: " + first, "CLAIM POINTS : " + win);
 
 		Do("type ticketID " + second);
 		Do("click claimBtn");
@@ -539,6 +432,6 @@ public class CardGamesTests : ClientTest, IDisposable
 		WaitAnswer("claim_today_tickets");
 		Assert.Equal(Constants.ALL_TICKETS_CLAIMED, Msg());
 		Assert.Equal(start - 3 * stake + 3 * win, Balance());
-		WaitPrint("CLAIM TICKET", "TICKET ID: " + third, "CLAIM POINTS : " + win);
+		WaitForPrint("CLAIM TICKET", "TICKET ID: " + third, "CLAIM POINTS : " + win);
 	}
 }

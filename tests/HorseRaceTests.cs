@@ -1,10 +1,5 @@
 using System;
-using System.Collections.Generic;
-using System.Diagnostics;
-using System.Drawing;
-using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Aptitude;
 using Sfs2X.Entities.Data;
 using UnityEngine;
@@ -17,14 +12,10 @@ public class HorseRaceTests : ClientTest
 	public HorseRaceTests(ServerFixture server) : base(server) { }
 
 	const string G = "GameTez/";
-	readonly DateTime started = DateTime.Now;
-	readonly List<KeyValuePair<string, ISFSObject>> answers = new List<KeyValuePair<string, ISFSObject>>();
 
 	static GameTez Game { get { return UIManager.Instance.game.GetComponent<GameTez>(); } }
 
 	static string Msg() { return TextAt(G + "statusMsgTxt"); }
-
-	static int Balance() { return int.Parse(TextAt("balChipTxt")); }
 
 	static int InPlay() { return int.Parse(TextAt(G + "inplayTxt")); }
 
@@ -32,23 +23,10 @@ public class HorseRaceTests : ClientTest
 
 	static string Seat(int seat) { return TextAt(G + "bettingSection/" + seat + "/valueTxt"); }
 
-	static string Marked(long id) { string s = id.ToString(); return s.Substring(0, s.Length / 2) + "TZ" + s.Substring(s.Length / 2); }
-
 	void Enter(string user = "demo", string password = "demo")
 	{
-		Login(user, password);
-		SFSConnect.Instance.onExtensionResponse += (cmd, data) => answers.Add(new KeyValuePair<string, ISFSObject>(cmd, data));
-		Do("click HR1");
-		WaitAnswer("init");
+		EnterRoomRecordingAnswers("HR1", user, password);
 	}
-
-	ISFSObject WaitAnswer(string cmd, int count = 1, float seconds = 20)
-	{
-		WaitUntil(() => answers.Count(a => a.Key == cmd) >= count, seconds, cmd);
-		return answers.Where(a => a.Key == cmd).ElementAt(count - 1).Value;
-	}
-
-	int Count(string cmd) { return answers.Count(a => a.Key == cmd); }
 
 	/// <summary>Waits for betting open with at least the given seconds left.</summary>
 	static void WaitForBetting(int seconds = 8)
@@ -64,69 +42,22 @@ public class HorseRaceTests : ClientTest
 
 	long SendBet()
 	{
-		int saved = Count("bet_saved");
-		Do("click " + G + "betBtn");
-		long id = WaitAnswer("bet_saved", saved + 1, 5).GetLong("ticket_id");
+		long id = DoAndWaitAnswer("click " + G + "betBtn", "bet_saved").GetLong("ticket_id");
 		Assert.NotEqual(0, id);
 		return id;
-	}
-
-	/// <summary>Waits for a PDF printed since the test began that holds every text (whitespace folded);
-	/// returns a copy of it (the printer names its files by title, so a later print may replace it).</summary>
-	string WaitForTicket(params string[] texts)
-	{
-		string copy = Path.Combine(Path.GetTempPath(), "hr-" + Guid.NewGuid().ToString("N") + ".pdf");
-		var poll = Stopwatch.StartNew();
-		WaitUntil(() =>
-		{
-			if (poll.ElapsedMilliseconds < 300) return false;
-			poll.Restart();
-			string dir = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
-			foreach (FileInfo f in Directory.Exists(dir) ? new DirectoryInfo(dir).GetFiles("*.pdf") : new FileInfo[0])
-			{
-				if (f.LastWriteTime < started) continue;
-				File.Copy(f.FullName, copy, true);
-				if (texts.All(Regex.Replace(Run("pdftotext", "\"" + copy + "\" -"), @"\s+", " ").Contains)) return true;
-			}
-			return false;
-		}, 20, "a ticket with " + string.Join(" | ", texts));
-		return copy;
-	}
-
-	static string Run(string exe, string args)
-	{
-		var p = Process.Start(new ProcessStartInfo(exe, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
-		string output = p.StandardOutput.ReadToEnd();
-		p.WaitForExit();
-		return output;
-	}
-
-	/// <summary>The Code 128 barcode of the image printed on the ticket.</summary>
-	static string ReadBarcode(string pdf)
-	{
-		string prefix = Path.Combine(Path.GetTempPath(), "hr-" + Guid.NewGuid().ToString("N"));
-		Run("pdfimages", "-png \"" + pdf + "\" \"" + prefix + "\"");
-		string png = prefix + "-000.png";
-		using (var image = new Bitmap(png))
-		{
-			var reader = new ZXing.BarcodeReader { Options = { PossibleFormats = new[] { ZXing.BarcodeFormat.CODE_128 } } };
-			ZXing.Result result = reader.Decode(image);
-			File.Delete(png);
-			return result == null ? null : result.Text;
-		}
 	}
 
 	[Fact]
 	public void EnteringHR1FromTheLobbyStartsTheHorseRace()
 	{
 		Enter();
-		ISFSObject init = answers.First(a => a.Key == "init").Value;
+		ISFSObject init = Answers.First(a => a.Key == "init").Value;
 		Assert.Equal(UIManager.GameType.TEZ1, UIManager.Instance.gameType);
 		Assert.Equal("HORSE RACE TIMER", TextAt("GameNameTxt"));
 		Assert.Same(UIManager.Instance.game, GameObject.Find("GameTezCanvas/GameTez"));
 		Assert.Equal(init.GetInt("balance").ToString(), TextAt("balChipTxt"));
 		Assert.Equal(init.GetInt("spin_no") + "TZ", TextAt(G + "roomIDTxt"));
-		Assert.Equal(Marked(init.GetLong("game_id")), GameController.Instance.spinID);
+		Assert.Equal(Marked(init.GetLong("game_id"), "TZ"), GameController.Instance.spinID);
 		// Each seat knows its horse by its name; the horses carry the list's entries in order.
 		Assert.Equal(Enumerable.Range(0, 10).Select(i => i.ToString()), Game.betButton.Select(b => b.seat));
 		Assert.Equal(Game.horselist, Game.trackSection.horses.Select(h => h.horseData));
@@ -170,7 +101,7 @@ public class HorseRaceTests : ClientTest
 	{
 		string last = Result(0);
 		Assert.False(Game.prevSpinPanel.gameObject.activeSelf);
-		Assert.Equal(Marked(reset.GetLong("game_id")), GameController.Instance.spinID);
+		Assert.Equal(Marked(reset.GetLong("game_id"), "TZ"), GameController.Instance.spinID);
 		for (int i = 0; i < 10; i++)
 		{
 			Type(i, 10);
@@ -224,7 +155,7 @@ public class HorseRaceTests : ClientTest
 		Type(8, 20);
 		int balance = Balance() + InPlay();
 		long ticket = SendBet();
-		ISFSObject saved = answers.Last(a => a.Key == "bet_saved").Value;
+		ISFSObject saved = Answers.Last(a => a.Key == "bet_saved").Value;
 		ISFSArray seats = saved.GetSFSObject("bet_data").GetSFSArray("seats");
 		Assert.Equal(new[] { "3:50", "8:20" }, Enumerable.Range(0, seats.Count).Select(i => seats.GetSFSObject(i).GetText("seat") + ":" + seats.GetSFSObject(i).GetFloat("chips")).OrderBy(x => x));
 		Assert.Equal(Constants.TICKET_SAVED + ticket, Msg());
@@ -233,9 +164,9 @@ public class HorseRaceTests : ClientTest
 		Assert.Equal("", Seat(3));
 
 		string id = ticket.ToString();
-		string pdf = WaitForTicket("GAME NAME : HORSE RACE", "Ticket ID: " + id, "Game ID : " + Marked(saved.GetSFSObject("bet_data").GetInt("game_id")),
-			"Total Point : 70", id.Substring(0, id.Length / 2) + "TZ" + id.Substring(id.Length / 2));
-		Assert.Equal(id, ReadBarcode(pdf));
+		string pdf = WaitForPrint("GAME NAME : HORSE RACE", "Ticket ID: " + id, "Game ID : " + Marked(saved.GetSFSObject("bet_data").GetInt("game_id"), "TZ"),
+			"Total Point : 70", Marked(ticket, "TZ")).Pdf;
+		Assert.Equal(id, Barcode(pdf));
 	}
 
 	[Fact]
@@ -337,22 +268,10 @@ public class HorseRaceTests : ClientTest
 		Assert.False(Find<Button>(G + "betBtn").interactable);
 	}
 
-	/// <summary>Everything the program logs meanwhile, the text of each ticket it prints among it.</summary>
-	sealed class Log : TextWriter
-	{
-		readonly TextWriter console = Console.Out;
-		readonly System.Text.StringBuilder text = new System.Text.StringBuilder();
-		public Log() { Console.SetOut(this); }
-		public override System.Text.Encoding Encoding { get { return console.Encoding; } }
-		public override void Write(char value) { lock (text) text.Append(value); console.Write(value); }
-		public override string ToString() { lock (text) return text.ToString(); }
-		protected override void Dispose(bool disposing) { Console.SetOut(console); }
-	}
-
 	[Fact]
 	public void TicketsAreCancelledInTheirRoundReprintedAndClaimedByIdAndAll()
 	{
-		using (Log log = new Log())
+		using (ProgramLog log = new ProgramLog())
 		{
 			Enter();
 			const string panel = G + "infoPanel/", history = panel + "historyTab/", rows = history + "gameHistoryCont/Viewport/Content/";
@@ -381,7 +300,7 @@ public class HorseRaceTests : ClientTest
 
 			// The race: both tickets win; the winnings wait for a claim, refused while the round is the current one.
 			Do("click " + panel + "closeBtn");
-			ISFSObject lucky = WaitAnswer("lucky", Count("lucky") + 1);
+			ISFSObject lucky = WaitAnswer("lucky", AnswerCount("lucky") + 1);
 			int win = 90 * lucky.GetInt("psv");
 			Do("type claimPopup/ticketID " + byId);
 			Do("click claimPopup/claimBtn");
@@ -434,8 +353,8 @@ public class HorseRaceTests : ClientTest
 		// A ticket on every horse: it wins, and waits unclaimed.
 		for (int i = 0; i < 10; i++) Type(i, 10);
 		long ticket = SendBet();
-		int game = answers.Last(a => a.Key == "bet_saved").Value.GetSFSObject("bet_data").GetInt("game_id");
-		ISFSObject lucky = WaitAnswer("lucky", Count("lucky") + 1);
+		int game = Answers.Last(a => a.Key == "bet_saved").Value.GetSFSObject("bet_data").GetInt("game_id");
+		ISFSObject lucky = WaitAnswer("lucky", AnswerCount("lucky") + 1);
 		string horse = lucky.GetText("tc");
 		int psv = lucky.GetInt("psv");
 		WaitUntil(() => Msg() == Constants.PLACE_YOUR_CHIPS, 8, "the next round");
@@ -444,7 +363,7 @@ public class HorseRaceTests : ClientTest
 		Do("click " + panel + "historyBtn");
 		string row = panel + "historyTab/gameHistoryCont/Viewport/Content/" + ticket + "/";
 		WaitUntil(() => GameObject.Find(row + "TicketID") != null, 5, "the history");
-		Assert.Equal(Marked(game), TextAt(row + "GameIdTxt"));
+		Assert.Equal(Marked(game, "TZ"), TextAt(row + "GameIdTxt"));
 		Assert.Equal("100", TextAt(row + "BetTxt"));
 		Assert.Equal((90 * psv).ToString(), TextAt(row + "WonTxt"));
 		Assert.Equal("PENDING", TextAt(row + "ClaimTxt"));

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Aptitude;
 using UnityEngine;
@@ -21,8 +20,6 @@ public class InfoPanelTests : ClientTest
 	InfoPanel Info { get { return UIManager.Instance.infoPanel.GetComponent<InfoPanel>(); } }
 
 	string Status { get { return TextAt(game + "/" + status); } }
-
-	int Balance { get { return int.Parse(TextAt("balChipTxt")); } }
 
 	static Transform RowsOf(string list) { return GameObject.Find(list + Rows).transform; }
 
@@ -72,18 +69,11 @@ public class InfoPanelTests : ClientTest
 	/// <summary>Runs the action with the program's log (Debug.Log) captured.</summary>
 	static string Logged(Action action)
 	{
-		TextWriter out0 = Console.Out;
-		var log = new StringWriter();
-		Console.SetOut(log);
-		try
+		using (ProgramLog log = new ProgramLog())
 		{
 			action();
+			return log.ToString();
 		}
-		finally
-		{
-			Console.SetOut(out0);
-		}
-		return log.ToString();
 	}
 
 	[Fact]
@@ -137,7 +127,7 @@ public class InfoPanelTests : ClientTest
 		Assert.False(Info.cancelButton_UC_GH.interactable);
 
 		// A cancel of a drawn ticket is refused on the spot: nothing goes to the server.
-		int before = Balance;
+		int before = Balance();
 		string log = Logged(() =>
 		{
 			Info.cancelButton_UC_GH.onClick.Invoke();
@@ -146,7 +136,7 @@ public class InfoPanelTests : ClientTest
 			WaitUntil(() => Status == Constants.TICKET_CLAIMED, 10, "claim");
 		});
 		Assert.DoesNotContain("cmd - delete", log);
-		Assert.Equal(before + win, Balance);
+		Assert.Equal(before + win, Balance());
 	}
 
 	[Fact]
@@ -159,7 +149,7 @@ public class InfoPanelTests : ClientTest
 		double played = double.Parse(TextAt(Panel + "reportPanel/bet"));
 		Do("click " + Panel + "closeBtn");
 
-		int before = Balance;
+		int before = Balance();
 		string ticket = BetAllRows();
 		OpenInfo();
 		Do("click " + Panel + "reportBtn");
@@ -174,7 +164,7 @@ public class InfoPanelTests : ClientTest
 
 		Do("click " + History + "cancelButtonGH");
 		WaitUntil(() => Status == Constants.TICKET_CANCELED, 10, "cancel");
-		Assert.Equal(before, Balance);
+		Assert.Equal(before, Balance());
 		WaitUntil(() => RowNamed(History + "gameHistory", ticket) == null, 10, "cancelled row gone");
 		Do("click " + Panel + "reportBtn");
 		WaitUntil(() => double.Parse(TextAt(Panel + "reportPanel/bet")) == played, 10, "report without the cancelled ticket");
@@ -238,9 +228,9 @@ public class InfoPanelTests : ClientTest
 		Assert.Equal("PENDING", row.Find("ClaimTxt").GetComponent<Text>().text);
 		Assert.True(Info.allClaimButton_UC_GH.interactable);
 		int wins = RowsOf(Unclaimed + "unclaimed").Cast<Transform>().Sum(r => int.Parse(r.Find("WonTxt").GetComponent<Text>().text));
-		int before = Balance;
+		int before = Balance();
 		Do("click " + Unclaimed + "allClaimButton_UC_GH");
 		WaitUntil(() => Status == Constants.ALL_TICKETS_CLAIMED, 10, "claim all");
-		Assert.Equal(before + wins, Balance);
+		Assert.Equal(before + wins, Balance());
 	}
 }

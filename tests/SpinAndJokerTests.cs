@@ -1,8 +1,5 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text;
 using Aptitude;
 using Sfs2X.Entities.Data;
 using UnityEngine;
@@ -14,63 +11,19 @@ public class SpinAndJokerTests : ClientTest
 {
 	public SpinAndJokerTests(ServerFixture server) : base(server) { }
 
-	readonly List<KeyValuePair<string, ISFSObject>> answers = new List<KeyValuePair<string, ISFSObject>>();
-
-	void Record()
-	{
-		SFSConnect.Instance.onExtensionResponse += (cmd, data) => answers.Add(new KeyValuePair<string, ISFSObject>(cmd, data));
-	}
-
-	int Count(string cmd) { return answers.Count(a => a.Key == cmd); }
-
-	ISFSObject WaitAnswer(string cmd, int count, float seconds = 25)
-	{
-		WaitUntil(() => Count(cmd) >= count, seconds, cmd);
-		return answers.Where(a => a.Key == cmd).ElementAt(count - 1).Value;
-	}
-
-	/// <summary>Does the action and waits for the answer it brings.</summary>
-	ISFSObject Answer(string cmd, string action)
-	{
-		int n = Count(cmd);
-		Do(action);
-		return WaitAnswer(cmd, n + 1, 5);
-	}
-
-	static int Balance() { return int.Parse(TextAt("balChipTxt")); }
-
 	/// <summary>Waits for a round with at least that many seconds left on the game's clock.</summary>
 	static void WaitForBetting(string game, int seconds)
 	{
 		WaitUntil(() => int.Parse(TextAt(game + "/txtTimer")) >= seconds, 25, "a round with " + seconds + " s to bet");
 	}
 
-	static string Marked(string id, string marker) { return id.Substring(0, id.Length / 2) + marker + id.Substring(id.Length / 2); }
-
-	/// <summary>What the program writes (the printed tickets are logged as they are sent to the printer).</summary>
-	sealed class Log : TextWriter
-	{
-		readonly TextWriter inner = Console.Out;
-		readonly StringBuilder text = new StringBuilder();
-		public Log() { Console.SetOut(this); }
-		public override Encoding Encoding { get { return inner.Encoding; } }
-		public override void Write(char c) { lock (text) text.Append(c); inner.Write(c); }
-		public override void Write(string s) { lock (text) text.Append(s); inner.Write(s); }
-		public override void WriteLine(string s) { Write(s + "\n"); }
-		public string Take() { lock (text) { string s = text.ToString(); text.Clear(); return s; } }
-		protected override void Dispose(bool disposing) { Console.SetOut(inner); }
-	}
-
 	[Fact]
 	public void SpinToWinRandomBetPrintsTicketTurnsWheelShowsWinThenClaimsById()
 	{
 		const string g = "GameS2WPrint";
-		Login();
-		Record();
-		using (Log log = new Log())
+		using (ProgramLog log = new ProgramLog())
 		{
-			Do("click STW1");
-			WaitAnswer("init", 1);
+			EnterRoomRecordingAnswers("STW1");
 			Assert.Equal("SPIN2WIN", TextAt("GameNameTxt"));
 			GameSpinPrint game = UIManager.Instance.game.GetComponent<GameSpinPrint>();
 			GameObject inner = game.wheel.centerWheel.transform.GetChild(0).gameObject;
@@ -86,7 +39,7 @@ public class SpinAndJokerTests : ClientTest
 			Assert.Equal(before - 500, Balance());
 
 			log.Take();
-			string id = Answer("bet_saved", "click betBtn").GetLong("ticket_id").ToString();
+			string id = DoAndWaitAnswer("click betBtn", "bet_saved").GetLong("ticket_id").ToString();
 			Assert.Equal(Constants.TICKET_SAVED + id, TextAt(g + "/txtMsg"));
 			Assert.Equal("0", TextAt(g + "/txtInPlay"));
 			Assert.Empty(game.seatBetDict);
@@ -99,10 +52,10 @@ public class SpinAndJokerTests : ClientTest
 			{
 				Assert.Matches(@"(?<!\d)" + n + @" +50 ", ticket);
 			}
-			Assert.Contains(Marked(id, "SW") + "\n", ticket);
+			Assert.Contains(Marked(long.Parse(id), "SW") + "\n", ticket);
 
 			// No more play, the wheel turns, then the number, the win and its dialog.
-			int draws = Count("lucky"), resets = Count("reset");
+			int draws = AnswerCount("lucky"), resets = AnswerCount("reset");
 			WaitUntil(() => TextAt(g + "/txtMsg") == Constants.NO_MORE_PLAY, 15, "no more play");
 			ISFSObject lucky = WaitAnswer("lucky", draws + 1, 10);
 			int win = 450 * lucky.GetInt("psv");
@@ -117,7 +70,7 @@ public class SpinAndJokerTests : ClientTest
 
 			// The next round: its id, and betting open once the result has shown.
 			ISFSObject reset = WaitAnswer("reset", resets + 1, 10);
-			Assert.Equal(Marked(reset.GetInt("spin_no").ToString(), "SW"), TextAt(g + "/txtRoomID"));
+			Assert.Equal(Marked(reset.GetInt("spin_no"), "SW"), TextAt(g + "/txtRoomID"));
 			Do("click random4");
 			Assert.Equal(4, game.seatBetDict.Count);
 			Do("click clearBtn");
@@ -126,10 +79,10 @@ public class SpinAndJokerTests : ClientTest
 			// The winning ticket claimed by its id, once only.
 			int beforeClaim = Balance();
 			Do("type ticketID " + id);
-			Answer("claim_ticket", "click claimBtn");
+			DoAndWaitAnswer("click claimBtn", "claim_ticket");
 			Assert.Equal(Constants.TICKET_CLAIMED, TextAt(g + "/txtMsg"));
 			Assert.Equal(beforeClaim + win, Balance());
-			Assert.Equal(0, Answer("claim_ticket", "click claimBtn").GetLong("ticket_id"));
+			Assert.Equal(0, DoAndWaitAnswer("click claimBtn", "claim_ticket").GetLong("ticket_id"));
 			Assert.Equal(Constants.INVALID_CLAIM, TextAt(g + "/txtMsg"));
 			Assert.Equal(beforeClaim + win, Balance());
 		}
@@ -192,12 +145,9 @@ public class SpinAndJokerTests : ClientTest
 	public void JokerBetsOnSeatsGroupsAndTypedAmountsPrintsCardTicketCancelsReprintsAndClaimsAll()
 	{
 		const string g = "GameJJ";
-		Login("alice", "alice123");
-		Record();
-		using (Log log = new Log())
+		using (ProgramLog log = new ProgramLog())
 		{
-			Do("click JJ1");
-			WaitAnswer("init", 1);
+			EnterRoomRecordingAnswers("JJ1", "alice", "alice123");
 			Assert.Equal("JEETO JOKER", TextAt("GameNameTxt"));
 			GameJoker game = UIManager.Instance.game.GetComponent<GameJoker>();
 			Func<string, string> chip = seat => TextAt(g + "/cards/" + seat + "/chip/value");
@@ -247,7 +197,7 @@ public class SpinAndJokerTests : ClientTest
 
 			// Bet: the ticket in the card layout with its marked id; then Repeat puts the same bets back for a second ticket.
 			log.Take();
-			string kept = Answer("bet_saved", "click betBtn").GetLong("ticket_id").ToString();
+			string kept = DoAndWaitAnswer("click betBtn", "bet_saved").GetLong("ticket_id").ToString();
 			Assert.Equal("Your bet has been Accepted", TextAt(g + "/txtMsg"));
 			Assert.Equal(before - 190, Balance());
 			string ticket = log.Take();
@@ -258,12 +208,12 @@ public class SpinAndJokerTests : ClientTest
 			{
 				Assert.Matches(Card(seat) + " +10 ", ticket);
 			}
-			Assert.Contains(Marked(kept, "JJ") + "\n", ticket);
+			Assert.Contains(Marked(long.Parse(kept), "JJ") + "\n", ticket);
 			Assert.True(game.repeatBtn.gameObject.activeSelf && game.repeatBtn.interactable);
 			Do("click repeatBtn");
 			Assert.Equal(80, game.seatBetDict["03"]);
 			Assert.Equal("190", TextAt(g + "/txtInPlay"));
-			string cancelled = Answer("bet_saved", "click betBtn").GetLong("ticket_id").ToString();
+			string cancelled = DoAndWaitAnswer("click betBtn", "bet_saved").GetLong("ticket_id").ToString();
 			Assert.Equal(before - 380, Balance());
 
 			// From the history: the second ticket cancelled (refunded, cancel slip printed), the first reprinted.
@@ -271,7 +221,7 @@ public class SpinAndJokerTests : ClientTest
 			WaitForHistoryRow(game, cancelled);
 			log.Take();
 			Do("click " + cancelled);
-			Answer("delete", "click cancelButtonGH");
+			DoAndWaitAnswer("click cancelButtonGH", "delete");
 			Assert.Equal(Constants.TICKET_CANCELED, TextAt(g + "/txtMsg"));
 			Assert.Equal(before - 190, Balance());
 			Assert.Contains("CANCEL TICKET", log.Take());
@@ -284,7 +234,7 @@ public class SpinAndJokerTests : ClientTest
 			Assert.Matches(@"JC +80 ", ticket);
 
 			// The draw: the card shows in Result and on its seat.
-			ISFSObject lucky = WaitAnswer("lucky", Count("lucky") + 1, 15);
+			ISFSObject lucky = WaitAnswer("lucky", AnswerCount("lucky") + 1, 15);
 			string card = lucky.GetText("tc");
 			int win = (card == "03" ? 80 : 10) * 11 * lucky.GetInt("psv");
 			Assert.Equal(win, lucky.GetInt("win"));
@@ -299,7 +249,7 @@ public class SpinAndJokerTests : ClientTest
 			Do("click infoBtn");
 			WaitForHistoryRow(game, kept);
 			int beforeClaim = Balance();
-			Answer("claim_today_tickets", "click allClaimGH");
+			DoAndWaitAnswer("click allClaimGH", "claim_today_tickets");
 			Assert.Equal(Constants.ALL_TICKETS_CLAIMED, TextAt(g + "/txtMsg"));
 			Assert.Equal(beforeClaim + win, Balance());
 		}

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Aptitude;
 using Assets.Scripts.Unity_Scripts.GameLC1.Scripts;
@@ -14,40 +13,22 @@ public class TimerGamesTests : ClientTest
 {
 	public TimerGamesTests(ServerFixture server) : base(server) { }
 
-	readonly List<KeyValuePair<string, ISFSObject>> answers = new List<KeyValuePair<string, ISFSObject>>();
-
-	void Record()
-	{
-		SFSConnect.Instance.onExtensionResponse += (cmd, data) => answers.Add(new KeyValuePair<string, ISFSObject>(cmd, data));
-	}
-
-	ISFSObject WaitAnswer(string cmd, int count = 1, float seconds = 20)
-	{
-		WaitUntil(() => answers.Count(a => a.Key == cmd) >= count, seconds, cmd);
-		return answers.Where(a => a.Key == cmd).ElementAt(count - 1).Value;
-	}
-
 	static string Game(string room) { return room == "LC12_1" ? "GameLC12_1" : "Game90"; }
 
 	static string Msg(string room) { return TextAt(Game(room) + "/txtMsg"); }
-
-	static int Balance() { return int.Parse(TextAt("balChipTxt")); }
 
 	[Theory]
 	[InlineData("TC1", "TRIPLE CHANCE TIMER")]
 	[InlineData("LC12_1", "DHAS KA DHAM")]
 	public void RoundCountsDownShowsTheResultAndHistoryThenResets(string room, string gameName)
 	{
-		Login();
-		Record();
-		Do("click " + room);
-		WaitAnswer("init");
+		EnterRoomRecordingAnswers(room);
 		string g = Game(room);
 		Assert.Equal(gameName, TextAt("GameNameTxt"));
 
 		// The countdown runs to "No More Play", then the result shows once the clock reaches zero.
 		WaitUntil(() => Msg(room) == "Place your chips", 20, "place your chips");
-		int draws = answers.Count(a => a.Key == "lucky");
+		int draws = AnswerCount("lucky");
 		WaitUntil(() => Msg(room) == "No More Play", 20, "no more play");
 		string timer = TextAt(g + "/txtTimer");
 		WaitUntil(() => TextAt(g + "/txtTimer") != timer, 3, "the clock to tick");
@@ -74,12 +55,11 @@ public class TimerGamesTests : ClientTest
 		Assert.Equal(time, TextAt(g + "/history/spinTime0"));
 
 		// The next round: a fresh clock, the new round's id marked with the game's code.
-		ISFSObject reset = WaitAnswer("reset", answers.Count(a => a.Key == "reset") + 1);
+		ISFSObject reset = WaitAnswer("reset", AnswerCount("reset") + 1);
 		WaitUntil(() => Msg(room) == "Place your chips", 3, "place your chips");
 		Assert.InRange(int.Parse(TextAt(g + "/txtTimer")), ServerFixture.RoundSeconds - 1, ServerFixture.RoundSeconds);
-		string id = reset.GetLong("game_id").ToString();
 		string marker = room == "LC12_1" ? "LC" : "TC";
-		Assert.Equal(id.Substring(0, id.Length / 2) + marker + id.Substring(id.Length / 2), GameController.Instance.spinID);
+		Assert.Equal(Marked(reset.GetLong("game_id"), marker), GameController.Instance.spinID);
 		Assert.Equal(reset.GetText("next_spin"), TextAt(g + "/nextSpin"));
 		Assert.True(Find<Button>(g + "/infoBtn").interactable);
 	}
@@ -87,7 +67,7 @@ public class TimerGamesTests : ClientTest
 	/// <summary>Places a ticket for the user as the server would hold one: the rooms have no bet board.</summary>
 	long Bet(IEnumerable<string> seats, int chips)
 	{
-		int saved = answers.Count(a => a.Key == "bet_saved");
+		int saved = AnswerCount("bet_saved");
 		SFSArray bets = new SFSArray();
 		foreach (string seat in seats)
 		{
@@ -105,29 +85,14 @@ public class TimerGamesTests : ClientTest
 		return id;
 	}
 
-	/// <summary>Everything the program logs meanwhile, the text of each ticket it prints among it.</summary>
-	sealed class Log : TextWriter
-	{
-		readonly TextWriter console = Console.Out;
-		readonly System.Text.StringBuilder text = new System.Text.StringBuilder();
-		public Log() { Console.SetOut(this); }
-		public override System.Text.Encoding Encoding { get { return console.Encoding; } }
-		public override void Write(char value) { lock (text) text.Append(value); console.Write(value); }
-		public override string ToString() { lock (text) return text.ToString(); }
-		protected override void Dispose(bool disposing) { Console.SetOut(console); }
-	}
-
 	[Theory]
 	[InlineData("TCC", 0, 10, 9)]
 	[InlineData("LC12_1", 1, 12, 11)]
 	public void TicketsAreCancelledReprintedAndClaimedByIdAndAll(string room, int first, int count, int prize)
 	{
-		using (Log log = new Log())
+		using (ProgramLog log = new ProgramLog())
 		{
-			Login();
-			Record();
-			Do("click " + room);
-			WaitAnswer("init");
+			EnterRoomRecordingAnswers(room);
 			string g = Game(room), panel = g + "/infoPanel/", history = panel + "historyTab/";
 			string rows = history + "gameHistoryCont/Viewport/Content/";
 			WaitUntil(() => Msg(room) == "Place your chips" && UIManager.Instance.gameTimeR >= 10, 25, "a fresh round");
@@ -165,7 +130,7 @@ public class TimerGamesTests : ClientTest
 			Assert.Equal(balance - 2 * count, Balance());
 
 			// The draw: both tickets win; the winnings wait for a claim.
-			ISFSObject lucky = WaitAnswer("lucky", answers.Count(a => a.Key == "lucky") + 1);
+			ISFSObject lucky = WaitAnswer("lucky", AnswerCount("lucky") + 1);
 			int win = prize * lucky.GetInt("psv");
 			WaitUntil(() => Msg(room) == "YOU WIN", 5, "the win");
 			Assert.Equal((2 * win).ToString(), TextAt(g + "/winTxt"));
