@@ -16,47 +16,6 @@ public static partial class Program
 			lc12 |= t.GetComponent<GameLC12>() != null;
 		}
 
-		// A list the panel fills: the container's child 0 holds the content (child 0) the rows go under.
-		System.Func<string, GameObject, GameObject> list = (name, under) =>
-		{
-			GameObject cont = Make(name, under);
-			Make("Content", Make("Viewport", cont));
-			return cont;
-		};
-		// A date picker: child 0 is the month panel (closed by its Start), then the button showing the date.
-		System.Func<string, GameObject, CalendarController> calendar = (name, under) =>
-		{
-			GameObject obj = Make(name, under);
-			CalendarController cal = obj.AddComponent<CalendarController>();
-			cal._calendarPanel = Make("_calendarPanel", obj);
-			cal._yearNumText = MakeText("_yearNumText", cal._calendarPanel);
-			cal._monthNumText = MakeText("_monthNumText", cal._calendarPanel);
-			MakeButton("YearPrev", cal._calendarPanel, cal.YearPrev);
-			MakeButton("YearNext", cal._calendarPanel, cal.YearNext);
-			MakeButton("MonthPrev", cal._calendarPanel, cal.MonthPrev);
-			MakeButton("MonthNext", cal._calendarPanel, cal.MonthNext);
-			GameObject grid = Make("Grid", cal._calendarPanel);
-			cal._item = Make("Item1", grid);
-			CalendarDateItem item = cal._item.AddComponent<CalendarDateItem>();
-			item._calendarInstance = cal;
-			cal._item.AddComponent<Image>();
-			cal._item.AddComponent<Button>().onClick.AddListener(item.OnDateItemClick);
-			MakeText("Text", cal._item);
-			Button dateBtn = Make("DateBtn", obj).AddComponent<Button>();
-			dateBtn.gameObject.AddComponent<Image>();
-			cal._currentDate = MakeText("_currentDate", dateBtn.gameObject);
-			dateBtn.onClick.AddListener(() => cal.ShowCalendar(cal._currentDate));
-			return cal;
-		};
-		System.Func<string, GameObject, PageControl> pager = (name, under) =>
-		{
-			PageControl page = Make(name, under).AddComponent<PageControl>();
-			page.decreaseBtn = Make("decreaseBtn", page.gameObject).AddComponent<Button>();
-			page.pageNumberTxt = MakeText("pageNumberTxt", page.gameObject);
-			page.increaseBtn = Make("increaseBtn", page.gameObject).AddComponent<Button>();
-			page.blocker = Make("blocker", page.gameObject);
-			return page;
-		};
 		System.Func<string, GameObject, UnityEngine.Events.UnityAction<bool>, Toggle> toggle = (name, under, changed) =>
 		{
 			Toggle t = Make(name, under).AddComponent<Toggle>();
@@ -80,17 +39,17 @@ public static partial class Program
 		panel.rulesTab = Make("rulesTab", root);
 
 		panel.payCheckTab = Make("payCheckTab", root);
-		panel.singlePaySlipCont = list("singlePaySlipCont", panel.payCheckTab);
-		panel.doublePaySlipCont = list("doublePaySlipCont", panel.payCheckTab);
-		panel.triplePaySlipCont = list("triplePaySlipCont", panel.payCheckTab);
+		panel.singlePaySlipCont = BuildList("singlePaySlipCont", panel.payCheckTab);
+		panel.doublePaySlipCont = BuildList("doublePaySlipCont", panel.payCheckTab);
+		panel.triplePaySlipCont = BuildList("triplePaySlipCont", panel.payCheckTab);
 
 		// History: dates, list, pager, ticket buttons, print toggles, bet details.
 		GameObject history = panel.historyTab = Make("historyTab", root);
-		panel.gameHistory0 = calendar("gameHistory0", history);
-		panel.gameHistory1 = calendar("gameHistory1", history);
+		panel.gameHistory0 = BuildCalendar("gameHistory0", history);
+		panel.gameHistory1 = BuildCalendar("gameHistory1", history);
 		panel.historyViewBtn = MakeButton("historyViewBtn", history, () => panel.viewResultPressed(true));
-		panel.gameHistoryCont = list("gameHistoryCont", history);
-		panel.hisPageControl = pager("hisPageControl", history);
+		panel.gameHistoryCont = BuildList("gameHistoryCont", history);
+		panel.hisPageControl = BuildPager("hisPageControl", history);
 		panel.gameHistoryLoadingPanel = Make("gameHistoryLoadingPanel", history);
 		panel.claimButtonGH = MakeButton("claimButtonGH", history, panel.ClaimTicket);
 		panel.cancelButtonGH = MakeButton("cancelButtonGH", history, panel.DeleteTicket);
@@ -101,17 +60,17 @@ public static partial class Program
 		panel.cancelPrintT = toggle("cancelPrintT", history, on => panel.CancelPrint());
 		panel.allHistory = toggle("allHistory", history, on => panel.AllHistory());
 		panel.betDetailsTab = Make("betDetailsTab", history);
-		panel.betDetailsConstant = list("betDetailsConstant", panel.betDetailsTab);
+		panel.betDetailsConstant = BuildList("betDetailsConstant", panel.betDetailsTab);
 		MakeButton("closeBtn", panel.betDetailsTab, () => panel.betDetailsTab.SetActive(false));
 		panel.betDetailsTab.SetActive(false);
 
 		// Unclaimed: the same, with its own dates and pager; its print toggles set the history ones.
 		GameObject unclaim = panel.unclaimTab = Make("unclaimTab", root);
-		panel.unclaimed0 = calendar("unclaimed0", unclaim);
-		panel.unclaimed1 = calendar("unclaimed1", unclaim);
+		panel.unclaimed0 = BuildCalendar("unclaimed0", unclaim);
+		panel.unclaimed1 = BuildCalendar("unclaimed1", unclaim);
 		panel.unclaimedViewButton = MakeButton("unclaimedViewButton", unclaim, panel.ViewUnclaimTicketPressed);
-		panel.unclaimedCont = list("unclaimedCont", unclaim);
-		panel.unclaimPageControl = pager("unclaimPageControl", unclaim);
+		panel.unclaimedCont = BuildList("unclaimedCont", unclaim);
+		panel.unclaimPageControl = BuildPager("unclaimPageControl", unclaim);
 		panel.unclaimedLoadingPanel = Make("unclaimedLoadingPanel", unclaim);
 		panel.claimButton_UC_GH = MakeButton("claimButton_UC_GH", unclaim, panel.ClaimTicket);
 		panel.cancelButton_UC_GH = MakeButton("cancelButton_UC_GH", unclaim, panel.DeleteTicket);
@@ -122,15 +81,15 @@ public static partial class Program
 		panel.unclaimCancelPrintT = toggle("unclaimCancelPrintT", unclaim, on => panel.cancelPrintT.isOn = on);
 		panel.unclaimAllHistory = Make("unclaimAllHistory", unclaim).AddComponent<Toggle>();
 		panel.betDetailsTabUC = Make("betDetailsTabUC", unclaim);
-		panel.betDetailsConstantUC = list("betDetailsConstantUC", panel.betDetailsTabUC);
+		panel.betDetailsConstantUC = BuildList("betDetailsConstantUC", panel.betDetailsTabUC);
 		MakeButton("closeBtn", panel.betDetailsTabUC, () => panel.betDetailsTabUC.SetActive(false));
 		panel.betDetailsTabUC.SetActive(false);
 
 		GameObject result = panel.ResultTab = Make("ResultTab", root);
-		panel.resultCalendar = calendar("resultCalendar", result);
+		panel.resultCalendar = BuildCalendar("resultCalendar", result);
 		panel.resultViewBtn = MakeButton("resultViewBtn", result, () => panel.viewResultPressed(false));
-		panel.resultCont = list("resultCont", result);
-		panel.resPageControl = pager("resPageControl", result);
+		panel.resultCont = BuildList("resultCont", result);
+		panel.resPageControl = BuildPager("resPageControl", result);
 		panel.resultLoadingPanel = Make("resultLoadingPanel", result);
 
 		panel.reportPanel = Make("reportPanel", root);
@@ -213,5 +172,49 @@ public static partial class Program
 		panel.resultImages = cards.ToArray();
 		panel.resultImagesFC = cardsFC.ToArray();
 		return panel;
+	}
+
+	/// <summary>A list a panel fills: the container's child 0 holds the content (child 0) the rows go under.</summary>
+	static GameObject BuildList(string name, GameObject under)
+	{
+		GameObject cont = Make(name, under);
+		Make("Content", Make("Viewport", cont));
+		return cont;
+	}
+
+	/// <summary>A date picker: child 0 is the month panel (closed by its Start), then the button showing the date.</summary>
+	static CalendarController BuildCalendar(string name, GameObject under)
+	{
+		GameObject obj = Make(name, under);
+		CalendarController cal = obj.AddComponent<CalendarController>();
+		cal._calendarPanel = Make("_calendarPanel", obj);
+		cal._yearNumText = MakeText("_yearNumText", cal._calendarPanel);
+		cal._monthNumText = MakeText("_monthNumText", cal._calendarPanel);
+		MakeButton("YearPrev", cal._calendarPanel, cal.YearPrev);
+		MakeButton("YearNext", cal._calendarPanel, cal.YearNext);
+		MakeButton("MonthPrev", cal._calendarPanel, cal.MonthPrev);
+		MakeButton("MonthNext", cal._calendarPanel, cal.MonthNext);
+		GameObject grid = Make("Grid", cal._calendarPanel);
+		cal._item = Make("Item1", grid);
+		CalendarDateItem item = cal._item.AddComponent<CalendarDateItem>();
+		item._calendarInstance = cal;
+		cal._item.AddComponent<Image>();
+		cal._item.AddComponent<Button>().onClick.AddListener(item.OnDateItemClick);
+		MakeText("Text", cal._item);
+		Button dateBtn = Make("DateBtn", obj).AddComponent<Button>();
+		dateBtn.gameObject.AddComponent<Image>();
+		cal._currentDate = MakeText("_currentDate", dateBtn.gameObject);
+		dateBtn.onClick.AddListener(() => cal.ShowCalendar(cal._currentDate));
+		return cal;
+	}
+
+	static PageControl BuildPager(string name, GameObject under)
+	{
+		PageControl page = Make(name, under).AddComponent<PageControl>();
+		page.decreaseBtn = Make("decreaseBtn", page.gameObject).AddComponent<Button>();
+		page.pageNumberTxt = MakeText("pageNumberTxt", page.gameObject);
+		page.increaseBtn = Make("increaseBtn", page.gameObject).AddComponent<Button>();
+		page.blocker = Make("blocker", page.gameObject);
+		return page;
 	}
 }

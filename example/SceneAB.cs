@@ -205,18 +205,18 @@ public static partial class Program
 		panel.rulesTab = Make("rulesTab", obj);
 
 		panel.payCheckTab = Make("payCheckTab", obj);
-		panel.singlePaySlipCont = ListAB("singlePaySlipCont", panel.payCheckTab);
-		panel.doublePaySlipCont = ListAB("doublePaySlipCont", panel.payCheckTab);
-		panel.triplePaySlipCont = ListAB("triplePaySlipCont", panel.payCheckTab);
+		panel.singlePaySlipCont = BuildList("singlePaySlipCont", panel.payCheckTab);
+		panel.doublePaySlipCont = BuildList("doublePaySlipCont", panel.payCheckTab);
+		panel.triplePaySlipCont = BuildList("triplePaySlipCont", panel.payCheckTab);
 
 		// History: dates, the list, its pager, and the ticket buttons.
 		GameObject tab = panel.historyTab = Make("historyTab", obj);
-		panel.gameHistory0 = CalendarAB("gameHistory0", tab);
-		panel.gameHistory1 = CalendarAB("gameHistory1", tab);
+		panel.gameHistory0 = BuildCalendar("gameHistory0", tab);
+		panel.gameHistory1 = BuildCalendar("gameHistory1", tab);
 		panel.historyViewBtn = MakeButton("historyViewBtn", tab, () => panel.viewResultPressed(true));
-		panel.gameHistoryCont = ListAB("gameHistoryCont", tab);
+		panel.gameHistoryCont = BuildList("gameHistoryCont", tab);
 		panel.gameHistoryloadingPanel = Make("gameHistoryloadingPanel", tab);
-		panel.hisPageControl = PagerAB("hisPageControl", tab);
+		panel.hisPageControl = BuildPager("hisPageControl", tab);
 		panel.claimButtonGH = MakeButton("claimButtonGH", tab, panel.ClaimTicket);
 		panel.cancelButtonGH = MakeButton("cancelButtonGH", tab, panel.DeleteTicket);
 		panel.allClaimButtonGH = MakeButton("allClaimButtonGH", tab, panel.AllClaimTicket);
@@ -230,34 +230,34 @@ public static partial class Program
 		panel.allHistory = Make("allHistory", tab).AddComponent<Toggle>();
 		panel.allHistory.onValueChanged.AddListener(on => panel.AllHistory());
 		panel.betDetailsTab = Make("betDetailsTab", tab);
-		panel.betDetailsConstant = ListAB("betDetailsConstant", panel.betDetailsTab);
+		panel.betDetailsConstant = BuildList("betDetailsConstant", panel.betDetailsTab);
 		MakeButton("closeDetails", panel.betDetailsTab, () => panel.betDetailsTab.SetActive(false));
 
 		tab = panel.unclaimTab = Make("unclaimTab", obj);
-		panel.unclaimed0 = CalendarAB("unclaimed0", tab);
-		panel.unclaimed1 = CalendarAB("unclaimed1", tab);
+		panel.unclaimed0 = BuildCalendar("unclaimed0", tab);
+		panel.unclaimed1 = BuildCalendar("unclaimed1", tab);
 		panel.unclaimedViewButton = MakeButton("unclaimedViewButton", tab, panel.ViewUnclaimTicketPressed);
-		panel.unclaimedCont = ListAB("unclaimedCont", tab);
+		panel.unclaimedCont = BuildList("unclaimedCont", tab);
 		panel.unclaimedLoadingPanel = Make("unclaimedLoadingPanel", tab);
-		panel.unclaimPageControl = PagerAB("unclaimPageControl", tab);
+		panel.unclaimPageControl = BuildPager("unclaimPageControl", tab);
 		panel.claimButton_UC_GH = MakeButton("claimButton_UC_GH", tab, panel.ClaimTicket);
 		panel.cancelButton_UC_GH = MakeButton("cancelButton_UC_GH", tab, panel.DeleteTicket);
 		panel.allClaimButton_UC_GH = MakeButton("allClaimButton_UC_GH", tab, panel.AllClaimTicket);
 		panel.detailsButton_UC_GH = MakeButton("detailsButton_UC_GH", tab, panel.DetailsPressedUC);
 		panel.betDetailsTabUC = Make("betDetailsTabUC", tab);
-		panel.betDetailsConstantUC = ListAB("betDetailsConstantUC", panel.betDetailsTabUC);
+		panel.betDetailsConstantUC = BuildList("betDetailsConstantUC", panel.betDetailsTabUC);
 		MakeButton("closeDetailsUC", panel.betDetailsTabUC, () => panel.betDetailsTabUC.SetActive(false));
 
 		tab = panel.resultTab = Make("resultTab", obj);
-		panel.resultCalendar = CalendarAB("resultCalendar", tab);
+		panel.resultCalendar = BuildCalendar("resultCalendar", tab);
 		panel.resultViewBtn = MakeButton("resultViewBtn", tab, () => panel.viewResultPressed(false));
-		panel.resultCont = ListAB("resultCont", tab);
+		panel.resultCont = BuildList("resultCont", tab);
 		panel.resultLoadingPanel = Make("resultLoadingPanel", tab);
-		panel.resPageControl = PagerAB("resPageControl", tab);
+		panel.resPageControl = BuildPager("resPageControl", tab);
 
 		tab = panel.reportPanel = Make("reportPanel", obj);
-		panel.reportCalender0 = CalendarAB("reportCalender0", tab);
-		panel.reportCalender1 = CalendarAB("reportCalender1", tab);
+		panel.reportCalender0 = BuildCalendar("reportCalender0", tab);
+		panel.reportCalender1 = BuildCalendar("reportCalender1", tab);
 		panel.reportViewBtn = MakeButton("reportViewBtn", tab, panel.OnViewReportPresed);
 		panel.reportPrintBtn = MakeButton("reportPrintBtn", tab, panel.PrintReport);
 		foreach (string name in new[] { "reportTimeTxt", "date", "userName", "bet", "win", "endPoint", "commi", "claim", "unclaim", "ntp", "ntpPer" })
@@ -273,46 +273,5 @@ public static partial class Program
 		button.gameObject.AddComponent<Animator>();
 		button.gameObject.AddComponent<InfoPanelBtnAB>();
 		return button;
-	}
-
-	/// <summary>A scrolled list: the rows go under child 0 / child 0.</summary>
-	static GameObject ListAB(string name, GameObject parent)
-	{
-		GameObject list = Make(name, parent);
-		Make("content", Make("viewport", list));
-		return list;
-	}
-
-	static PageControl PagerAB(string name, GameObject parent)
-	{
-		GameObject obj = Make(name, parent);
-		PageControl pager = obj.AddComponent<PageControl>();
-		pager.decreaseBtn = MakeButton("decreaseBtn", obj, () => { });
-		pager.increaseBtn = MakeButton("increaseBtn", obj, () => { });
-		pager.pageNumberTxt = MakeText("pageNumberTxt", obj);
-		pager.blocker = Make("blocker", obj);
-		return pager;
-	}
-
-	/// <summary>A date picker: its panel is child 0; "open" shows it, a day cell picks the date.</summary>
-	static CalendarController CalendarAB(string name, GameObject parent)
-	{
-		GameObject obj = Make(name, parent);
-		CalendarController calendar = obj.AddComponent<CalendarController>();
-		calendar._calendarPanel = Make("panel", obj);
-		calendar._yearNumText = MakeText("year", calendar._calendarPanel);
-		calendar._monthNumText = MakeText("month", calendar._calendarPanel);
-		MakeButton("yearPrev", calendar._calendarPanel, calendar.YearPrev);
-		MakeButton("yearNext", calendar._calendarPanel, calendar.YearNext);
-		MakeButton("monthPrev", calendar._calendarPanel, calendar.MonthPrev);
-		MakeButton("monthNext", calendar._calendarPanel, calendar.MonthNext);
-		calendar._item = Make("Item1", Make("days", calendar._calendarPanel));
-		CalendarDateItem day = calendar._item.AddComponent<CalendarDateItem>();
-		day._calendarInstance = calendar;
-		MakeText("day", calendar._item);
-		calendar._item.AddComponent<Button>().onClick.AddListener(day.OnDateItemClick);
-		calendar._currentDate = MakeText("currentDate", obj);
-		MakeButton("open", obj, () => calendar.ShowCalendar(calendar._currentDate));
-		return calendar;
 	}
 }

@@ -276,7 +276,7 @@ public class ABTests : ClientTest
 
 		// Cancel the last one while its round runs: refunded, and its cancel ticket printed.
 		Do("click infoBtn");
-		string row = "gameHistoryCont/viewport/content/";
+		string row = "gameHistoryCont/Viewport/Content/";
 		WaitUntil(() => GameObject.Find(row + tickets[3]) != null, 5, "the history");
 		Do("click " + row + tickets[3]);
 		DateTime since = DateTime.Now;
@@ -300,7 +300,7 @@ public class ABTests : ClientTest
 		string prize = (90 * Math.Max(1, Game.powerSpinValue)).ToString();
 		int won = int.Parse(prize);
 		Do("click unclaimedBtn");
-		string unclaimed = "unclaimedCont/viewport/content/";
+		string unclaimed = "unclaimedCont/Viewport/Content/";
 		WaitUntil(() => GameObject.Find(unclaimed + tickets[2]) != null, 5, "the unclaimed tickets");
 		Assert.All(tickets.Take(3), t => Assert.Equal(prize, TextAt(unclaimed + t + "/WonTxt")));
 		Assert.Null(GameObject.Find(unclaimed + tickets[3]));
@@ -359,13 +359,13 @@ public class ABTests : ClientTest
 		Bet("37", "40");
 
 		Do("click infoBtn");
-		string row = "gameHistoryCont/viewport/content/";
+		string row = "gameHistoryCont/Viewport/Content/";
 		WaitUntil(() => GameObject.Find(row + first) != null && GameObject.Find(row + second) != null, 5, "the history");
 
 		// The details of the older ticket are its own.
 		Do("click " + row + first);
 		Do("click detailsButtonGH");
-		string details = "betDetailsConstant/viewport/content/";
+		string details = "betDetailsConstant/Viewport/Content/";
 		Assert.Equal("7", TextAt(details + "A3D/chips"));
 		Assert.Equal("8", TextAt(details + "B7D/chips"));
 		Assert.Null(GameObject.Find(details + "37D"));
@@ -381,7 +381,7 @@ public class ABTests : ClientTest
 		PickDate("gameHistory1", DateTime.Today);
 		Do("click historyViewBtn");
 		WaitUntil(() => GameObject.Find(row + first) != null, 5, "today's history");
-		Assert.Equal(DateTime.Today.Day + "/" + DateTime.Today.Month + "/" + DateTime.Today.Year, TextAt("gameHistory0/currentDate"));
+		Assert.Equal(DateTime.Today.Day + "/" + DateTime.Today.Month + "/" + DateTime.Today.Year, TextAt("gameHistory0/DateBtn/_currentDate"));
 
 		// The pay slip of the board: andar and bahar at 9 times, double at 90.
 		Do("click paySlipBtn");
@@ -403,7 +403,7 @@ public class ABTests : ClientTest
 		Do("click unclaimedBtn");
 		WaitUntil(() => !panel.unclaimedLoadingPanel.activeSelf, 5, "the unclaimed tickets");
 		Assert.True(panel.unclaimTab.activeSelf);
-		Assert.Null(GameObject.Find("unclaimedCont/viewport/content/" + first));
+		Assert.Null(GameObject.Find("unclaimedCont/Viewport/Content/" + first));
 
 		Do("click reportBtn");
 		WaitUntil(() => Find<Button>("reportViewBtn").interactable, 5, "the report");
@@ -461,14 +461,14 @@ public class ABTests : ClientTest
 	/// <summary>Opens the calendar and clicks the day's cell, going back a month when the day is in the one before.</summary>
 	void PickDate(string calendar, DateTime day)
 	{
-		Do("click " + calendar + "/open");
+		Do("click " + calendar + "/DateBtn");
 		if (day.Month != DateTime.Today.Month)
 		{
-			Do("click " + calendar + "/panel/monthPrev");
+			Do("click " + calendar + "/_calendarPanel/MonthPrev");
 		}
 		CalendarController controller = Find<CalendarController>(calendar);
 		GameObject cell = controller._dateItems.First(d => d.activeSelf && d.GetComponentInChildren<Text>().text == day.Day.ToString());
-		Do("click " + calendar + "/panel/days/" + cell.name);
+		Do("click " + calendar + "/_calendarPanel/Grid/" + cell.name);
 	}
 
 	static string[] Slips(string container)
