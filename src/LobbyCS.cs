@@ -13,6 +13,7 @@ public class LobbyCS : MonoBehaviour
     {
         UIManager.Instance.RestLoginAndLobby(false, true);
         UIManager.Instance.EnableHeader(true);
+        UIManager.Instance.header.GetComponent<Header>().SwitchToLobby();
         UIManager.Instance.SwitchTab(true);
         bannerDialog.gameObject.SetActive(showBanner);
     }

@@ -690,6 +690,7 @@ public class UIManager : MonoBehaviour {
 			case GameType.FC1:
 			case GameType.TEZ1:
 				if (lobby) {
+					bulletinBoard.GetComponent<BulletinBoard> ().Enable (true);
 					SwapLobbyTabSprite (true);
 					SwapTCTabSprite (false);
 					EnablePasswordButton (true);
@@ -708,6 +709,7 @@ public class UIManager : MonoBehaviour {
 				break;
 			case GameType.LC12_1:
 				if (lobby) {
+					bulletinBoard.GetComponent<BulletinBoard> ().Enable (true);
 					SwapLobbyTabSprite (true);
 					SwapTCTabSprite (false);
 					EnablePasswordButton (true);

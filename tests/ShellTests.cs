@@ -20,12 +20,19 @@ public class ShellTests : ClientTest
 		Login("bob", "bob123");
 		WaitForScreen("usernameTxt \"Welcome, bob\"");
 		Assert.Contains("balChipTxt \"0\"", Screen());
+		// No game yet: the header's game tab is not there to click.
+		Assert.False(UIManager.Instance.tripleChanceTab.activeInHierarchy);
 	}
 
 	[Fact]
-	public void BulletinBoardShowsTheServersMessage()
+	public void BulletinBoardShowsTheServersMessageInTheLobbyAgainAfterAGame()
 	{
 		WaitForScreen("bulletinBoard/text \"Welcome! A draw every round");
+		Login();
+		CanvasGroup board = UIManager.Instance.bulletinBoard.GetComponent<CanvasGroup>();
+		Assert.Equal(1, board.alpha);
+		EnterAndCloseGame("SC1");
+		Assert.Equal(1, board.alpha);
 	}
 
 	[Fact]
@@ -111,6 +118,8 @@ public class ShellTests : ClientTest
 	public void PasswordChangeChecksItsFieldsAndShowsTheServersAnswer()
 	{
 		Login("carol", "carol123");
+		// The key button comes back with the lobby after a game.
+		EnterAndCloseGame("JJ1");
 		Do("click keyBtn");
 		Do("click ChangeButton");
 		Assert.Equal(Constants.PASSWORD_CHANGED_EMPTY, Alert());
@@ -141,9 +150,9 @@ public class ShellTests : ClientTest
 	}
 
 	[Fact]
-	public void LostConnectionShowsRetryPanelAndConnectsAgain()
+	public void LostConnectionInAGameShowsRetryPanelConnectsAgainAndTheGameCanBeEnteredAgain()
 	{
-		Login();
+		EnterRoom("AB1");
 		Server.Stop();
 		WaitUntil(() => UIManager.Instance.retryConPanel.activeSelf, 5, "retry panel");
 		Assert.True(UIManager.Instance.login.activeSelf);
@@ -151,6 +160,20 @@ public class ShellTests : ClientTest
 		WaitUntil(() => !UIManager.Instance.retryConPanel.activeSelf && Find<Button>("loginButton").interactable, 10, "reconnection");
 		Login();
 		Assert.True(UIManager.Instance.lobby.activeSelf);
+		EnterAndCloseGame("AB1");
+	}
+
+	/// <summary>Enters the room from the lobby, until its init has arrived and the game shows, and closes it again.</summary>
+	void EnterAndCloseGame(string room)
+	{
+		bool init = false;
+		Aptitude.SFSConnect.Instance.onExtensionResponse += (cmd, data) => init |= cmd == "init";
+		Do("click " + room);
+		WaitUntil(() => init && UIManager.Instance.game != null && !UIManager.Instance.frontPanel.activeSelf && !UIManager.Instance.gameLoader.activeSelf, 20, "init of " + room);
+		Assert.False(string.IsNullOrEmpty(UIManager.Instance.GameNameTxt.text));
+		WaitUntil(() => UIManager.Instance.header.GetComponent<Header>().closeGameBtn.interactable, 20, "close game of " + room);
+		Do("click closeGameBtn");
+		WaitUntil(() => UIManager.Instance.lobby.activeSelf && UIManager.Instance.game == null, 10, "lobby after " + room);
 	}
 
 	[Fact]
@@ -159,14 +182,7 @@ public class ShellTests : ClientTest
 		Login();
 		foreach (string room in new[] { "TC1", "TCC", "STW1", "JJ1", "SC1", "FC1", "AB1", "LC12_1", "HR1" })
 		{
-			bool init = false;
-			Aptitude.SFSConnect.Instance.onExtensionResponse += (cmd, data) => init |= cmd == "init";
-			Do("click " + room);
-			WaitUntil(() => init && UIManager.Instance.game != null && !UIManager.Instance.frontPanel.activeSelf, 20, "init of " + room);
-			Assert.False(string.IsNullOrEmpty(UIManager.Instance.GameNameTxt.text));
-			WaitUntil(() => UIManager.Instance.header.GetComponent<Header>().closeGameBtn.interactable, 20, "close game of " + room);
-			Do("click closeGameBtn");
-			WaitUntil(() => UIManager.Instance.lobby.activeSelf && UIManager.Instance.game == null, 10, "lobby after " + room);
+			EnterAndCloseGame(room);
 		}
 		Do("click exitBtn");
 		WaitUntil(() => UIManager.Instance.login.activeSelf, 10, "login after logout");

@@ -93,6 +93,7 @@ namespace Aptitude
                     UIManager.Instance.alertDialog.GetComponent<AlertDialog>().SetText(Constants.CONNECTION_ERROR);
                     UIManager.Instance.alertDialog.GetComponent<AlertDialog>().ButtonEnable(true, false);
                     UIManager.Instance.alertDialog.SetActive(true);
+                    UIManager.Instance.UnloadGameScene((UIManager.Instance.game != null) ? UIManager.Instance.game.name : string.Empty);
 
                 }
                 else
@@ -365,6 +366,7 @@ namespace Aptitude
 					UIManager.Instance.alertDialog.GetComponent<AlertDialog>().SetText(Constants.CONNECTION_ERROR);
 					UIManager.Instance.alertDialog.GetComponent<AlertDialog>().ButtonEnable(true, false);
 					UIManager.Instance.alertDialog.SetActive(true);
+					UIManager.Instance.UnloadGameScene((UIManager.Instance.game != null) ? UIManager.Instance.game.name : string.Empty);
 				        break;
 			    case "bonus":
 			        break;

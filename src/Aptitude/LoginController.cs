@@ -378,6 +378,7 @@ namespace Aptitude
             UIManager.Instance.RestLoginAndLobby(true, false);
             UIManager.Instance.frontPanel.SetActive(true);
             UIManager.Instance.retryConPanel.SetActive(true);
+            UIManager.Instance.UnloadGameScene((UIManager.Instance.game != null) ? UIManager.Instance.game.name : string.Empty);
         }
 
         /// <summary>
