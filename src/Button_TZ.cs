@@ -74,6 +74,19 @@ public class Button_TZ : MonoBehaviour, IPointerClickHandler
         }
     }
 
+    /// <summary>
+    /// The open field closes once no input field is selected, as GameAB's Update closes its seats'
+    /// fields, so a value set on the seat afterwards (Double, Repeat) is not taken as typed.
+    /// </summary>
+    void Update()
+    {
+        GameObject selected = EventSystem.current.currentSelectedGameObject;
+        if (inputField.gameObject.activeSelf && (selected == null || !selected.GetComponent<InputField>()))
+        {
+            DisableInputField();
+        }
+    }
+
     public void OnPointerClick(PointerEventData eventData)
     {
         if (eventData.button == PointerEventData.InputButton.Left)

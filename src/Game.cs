@@ -1,7 +1,5 @@
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Aptitude;
 
 /// <summary>
 /// The triple chance game (rooms TC1 and TCC, scene Game90): single seats "0"-"9", double "00"-"99",
@@ -74,56 +72,6 @@ public class Game : PrintGame
         Destroy(totalPlayInfoUI);
         Destroy(betSlotInfoRUI);
         Destroy(totalPlayInfoRUI);
-    }
-
-    /// <summary>
-    /// Places curChip on randomChip distinct seats of the section (1 single, 2 double, 3 triple),
-    /// replacing the chips already on that section, as GameAB's random bet does. Seats the balance
-    /// or the section's limit cannot take are left out and the shortfall is reported.
-    /// </summary>
-    public void RandBet(int section, int randomChip, Button button)
-    {
-        if (gameState != GameState.COUNTDOWN)
-            return;
-
-        AudioManager.Instance.PlayMusic(Music.BUTTON);
-        GameController gc = GameController.Instance;
-        List<string> slots = new List<string>(section == 1 ? gc.section1Slots : section == 2 ? gc.section2Slots : gc.section3Slots);
-        int limit = section == 1 ? gc.singleBetLimit : section == 2 ? gc.doubleBetLimit : gc.tripleBetLimit;
-
-        int refund = 0;
-        foreach (string seat in slots)
-        {
-            if (seatBetDict.ContainsKey(seat))
-            {
-                refund += seatBetDict[seat];
-                seatBetDict.Remove(seat);
-            }
-        }
-        gc.balance += refund;
-        inPlay -= refund;
-
-        int placed = 0;
-        for (int i = 0; i < randomChip && slots.Count > 0; i++)
-        {
-            int index = UnityEngine.Random.Range(0, slots.Count);
-            string seat = slots[index];
-            slots.RemoveAt(index);
-            if (curChip > 0 && curChip <= gc.balance && curChip <= limit)
-            {
-                seatBetDict[seat] = curChip;
-                gc.balance -= curChip;
-                inPlay += curChip;
-                placed++;
-            }
-        }
-
-        UpdateBalance(gc.balance);
-        UpdateInPlayChips(inPlay);
-        if (placed < randomChip)
-        {
-            UpdateStatusMsg(curChip > limit ? Constants.MAX_LIMIT_REACHED : Constants.NOT_ENOUGH_POINTS);
-        }
     }
 
     /// <summary>

@@ -422,12 +422,6 @@ public class GameJoker : PrintGame
         return seat.Length == 2 ? "JQK".Substring(int.Parse(seat.Substring(0, 1)), 1) + "HSDC".Substring(int.Parse(seat.Substring(1, 1)), 1) : seat;
     }
 
-    protected override void SetSeat(string seat, int chips)
-    {
-        base.SetSeat(seat, chips);
-        UpdateChipsOnSeat(seat, chips);
-    }
-
     protected override string SavedMsg(string ticketID)
     {
         return ticketID == "0" ? Constants.BET_NOT_ACCEPTED : Constants.BET_ACCEPTED;

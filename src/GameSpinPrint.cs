@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Aptitude;
 
 /// <summary>
 /// The spin-to-win table (STW1): single seats "0"-"9" filled by the random bet buttons with the
@@ -59,82 +58,6 @@ public class GameSpinPrint : PrintGame
     }
 
     /// <summary>
-    /// Places the selected chip on randomChip seats of the section drawn at random, replacing the
-    /// bets already on that section. Seats are taken while the balance (with the refunded bets)
-    /// covers them; the button is only the one pressed.
-    /// </summary>
-    public void RandBet(int section, int randomChip, Button button)
-    {
-        AudioManager.Instance.PlayMusic(Music.BUTTON);
-        if (gameState != GameState.COUNTDOWN)
-        {
-            return;
-        }
-
-        GameController gc = GameController.Instance;
-        List<string> slots = new List<string>(section == 2 ? gc.section2Slots : section == 3 ? gc.section3Slots : gc.section1Slots);
-
-        int prevBet = 0;
-        foreach (string seat in slots)
-        {
-            if (seatBetDict.ContainsKey(seat)) prevBet += seatBetDict[seat];
-        }
-
-        if (curChip > gc.balance + prevBet)
-        {
-            UpdateStatusMsg(Constants.NOT_ENOUGH_POINTS);
-            return;
-        }
-
-        foreach (string seat in slots)
-        {
-            seatBetDict.Remove(seat);
-        }
-        gc.balance += prevBet;
-        inPlay -= prevBet;
-
-        bool partial = false;
-        bool maxLimit = false;
-        for (int i = 0; i < randomChip && slots.Count > 0; i++)
-        {
-            string seat = slots[UnityEngine.Random.Range(0, slots.Count)];
-            slots.Remove(seat);
-            if (curChip > gc.balance)
-            {
-                partial = true;
-                break;
-            }
-            if (curChip > BetLimit(seat))
-            {
-                maxLimit = true;
-                continue;
-            }
-            seatBetDict[seat] = curChip;
-            gc.balance -= curChip;
-            inPlay += curChip;
-        }
-
-        UpdateBalance(gc.balance);
-        UpdateInPlayChips(inPlay);
-        EnableBetButtons(seatBetDict.Count > 0);
-
-        if (partial)
-        {
-            UpdateStatusMsg(Constants.NOT_ENOUGH_POINTS);
-        }
-        else if (maxLimit)
-        {
-            UpdateStatusMsg(Constants.MAX_LIMIT_REACHED);
-        }
-    }
-
-    void EnableBetButtons(bool enable)
-    {
-        EnablePlayButton(ButtonType.REMOVE, enable);
-        EnablePlayButton(ButtonType.BET, enable);
-    }
-
-    /// <summary>
     /// Sends the bets, then drops them from the table without refunding: the chips now belong to
     /// the ticket that bet_saved reports.
     /// </summary>
@@ -148,12 +71,6 @@ public class GameSpinPrint : PrintGame
     {
         base.Clear(timeOver);
         EnableBetButtons(false);
-    }
-
-    protected override void SetSeat(string seat, int chips)
-    {
-        base.SetSeat(seat, chips);
-        EnableBetButtons(seatBetDict.Count > 0);
     }
 
     protected override Button PlayButton(ButtonType type)

@@ -393,13 +393,11 @@ public class GameTez : MonoBehaviour, GameCentre
 
     void OnDoubleBtnClick()
     {
-        DisableInputFields();
         SendDoubleRequest(OnError);
     }
 
     void OnRepeatBtnClick()
     {
-        DisableInputFields();
         SendRebetRequest(OnError);
     }
 
@@ -1540,8 +1538,9 @@ public class GameTez : MonoBehaviour, GameCentre
         inPlay -= lastBet;
         UpdateBalance(balance);
         UpdateInPlayChips(inPlay);
-        // A negative amount undoes a typed lowering of the seat, which raises it back.
-        if (lastBet != 0)
+        // The seat total is reduced only for a positive amount. The balance and in-play change
+        // even when it is zero.
+        if (lastBet > 0)
         {
             // The seat must already have a stake, or the indexer throws.
             int bet = seatBetDict[seat];

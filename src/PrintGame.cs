@@ -125,6 +125,82 @@ public abstract class PrintGame : MonoBehaviour, GameCentre
     }
 
     /// <summary>
+    /// Places the selected chip on randomChip seats of the section drawn at random, replacing the
+    /// bets already on that section. Seats are taken while the balance (with the refunded bets)
+    /// covers them; the button is only the one pressed.
+    /// </summary>
+    public void RandBet(int section, int randomChip, Button button)
+    {
+        AudioManager.Instance.PlayMusic(Music.BUTTON);
+        if (gameState != GameState.COUNTDOWN)
+        {
+            return;
+        }
+
+        GameController gc = GameController.Instance;
+        List<string> slots = new List<string>(section == 2 ? gc.section2Slots : section == 3 ? gc.section3Slots : gc.section1Slots);
+
+        int prevBet = 0;
+        foreach (string seat in slots)
+        {
+            if (seatBetDict.ContainsKey(seat)) prevBet += seatBetDict[seat];
+        }
+
+        if (curChip > gc.balance + prevBet)
+        {
+            UpdateStatusMsg(Constants.NOT_ENOUGH_POINTS);
+            return;
+        }
+
+        foreach (string seat in slots)
+        {
+            seatBetDict.Remove(seat);
+        }
+        gc.balance += prevBet;
+        inPlay -= prevBet;
+
+        bool partial = false;
+        bool maxLimit = false;
+        for (int i = 0; i < randomChip && slots.Count > 0; i++)
+        {
+            string seat = slots[UnityEngine.Random.Range(0, slots.Count)];
+            slots.Remove(seat);
+            if (curChip > gc.balance)
+            {
+                partial = true;
+                break;
+            }
+            if (curChip > BetLimit(seat))
+            {
+                maxLimit = true;
+                continue;
+            }
+            seatBetDict[seat] = curChip;
+            gc.balance -= curChip;
+            inPlay += curChip;
+        }
+
+        UpdateBalance(gc.balance);
+        UpdateInPlayChips(inPlay);
+        EnableBetButtons(seatBetDict.Count > 0);
+
+        if (partial)
+        {
+            UpdateStatusMsg(Constants.NOT_ENOUGH_POINTS);
+        }
+        else if (maxLimit)
+        {
+            UpdateStatusMsg(Constants.MAX_LIMIT_REACHED);
+        }
+    }
+
+    protected void EnableBetButtons(bool enable)
+    {
+        EnablePlayButton(ButtonType.REMOVE, enable);
+        EnablePlayButton(ButtonType.BET, enable);
+    }
+
+    /// <summary>
     /// Sends the seats with PRINTER_BET as {seat, bet}; bet_saved reports the ticket.
     /// </summary>
     protected void SendBets()
@@ -589,80 +665,37 @@ public abstract class PrintGame : MonoBehaviour, GameCentre
         UpdateInPlayChips(betInplay);
     }
 
-    // Answers that no request of these games asks for: each puts on the seats, the balance and
-    // in-play what it carries.
-    void UpdateBets(ISFSArray bets, int bal, int betInplay)
-    {
-        if (bets != null)
-        {
-            foreach (ISFSObject obj in bets)
-            {
-                SetSeat(obj.GetText("seat"), obj.GetInt("bet"));
-            }
-        }
-        inPlay = betInplay;
-        UpdateBalance(bal);
-        UpdateInPlayChips(inPlay);
-    }
-
-    /// <summary>
-    /// Sets a seat's chips; a seat at 0 is dropped.
-    /// </summary>
-    protected virtual void SetSeat(string seat, int chips)
-    {
-        seatBetDict.Remove(seat);
-        if (chips > 0) seatBetDict.Add(seat, chips);
-    }
-
+    // Answers that no request of these games asks for.
     public void UpdateBettingResponse(ISFSObject dt, int bal, int betInplay)
     {
-        SetSeat(dt.GetText("seatno"), dt.GetInt("bet"));
-        UpdateBets(null, bal, betInplay);
     }
 
     public void UpdateDoubleResponse(int bal, int betInplay, ISFSArray seatsChipsDoubeArr)
     {
-        if (seatsChipsDoubeArr != null)
-        {
-            foreach (ISFSObject obj in seatsChipsDoubeArr)
-            {
-                string key = obj.GetKeys()[0];
-                SetSeat(key, obj.GetInt(key));
-            }
-        }
-        UpdateBets(null, bal, betInplay);
     }
 
     public void UpdateClearResponse(int bal, int betInplay)
     {
-        Clear();
-        UpdateBets(null, bal, betInplay);
     }
 
     public void UpdateClrSbResponse(int bal, string seatNo, int lastBet, int betInplay)
     {
-        SetSeat(seatNo, lastBet);
-        UpdateBets(null, bal, betInplay);
     }
 
     public void UpdateRebetResponse(ISFSArray seatsChipsArr, int bal, int betInplay)
     {
-        UpdateBets(seatsChipsArr, bal, betInplay);
     }
 
     public void UpdateBetArrResponse(ISFSArray bets, int betInplay, int bal)
     {
-        UpdateBets(bets, bal, betInplay);
     }
 
     public void UpdateClrMbResponse(ISFSArray undobets, int bal, int betInplay)
     {
-        UpdateBets(undobets, bal, betInplay);
     }
 
     public void UpdateRandomBetResponse(ISFSArray betsArray, int bal, int betInplay)
     {
-        UpdateBets(betsArray, bal, betInplay);
     }
 
     public void UpdateAdjustPointResponse(int data)

@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The report tab of the games that use InfoPanel: the player's totals for today in the current
-/// game, read from playerGames.php.
+/// The report tab of the games that use InfoPanel: the player's totals for today, read from
+/// playerGames.php as InfoPanelAB's report reads them.
 /// </summary>
 public class Report : MonoBehaviour
 {
@@ -29,34 +29,10 @@ public class Report : MonoBehaviour
         string fromDate = diff.TotalMilliseconds.ToString("####");
         string toDate = diff.TotalMilliseconds.ToString("####");
 
-        string uri = Aptitude.GameController.baseURL + "playerGames.php?" + "username=" + Aptitude.GameController.Instance.userName + "&game=" + GameName() + "&fromDate=" + fromDate + "&toDate=" + toDate;
+        string uri = Aptitude.GameController.baseURL + "playerGames.php?" + "username=" + Aptitude.GameController.Instance.userName + "&fromDate=" + fromDate + "&toDate=" + toDate;
         WWW url = new WWW(uri);
 
         StartCoroutine(loadReportData(url));
-    }
-
-    private string GameName()
-    {
-        switch (UIManager.Instance.gameType)
-        {
-            case UIManager.GameType.TC1:
-                return "TC1";
-            case UIManager.GameType.TC2:
-                return "TCC";
-            case UIManager.GameType.GameS2W_P:
-                return "STW1";
-            case UIManager.GameType.GameJJ:
-                return "JJ1";
-            case UIManager.GameType.SC1:
-                return "SC1";
-            case UIManager.GameType.FC1:
-                return "FC1";
-            case UIManager.GameType.LC12_1:
-                return "LC12_1";
-            case UIManager.GameType.TEZ1:
-                return "HR1";
-        }
-        return string.Empty;
     }
 
     private IEnumerator loadReportData(WWW url)

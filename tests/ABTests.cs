@@ -424,11 +424,12 @@ public class ABTests : ClientTest
 			Bet("A" + i, "1");
 		}
 		int first = SaveBet();
-		// 200 more winning tickets, each the repeated bet; their answers come after.
+		// 200 more winning tickets, each the repeated bet, pressed within the round (a click takes a frame); their answers come after.
+		Button rebet = Find<Button>("rebetBtn"), bet = Find<Button>("betBtn");
 		for (int i = 0; i < 200; i++)
 		{
-			Do("click rebetBtn");
-			Do("click betBtn");
+			rebet.onClick.Invoke();
+			bet.onClick.Invoke();
 		}
 		WaitUntil(() => Status == Constants.TICKET_SAVED + (first + 200), 10, "the last ticket");
 		string round = GameController.Instance.spinID;

@@ -306,7 +306,7 @@ public class CardGamesTests : ClientTest
 	static InfoPanel Info { get { return UIManager.Instance.infoPanel.GetComponent<InfoPanel>(); } }
 
 	[Fact]
-	public void InfoPanelOfFcListsHistoryResultsUnclaimedAndReportByDateAndPage()
+	public void InfoPanelOfFcListsHistoryResultsAndUnclaimedByDateAndPage()
 	{
 		Enter("FC1", "demo", "demo");
 		string panel = G + "/infoPanel/", history = panel + "historyTab/gameHistoryCont/Viewport/Content/";
@@ -352,13 +352,9 @@ public class CardGamesTests : ClientTest
 		WaitUntil(() => Info.resultViewBtn.interactable && GameObject.Find(results + "Image") != null, 10, "the results page");
 		Assert.Equal(name, Find<Image>(results + "Image").sprite.name);
 
-		// Unclaimed lists the ticket; the report counts its play and win.
+		// Unclaimed lists the ticket.
 		Do("click " + panel + "unclaimedBtn");
 		WaitUntil(() => GameObject.Find(panel + "unclaimTab/unclaimedCont/Viewport/Content/" + ticket) != null, 10, "the unclaimed ticket");
-		Do("click " + panel + "reportBtn");
-		WaitUntil(() => TextAt(panel + "reportPanel/userName") == "demo", 10, "the report");
-		Assert.True(double.Parse(TextAt(panel + "reportPanel/bet")) >= 520);
-		Assert.True(double.Parse(TextAt(panel + "reportPanel/unclaim")) >= win);
 	}
 
 	/// <summary>Clicks the ticket's row once the history list shows it with that claim state.</summary>

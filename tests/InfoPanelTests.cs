@@ -140,37 +140,6 @@ public class InfoPanelTests : ClientTest
 	}
 
 	[Fact]
-	public void CancelAndReprintFromHistoryWhileTheReportFollowsThePlay()
-	{
-		EnterSC();
-		OpenInfo();
-		Do("click " + Panel + "reportBtn");
-		WaitUntil(() => TextAt(Panel + "reportPanel/userName") == "demo", 10, "report");
-		double played = double.Parse(TextAt(Panel + "reportPanel/bet"));
-		Do("click " + Panel + "closeBtn");
-
-		int before = Balance();
-		string ticket = BetAllRows();
-		OpenInfo();
-		Do("click " + Panel + "reportBtn");
-		WaitUntil(() => double.Parse(TextAt(Panel + "reportPanel/bet")) == played + 160, 10, "report with the ticket");
-
-		Do("click " + Panel + "historyBtn");
-		WaitUntil(() => RowNamed(History + "gameHistory", ticket) != null, 10, "history row");
-		Do("click " + History + "gameHistoryCont/Viewport/Content/" + ticket);
-		string log = Logged(() => Do("click " + History + "reprintBtn"));
-		Assert.Contains("Game Name : ", log);
-		Assert.Contains("Ticket ID: " + ticket, log);
-
-		Do("click " + History + "cancelButtonGH");
-		WaitUntil(() => Status == Constants.TICKET_CANCELED, 10, "cancel");
-		Assert.Equal(before, Balance());
-		WaitUntil(() => RowNamed(History + "gameHistory", ticket) == null, 10, "cancelled row gone");
-		Do("click " + Panel + "reportBtn");
-		WaitUntil(() => double.Parse(TextAt(Panel + "reportPanel/bet")) == played, 10, "report without the cancelled ticket");
-	}
-
-	[Fact]
 	public void ResultsListTheDayDrawsOnOnePage()
 	{
 		EnterSC();

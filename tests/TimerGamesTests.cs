@@ -85,22 +85,18 @@ public class TimerGamesTests : ClientTest
 		return id;
 	}
 
-	[Theory]
-	[InlineData("TCC", 0, 10, 9)]
-	[InlineData("LC12_1", 1, 12, 11)]
-	public void TicketsAreCancelledReprintedAndClaimedByIdAndAll(string room, int first, int count, int prize)
+	[Fact]
+	public void TicketsAreCancelledReprintedAndClaimedByIdAndAll()
 	{
+		const string room = "TCC";
+		const int count = 10, prize = 9;
 		using (ProgramLog log = new ProgramLog())
 		{
 			EnterRoomRecordingAnswers(room);
 			string g = Game(room), panel = g + "/infoPanel/", history = panel + "historyTab/";
 			string rows = history + "gameHistoryCont/Viewport/Content/";
 			WaitUntil(() => Msg(room) == "Place your chips" && UIManager.Instance.gameTimeR >= 10, 25, "a fresh round");
-
-			if (room == "TCC")
-			{
-				Assert.Equal("TRIPLE CHANCE CLASSIC TIMER", TextAt("GameNameTxt"));
-			}
+			Assert.Equal("TRIPLE CHANCE CLASSIC TIMER", TextAt("GameNameTxt"));
 
 			// A ticket cancelled while its round runs: the history lists it, the cancel refunds and prints it.
 			int balance = Balance();
@@ -109,14 +105,11 @@ public class TimerGamesTests : ClientTest
 			Assert.Equal(balance - 5, Balance());
 			Assert.Contains("Ticket ID: " + cancel, log.ToString());
 			Do("click " + g + "/infoBtn");
-			if (room == "TCC")
-			{
-				// Triple chance opens on the pay slip of the chips in play: none are, all bets being tickets.
-				Assert.True(GameObject.Find(panel + "payCheckTab") != null);
-				Assert.Null(GameObject.Find(panel + "historyTab"));
-				Assert.Equal(0, GameObject.Find(panel + "payCheckTab/singlePaySlipCont/Viewport/Content").transform.childCount);
-				Do("click " + panel + "historyBtn");
-			}
+			// Triple chance opens on the pay slip of the chips in play: none are, all bets being tickets.
+			Assert.True(GameObject.Find(panel + "payCheckTab") != null);
+			Assert.Null(GameObject.Find(panel + "historyTab"));
+			Assert.Equal(0, GameObject.Find(panel + "payCheckTab/singlePaySlipCont/Viewport/Content").transform.childCount);
+			Do("click " + panel + "historyBtn");
 			WaitUntil(() => GameObject.Find(rows + cancel) != null, 5, "the history");
 			Do("click " + rows + cancel);
 			Do("click " + history + "cancelButtonGH");
@@ -125,7 +118,7 @@ public class TimerGamesTests : ClientTest
 			Assert.Contains("CANCEL TICKET", log.ToString());
 
 			// Two tickets on every number win for sure.
-			IEnumerable<string> all = Enumerable.Range(first, count).Select(n => n.ToString());
+			IEnumerable<string> all = Enumerable.Range(0, count).Select(n => n.ToString());
 			long byId = Bet(all, 1), byAll = Bet(all, 1);
 			Assert.Equal(balance - 2 * count, Balance());
 

@@ -1,4 +1,4 @@
-// Stand-in for the SmartFoxServer 2X client API: typed SFSObject / SFSArray and their wire codec (see notes/WIRE.md).
+// Stand-in for the SmartFoxServer 2X client API: typed SFSObject / SFSArray and their wire codec (its format at "Wire codec" below).
 using System;
 using System.Collections;
 using System.Collections.Generic;

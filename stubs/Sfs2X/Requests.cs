@@ -1,4 +1,4 @@
-// Stand-in for the SmartFoxServer 2X client API: requests, each written as one wire message (see notes/WIRE.md).
+// Stand-in for the SmartFoxServer 2X client API: requests, each written as one wire message, a JSON object {"t": type, ...fields}.
 using LitJson;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;

@@ -1,4 +1,4 @@
-// Stand-in for the SmartFoxServer 2X client API: the client, speaking the line-per-message JSON wire of notes/WIRE.md over TCP.
+// Stand-in for the SmartFoxServer 2X client API: the client, speaking over TCP one JSON message a line (requests as in Requests.cs, values as in Data.cs).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the typed commands, one a line (also callable from C# via Engine.Execute):
-//   click PATH | rclick PATH     pointer press, release and click on the active object at PATH (a name, or a
+//   click PATH | rclick PATH     pointer press, then a frame later release and click, on the active object at PATH (a name, or a
 //                                path "A/B/C" as GameObject.Find takes it; quotes allowed); the left button
 //                                selects a selectable, clicks a Button, flips a Toggle, focuses an InputField
 //   hover PATH | leave PATH      pointer enter / exit on the object and its parents
@@ -95,6 +95,8 @@ namespace UnityEngine
                 if (sel == null || sel.gameObject != es.currentSelectedGameObject) es.Select(null);
                 if (sel != null) sel.PointerDown(data);
             }
+            // The release, and so the click, comes a frame after the press, as in Unity.
+            RunFrames(1);
             for (Transform t = go.transform; t != null; t = t.parent)
             {
                 List<IPointerClickHandler> handlers = Handlers<IPointerClickHandler>(t.gameObject);
