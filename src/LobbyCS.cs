@@ -14,6 +14,7 @@ public class LobbyCS : MonoBehaviour
         UIManager.Instance.RestLoginAndLobby(false, true);
         UIManager.Instance.EnableHeader(true);
         UIManager.Instance.header.GetComponent<Header>().SwitchToLobby();
+        UIManager.Instance.tripleChanceTab.SetActive(false);
         UIManager.Instance.SwitchTab(true);
         bannerDialog.gameObject.SetActive(showBanner);
     }

@@ -171,9 +171,11 @@ public class ShellTests : ClientTest
 		Do("click " + room);
 		WaitUntil(() => init && UIManager.Instance.game != null && !UIManager.Instance.frontPanel.activeSelf && !UIManager.Instance.gameLoader.activeSelf, 20, "init of " + room);
 		Assert.False(string.IsNullOrEmpty(UIManager.Instance.GameNameTxt.text));
+		Assert.True(UIManager.Instance.tripleChanceTab.activeSelf);
 		WaitUntil(() => UIManager.Instance.header.GetComponent<Header>().closeGameBtn.interactable, 20, "close game of " + room);
 		Do("click closeGameBtn");
 		WaitUntil(() => UIManager.Instance.lobby.activeSelf && UIManager.Instance.game == null, 10, "lobby after " + room);
+		Assert.False(UIManager.Instance.tripleChanceTab.activeSelf);
 	}
 
 	[Fact]
