@@ -89,8 +89,6 @@ public static partial class Program
 		header.tcTab = MakeButton("gameTab", ui.header, header.OnSelectTC);
 		ui.tripleChanceTab = header.tcTab.gameObject;
 		ui.GameNameTxt = MakeText("GameNameTxt", ui.tripleChanceTab);
-		// The game tab shows once a game is entered.
-		ui.tripleChanceTab.SetActive(false);
 		header.closeGameBtn = MakeButton("closeGameBtn", ui.header, header.CloseTripleChance);
 		header.keyBtn = MakeButton("keyBtn", ui.header, header.OnPasswordChange);
 		ui.keyBtn = header.keyBtn.gameObject;
