@@ -103,8 +103,13 @@ public class BetButtonAB : MonoBehaviour,IPointerClickHandler,IPointerEnterHandl
             {
                 int newBet = 0;
 
-                // int.Parse throws on text that is not a whole number within int range.
-                newBet = int.Parse(chipData);
+                // Text that is not a whole number within int range, such as a lone minus sign, is
+                // turned back like a rejected keystroke.
+                if (!int.TryParse(chipData, out newBet))
+                {
+                    OnError(new FormatException());
+                    return;
+                }
 
                 gameS.SendBetRequest(gameObject.name, newBet, OnError);
             }

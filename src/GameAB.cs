@@ -199,13 +199,13 @@ public class GameAB : MonoBehaviour, GameCentre
                     case BetButtonAB.ButtonSection.ANDAR:
                         // Tab jumps to the first slot of another section, in the order andar, then
                         // bahar, then double.
-                        GameObject.Find("00").GetComponent<BetButtonAB>().numberSelection();
+                        GameObject.Find("B0").GetComponent<BetButtonAB>().numberSelection();
                         break;
                     case BetButtonAB.ButtonSection.BAHAR:
-                        GameObject.Find("A0").GetComponent<BetButtonAB>().numberSelection();
+                        GameObject.Find("00").GetComponent<BetButtonAB>().numberSelection();
                         break;
                     case BetButtonAB.ButtonSection.DOUBLE:
-                        GameObject.Find("B0").GetComponent<BetButtonAB>().numberSelection();
+                        GameObject.Find("A0").GetComponent<BetButtonAB>().numberSelection();
                         break;
                 }
             }
@@ -852,7 +852,15 @@ public class GameAB : MonoBehaviour, GameCentre
 
     public void UpdateGamePlayHistory(int index, string data, int bonus, string time = "")
     {
-        // Only ten history rows exist, and an empty string leaves the row untouched.
+        // Only ten history rows exist, and an empty string blanks the row.
+        if (index < 10 && data == string.Empty)
+        {
+            for (int i = 0; i < 4; i++)
+            {
+                gamePlayHis[index].GetChild(i).GetComponent<Text>().text = string.Empty;
+            }
+            spinTime[index].text = string.Empty;
+        }
         if (index < 10 && data != string.Empty)
         {
             gamePlayHis[index].GetChild(0).GetComponent<Text>().text = data.Substring(0, 1);
@@ -1126,8 +1134,7 @@ public class GameAB : MonoBehaviour, GameCentre
     {
         // If the balance covers the amount, it is deducted directly. If only balance plus in-play
         // covers it, the bets are cleared first, returning in-play, and then the amount is
-        // deducted. If neither covers it, nothing is deducted but the message still reports the
-        // amount.
+        // deducted. If neither covers it, nothing is deducted and the alert alone is shown.
         if (GameController.Instance.balance >= data)
         {
             GameController.Instance.balance -= data;
@@ -1137,6 +1144,11 @@ public class GameAB : MonoBehaviour, GameCentre
             UIManager.Instance.ShowAlertDialog("Insufficient Balance..\nContact admin.");
             SendClearRequest();
             GameController.Instance.balance -= data;
+        }
+        else
+        {
+            UIManager.Instance.ShowAlertDialog("Insufficient Balance..\nContact admin.");
+            return;
         }
 
         UpdateBalance(GameController.Instance.balance);
@@ -2461,9 +2473,9 @@ public class GameAB : MonoBehaviour, GameCentre
             possibleBetValue += item.Value;
         }
 
-        // Only the previous bet's total is compared with the balance. Chips currently on the
-        // board, which the rebet would refund, are not counted.
-        if (possibleBetValue > GameController.Instance.balance)
+        // The previous bet's total is compared with the balance plus the chips currently on the
+        // board, which the rebet refunds first.
+        if (possibleBetValue > GameController.Instance.balance + chipInBet)
         {
             throw new NotEnoughCoinsException();
         }
@@ -2754,10 +2766,10 @@ public class GameAB : MonoBehaviour, GameCentre
         catch (Exception e)
         {
             onError(e);
+            return RandomBet.NONE;
         }
 
-        // The outcome is classified even after an exception. FULL means every picked seat was
-        // affordable, and PARTIAL means only some were.
+        // FULL means every picked seat was affordable, and PARTIAL means only some were.
         if (totalNewBalanceBets <= GameController.Instance.balance + currentBets)
         {
             return RandomBet.FULL;

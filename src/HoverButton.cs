@@ -41,6 +41,7 @@ public class HoverButton : HandCursorButton, IPointerEnterHandler, IPointerExitH
 
     public new void OnPointerEnter(PointerEventData eventData)
     {
+        base.OnPointerEnter(eventData);
         switch (UIManager.Instance.gameType)
         {
             case UIManager.GameType.TC1:

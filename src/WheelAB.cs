@@ -174,8 +174,8 @@ public class WheelAB : MonoBehaviour
         winConfed.transform.GetChild(0).GetComponent<ParticleSystem>().Stop();
         winConfed.transform.GetChild(0).GetComponent<ParticleSystem>().Play();
 
-        // Overlapping calls queue more than one HideWinAnim, and an earlier one can hide a later
-        // win before its own 4 seconds have passed.
+        // A hide still queued by an earlier win is cancelled, so each win shows its full 4 seconds.
+        CancelInvoke("HideWinAnim");
         Invoke("HideWinAnim", 4f);
     }
 

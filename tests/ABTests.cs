@@ -176,6 +176,10 @@ public class ABTests : ClientTest
 		Bet("B2", "30");
 		SaveBet();
 		Assert.Equal(string.Empty, Chips("B2"));
+		// It refunds the board first: stakes that leave under 30 in the balance do not stop it.
+		int all = Balance() - 10;
+		Bet("A0", (all / 2).ToString());
+		Bet("B0", (all - all / 2).ToString());
 		Do("click rebetBtn");
 		Assert.Equal("30", Chips("B2"));
 		Assert.Equal("30", InPlay);
