@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Text;
 using Aptitude;
 using Assets.Scripts.Unity_Scripts.GameLC1.Scripts;
 using FC1;
@@ -442,7 +444,8 @@ public class UIManager : MonoBehaviour {
 
 	public void SaveUser () {
 		LoginController lc = GameObject.Find ("Main Camera").GetComponent<LoginController> ();
-		String toSave = lc.nameInput.text + "," + lc.passInput.text + "," + (rememberMe ? "1" : "0");
+		// The password is kept encrypted for this user of the machine; its Base64 form holds no comma.
+		String toSave = lc.nameInput.text + "," + Convert.ToBase64String (ProtectedData.Protect (Encoding.UTF8.GetBytes (lc.passInput.text), null, DataProtectionScope.CurrentUser)) + "," + (rememberMe ? "1" : "0");
 		Debug.Log ("Saving Data : " + lc.nameInput.text + "," + (rememberMe ? "1" : "0"));
 		PlayerPrefs.SetString (Application.identifier + string.Empty + Application.version,
 			toSave);
@@ -454,10 +457,11 @@ public class UIManager : MonoBehaviour {
 			LoginController lc = GameObject.Find ("Main Camera").GetComponent<LoginController> ();
 			string data = PlayerPrefs.GetString (Application.identifier + string.Empty + Application.version);
 			string[] x = data.Split (',');
-			bool r = x [2] == "1";
+			// The password and the flag are the last two fields, so a name holding commas reads back whole.
+			bool r = x [x.Length - 1] == "1";
 			if (r) {
-				lc.nameInput.text = x [0];
-				lc.passInput.text = x [1];
+				lc.nameInput.text = string.Join (",", x, 0, x.Length - 2);
+				lc.passInput.text = Encoding.UTF8.GetString (ProtectedData.Unprotect (Convert.FromBase64String (x [x.Length - 2]), null, DataProtectionScope.CurrentUser));
 				login.GetComponent<Login> ().rememberMe.isOn = true;
 			}
 			else {

@@ -105,6 +105,7 @@ public class ShellTests : ClientTest
 		Assert.Equal("demo", Find<InputField>("nameInput").text);
 		Assert.Equal("demo", Find<InputField>("passInput").text);
 		Assert.True(Find<Toggle>("rememberMe").isOn);
+		Assert.DoesNotContain(",demo,", PlayerPrefs.GetString(Application.identifier + Application.version));
 
 		WaitForConnection();
 		Do("click rememberMe");
