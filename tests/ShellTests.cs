@@ -154,11 +154,14 @@ public class ShellTests : ClientTest
 	public void LostConnectionInAGameShowsRetryPanelConnectsAgainAndTheGameCanBeEnteredAgain()
 	{
 		EnterRoom("AB1");
+		int losses = 0;
+		Aptitude.SFSConnect.Instance.onConnectionLost += reason => losses++;
 		Server.Stop();
 		WaitUntil(() => UIManager.Instance.retryConPanel.activeSelf, 5, "retry panel");
 		Assert.True(UIManager.Instance.login.activeSelf);
 		Server.Start();
 		WaitUntil(() => !UIManager.Instance.retryConPanel.activeSelf && Find<Button>("loginButton").interactable, 10, "reconnection");
+		Assert.Equal(1, losses);
 		Login();
 		Assert.True(UIManager.Instance.lobby.activeSelf);
 		EnterAndCloseGame("AB1");

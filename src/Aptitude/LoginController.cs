@@ -166,8 +166,9 @@ namespace Aptitude
             Debug.Log(msg);
             msgBox.SetActive(true);
             errorText.text = msg;
-            // Each call schedules another hide, so an earlier timer can close a newer message
-            // before its full 2 seconds.
+            // A hide still pending for an earlier message is cancelled, so each message shows its
+            // full 2 seconds.
+            CancelInvoke("HideMsg");
             Invoke("HideMsg", 2f);
         }
 

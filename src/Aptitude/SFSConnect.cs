@@ -153,9 +153,6 @@ namespace Aptitude
             sfs.AddEventListener(SFSEvent.USER_VARIABLES_UPDATE, OnUserVarUpdate);
             sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
             sfs.AddEventListener(SFSEvent.USER_EXIT_ROOM, OnUserLeaveRoom);
-            // CONNECTION_LOST is registered a second time here, so a single loss may run
-            // OnConnectionLost twice and count two retry attempts.
-            sfs.AddEventListener(SFSEvent.CONNECTION_LOST, OnConnectionLost);
             GenerateSystemUniqueID();
 
         }
@@ -173,9 +170,7 @@ namespace Aptitude
         /// </summary>
         public void Connect()
         {
-            // Time is taken modulo 60, so a connect that spans a wrap, for example from 55 to 5,
-            // gives a negative duration and is not marked slow.
-            conAttemptStartTime = Time.time % 60;
+            conAttemptStartTime = Time.time;
             sfs.Connect(cfg);            
         }
 
@@ -365,7 +360,7 @@ namespace Aptitude
         /// <param name="evt">Evt.</param>
         private void OnConnection(BaseEvent evt)
         {
-            conAttemptEndTime = Time.time % 60;
+            conAttemptEndTime = Time.time;
             if ((bool)evt.Params["success"])
             {
                 noOfRetryAttempts = 0;
