@@ -43,7 +43,13 @@ public class UpdateDialog : MonoBehaviour
         www = new WWW(url);
         StartCoroutine(ShowProgress(www));
         yield return www;
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            text.text = "Download failed\n" + www.error;
+            yield break;
+        }
         byte[] bytes = www.bytes;
+        www.Dispose();
         text.text = "Saving to disk...";
         WriteAllBytes(pathToDownload, bytes, 4096);
     }
@@ -64,17 +70,23 @@ public class UpdateDialog : MonoBehaviour
 
         int length = bytes.Length;
         int index = 0;
-        while (length > 0)
+        try
         {
-            var chunkSize = Mathf.Min(chunkSizeDesired, length);
-            writer.Write(bytes, index, chunkSize);
-            index += chunkSize;
-            length -= chunkSize;
-            slider.value = (float)index / (float)bytes.Length;
-            text.text = "Saving to disk...\n" + string.Format("{0:P1}", (float)index / (float)bytes.Length);
+            while (length > 0)
+            {
+                var chunkSize = Mathf.Min(chunkSizeDesired, length);
+                writer.Write(bytes, index, chunkSize);
+                index += chunkSize;
+                length -= chunkSize;
+                slider.value = (float)index / (float)bytes.Length;
+                text.text = "Saving to disk...\n" + string.Format("{0:P1}", (float)index / (float)bytes.Length);
+            }
         }
-        writer.Close();
-        stream.Close();
+        finally
+        {
+            writer.Close();
+            stream.Close();
+        }
         text.text = "Saved in disk";
         Process.Start(fileName);
     }

@@ -93,6 +93,14 @@ public class ShellTests : ClientTest
 		WaitUntil(() => File.Exists(update + ".log"), 10, "the update to start");
 		Engine.RunFor(1);
 		Assert.Equal("started\n", File.ReadAllText(update + ".log"));
+
+		// A failed download shows its error and saves and starts nothing.
+		File.Delete(update);
+		Do("click closeButton");
+		UIManager.Instance.updateDialog.GetComponent<UpdateDialog>().url += "-missing";
+		Login();
+		WaitForScreen("updateDialog/text \"Download failed");
+		Assert.False(File.Exists(update));
 	}
 
 	[Fact]
