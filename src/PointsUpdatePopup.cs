@@ -22,8 +22,9 @@ public class PointsUpdatePopup : MonoBehaviour
 		} else {
 			transferTxt.text = "Rs." + data + " has been deducted from your balance.";
 		}
-		// If the popup is shown again within three seconds, an earlier pending hide can close the
-		// new message early.
+		// A hide still pending for an earlier message is cancelled, so the new one shows its full
+		// three seconds.
+		CancelInvoke ("DisablePopup");
 		Invoke ("DisablePopup", 3.0f);
 	}
 }

@@ -612,7 +612,7 @@ public class UIManager : MonoBehaviour {
 					SwapTCTabSprite (false);
 					lobbyTab.SetActive (true);
 					header.GetComponent<Header> ().ToggleLoobyFontOpacity (false);
-					lobbyText.color = new Color (73f, 29f, 1f, 255f);
+					lobbyText.color = new Color32 (73, 29, 1, 255);
 					EnablePasswordButton (true);
 				}
 				else {
@@ -620,7 +620,7 @@ public class UIManager : MonoBehaviour {
 					header.GetComponent<Header> ().claimPopup.gameObject.SetActive (true);
 					bulletinBoard.GetComponent<BulletinBoard> ().Enable (false);
 					lobbyTab.GetComponent<Button> ().interactable = false;
-					lobbyText.color = new Color (68f, 48f, 11f, 255f);
+					lobbyText.color = new Color32 (68, 48, 11, 255);
 					SwapLobbyTabSprite (false);
 					SwapTCTabSprite (true);
 					lobbyTab.SetActive (true);
@@ -641,7 +641,7 @@ public class UIManager : MonoBehaviour {
 					SwapTCTabSprite (false);
 					lobbyTab.SetActive (true);
 					header.GetComponent<Header> ().ToggleLoobyFontOpacity (false);
-					lobbyText.color = new Color (73f, 29f, 1f, 255f);
+					lobbyText.color = new Color32 (73, 29, 1, 255);
 					EnablePasswordButton (true);
 				}
 				else {
@@ -649,7 +649,7 @@ public class UIManager : MonoBehaviour {
 					header.GetComponent<Header> ().claimPopup.gameObject.SetActive (true);
 					bulletinBoard.GetComponent<BulletinBoard> ().Enable (false);
 					lobbyTab.GetComponent<Button> ().interactable = false;
-					lobbyText.color = new Color (68f, 48f, 11f, 255f);
+					lobbyText.color = new Color32 (68, 48, 11, 255);
 					SwapLobbyTabSprite (false);
 					SwapTCTabSprite (true);
 					lobbyTab.SetActive (true);
@@ -841,7 +841,7 @@ public class UIManager : MonoBehaviour {
 				Canvas c = obj.GetComponent<Canvas> ();
 				if (c != null) {
 					if (obj.transform.childCount > 0)
-						game = obj.transform.GetChild (0).gameObject;
+						this.game = obj.transform.GetChild (0).gameObject;
 				}
 			}
 		}
@@ -1055,11 +1055,11 @@ public class UIManager : MonoBehaviour {
 	}
 
 	public void ClaimTicket (string data) {
-		if (data != string.Empty) {
-			int r = int.Parse (data);
+		long r;
+		if (long.TryParse (data, out r)) {
 			if (!isCurrentSpin (data)) {
 				SFSObject outData = new SFSObject ();
-				outData.PutLong ("ticket_id", Convert.ToInt64 (data));
+				outData.PutLong ("ticket_id", r);
 				outData.PutUtfString ("cmd", "claim_ticket");
 				SFSConnect.Instance.SendExtensionRequest ("PRINTER_CLAIM_TICKET", outData);
 			}

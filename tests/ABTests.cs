@@ -305,6 +305,11 @@ public class ABTests : ClientTest
 		Assert.All(tickets.Take(3), t => Assert.Equal(prize, TextAt(unclaimed + t + "/WonTxt")));
 		Assert.Null(GameObject.Find(unclaimed + tickets[3]));
 
+		// An id past 32 bits goes to the server, which knows no such ticket.
+		Do("type ticketID 99999999999");
+		Do("click claimBtn");
+		WaitUntil(() => Status == Constants.INVALID_CLAIM, 5, "the unknown ticket's claim");
+
 		// By id typed in the claim popup.
 		int balance = Balance();
 		since = DateTime.Now;
