@@ -907,6 +907,7 @@ List<Bets> bets = new List<Bets> ();
 			finally
 			{
 				streamDataReader.Close();
+				barcodeReader.Close();
 			}
 		}
 		catch(Exception ex)
@@ -998,8 +999,15 @@ List<Bets> bets = new List<Bets> ();
 			case PrintType.BETSAVED: 
 			case PrintType.REPRINT:
 				// The barcode is placed 80 units above where the text ended, in the blank gap
-				// added before the footer. It is drawn only on bet and reprint tickets.
-				ev.Graphics.DrawImage(Image.FromStream(barcodeReader.BaseStream), -10, yPos - 80);
+				// added before the footer. It is drawn only on bet and reprint tickets, on their
+				// last page.
+				if (!ev.HasMorePages)
+				{
+					using (Image barcode = Image.FromStream(barcodeReader.BaseStream))
+					{
+						ev.Graphics.DrawImage(barcode, -10, yPos - 80);
+					}
+				}
 				break;
 		}
 	}

@@ -689,8 +689,14 @@ namespace Aptitude
 			}
 
 			Debug.Log(url.url);
+			// A failed download leaves the history as it was.
+			if (!string.IsNullOrEmpty(url.error))
+			{
+				yield break;
+			}
 
 			string data = jsonData(url);
+			url.Dispose();
 
 			Debug.Log(data + " data");
 
@@ -719,7 +725,7 @@ namespace Aptitude
 				int wCs = (int)dat[i]["winChips"];
 				bool claimedd = (bool)dat[i]["claimed"];
 				int gameIdd = (int)dat[i]["gameId"];
-				double comm = (double)dat[i]["stokezPoints"];
+				double comm = dat[i]["stokezPoints"].IsInt ? (int)dat[i]["stokezPoints"] : (double)dat[i]["stokezPoints"];
 				string LN = (string)dat[i]["luckyNo"];
 				int PSV = (int)dat[i]["bonusSpinVal"];
 				// Every entry gets the draw time of the most recent saved bet, not a time taken
