@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Text;
 using Aptitude;
 using Assets.Scripts.Unity_Scripts.GameLC1.Scripts;
 using FC1;
@@ -442,7 +444,8 @@ public class UIManager : MonoBehaviour {
 
 	public void SaveUser () {
 		LoginController lc = GameObject.Find ("Main Camera").GetComponent<LoginController> ();
-		String toSave = lc.nameInput.text + "," + lc.passInput.text + "," + (rememberMe ? "1" : "0");
+		// The password is kept encrypted for this user of the machine; its Base64 form holds no comma.
+		String toSave = lc.nameInput.text + "," + Convert.ToBase64String (ProtectedData.Protect (Encoding.UTF8.GetBytes (lc.passInput.text), null, DataProtectionScope.CurrentUser)) + "," + (rememberMe ? "1" : "0");
 		Debug.Log ("Saving Data : " + lc.nameInput.text + "," + (rememberMe ? "1" : "0"));
 		PlayerPrefs.SetString (Application.identifier + string.Empty + Application.version,
 			toSave);
@@ -454,10 +457,11 @@ public class UIManager : MonoBehaviour {
 			LoginController lc = GameObject.Find ("Main Camera").GetComponent<LoginController> ();
 			string data = PlayerPrefs.GetString (Application.identifier + string.Empty + Application.version);
 			string[] x = data.Split (',');
-			bool r = x [2] == "1";
+			// The password and the flag are the last two fields, so a name holding commas reads back whole.
+			bool r = x [x.Length - 1] == "1";
 			if (r) {
-				lc.nameInput.text = x [0];
-				lc.passInput.text = x [1];
+				lc.nameInput.text = string.Join (",", x, 0, x.Length - 2);
+				lc.passInput.text = Encoding.UTF8.GetString (ProtectedData.Unprotect (Convert.FromBase64String (x [x.Length - 2]), null, DataProtectionScope.CurrentUser));
 				login.GetComponent<Login> ().rememberMe.isOn = true;
 			}
 			else {
@@ -608,7 +612,7 @@ public class UIManager : MonoBehaviour {
 					SwapTCTabSprite (false);
 					lobbyTab.SetActive (true);
 					header.GetComponent<Header> ().ToggleLoobyFontOpacity (false);
-					lobbyText.color = new Color (73f, 29f, 1f, 255f);
+					lobbyText.color = new Color32 (73, 29, 1, 255);
 					EnablePasswordButton (true);
 				}
 				else {
@@ -616,7 +620,7 @@ public class UIManager : MonoBehaviour {
 					header.GetComponent<Header> ().claimPopup.gameObject.SetActive (true);
 					bulletinBoard.GetComponent<BulletinBoard> ().Enable (false);
 					lobbyTab.GetComponent<Button> ().interactable = false;
-					lobbyText.color = new Color (68f, 48f, 11f, 255f);
+					lobbyText.color = new Color32 (68, 48, 11, 255);
 					SwapLobbyTabSprite (false);
 					SwapTCTabSprite (true);
 					lobbyTab.SetActive (true);
@@ -637,7 +641,7 @@ public class UIManager : MonoBehaviour {
 					SwapTCTabSprite (false);
 					lobbyTab.SetActive (true);
 					header.GetComponent<Header> ().ToggleLoobyFontOpacity (false);
-					lobbyText.color = new Color (73f, 29f, 1f, 255f);
+					lobbyText.color = new Color32 (73, 29, 1, 255);
 					EnablePasswordButton (true);
 				}
 				else {
@@ -645,7 +649,7 @@ public class UIManager : MonoBehaviour {
 					header.GetComponent<Header> ().claimPopup.gameObject.SetActive (true);
 					bulletinBoard.GetComponent<BulletinBoard> ().Enable (false);
 					lobbyTab.GetComponent<Button> ().interactable = false;
-					lobbyText.color = new Color (68f, 48f, 11f, 255f);
+					lobbyText.color = new Color32 (68, 48, 11, 255);
 					SwapLobbyTabSprite (false);
 					SwapTCTabSprite (true);
 					lobbyTab.SetActive (true);
@@ -837,7 +841,7 @@ public class UIManager : MonoBehaviour {
 				Canvas c = obj.GetComponent<Canvas> ();
 				if (c != null) {
 					if (obj.transform.childCount > 0)
-						game = obj.transform.GetChild (0).gameObject;
+						this.game = obj.transform.GetChild (0).gameObject;
 				}
 			}
 		}
@@ -1051,11 +1055,11 @@ public class UIManager : MonoBehaviour {
 	}
 
 	public void ClaimTicket (string data) {
-		if (data != string.Empty) {
-			int r = int.Parse (data);
+		long r;
+		if (long.TryParse (data, out r)) {
 			if (!isCurrentSpin (data)) {
 				SFSObject outData = new SFSObject ();
-				outData.PutLong ("ticket_id", Convert.ToInt64 (data));
+				outData.PutLong ("ticket_id", r);
 				outData.PutUtfString ("cmd", "claim_ticket");
 				SFSConnect.Instance.SendExtensionRequest ("PRINTER_CLAIM_TICKET", outData);
 			}

@@ -93,6 +93,14 @@ public class ShellTests : ClientTest
 		WaitUntil(() => File.Exists(update + ".log"), 10, "the update to start");
 		Engine.RunFor(1);
 		Assert.Equal("started\n", File.ReadAllText(update + ".log"));
+
+		// A failed download shows its error and saves and starts nothing.
+		File.Delete(update);
+		Do("click closeButton");
+		UIManager.Instance.updateDialog.GetComponent<UpdateDialog>().url += "-missing";
+		Login();
+		WaitForScreen("updateDialog/text \"Download failed");
+		Assert.False(File.Exists(update));
 	}
 
 	[Fact]
@@ -105,6 +113,7 @@ public class ShellTests : ClientTest
 		Assert.Equal("demo", Find<InputField>("nameInput").text);
 		Assert.Equal("demo", Find<InputField>("passInput").text);
 		Assert.True(Find<Toggle>("rememberMe").isOn);
+		Assert.DoesNotContain(",demo,", PlayerPrefs.GetString(Application.identifier + Application.version));
 
 		WaitForConnection();
 		Do("click rememberMe");
@@ -153,11 +162,14 @@ public class ShellTests : ClientTest
 	public void LostConnectionInAGameShowsRetryPanelConnectsAgainAndTheGameCanBeEnteredAgain()
 	{
 		EnterRoom("AB1");
+		int losses = 0;
+		Aptitude.SFSConnect.Instance.onConnectionLost += reason => losses++;
 		Server.Stop();
 		WaitUntil(() => UIManager.Instance.retryConPanel.activeSelf, 5, "retry panel");
 		Assert.True(UIManager.Instance.login.activeSelf);
 		Server.Start();
 		WaitUntil(() => !UIManager.Instance.retryConPanel.activeSelf && Find<Button>("loginButton").interactable, 10, "reconnection");
+		Assert.Equal(1, losses);
 		Login();
 		Assert.True(UIManager.Instance.lobby.activeSelf);
 		EnterAndCloseGame("AB1");
