@@ -182,10 +182,10 @@ public class CalendarController : MonoBehaviour
         DateTime date = DateTime.Now;
         _currentDate.text = date.Day + "/" + date.Month + "/" + date.Year;
         DateTime time = new DateTime(1970, 1, 1);
-        TimeSpan span = date - time;
-        // Unlike Start, this uses the current time and not midnight, so date includes today's time
-        // of day.
+        TimeSpan span = date.Date - time;
+        // As in Start, date is today's local midnight.
         this.date = span.TotalMilliseconds.ToString("####");
+        this.dateM = date.Day + "/" + date.Month + "/" + date.Year;
         _calendarPanel.SetActive(false);
     }
     Text _target;

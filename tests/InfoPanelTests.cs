@@ -122,6 +122,8 @@ public class InfoPanelTests : ClientTest
 
 		Do("click " + Panel + "unclaimedBtn");
 		WaitUntil(() => RowNamed(Unclaimed + "unclaimed", ticket) != null && Info.unclaimedViewButton.interactable, 10, "unclaimed again");
+		// The tab's fresh open puts both forms of the calendar's date back at today.
+		Assert.Equal(DateTime.Today.Day + "/" + DateTime.Today.Month + "/" + DateTime.Today.Year, Info.unclaimed0.dateM);
 		Do("click " + Unclaimed + "unclaimedCont/Viewport/Content/" + ticket);
 		Assert.True(Info.claimButton_UC_GH.interactable);
 		Assert.False(Info.cancelButton_UC_GH.interactable);
