@@ -542,10 +542,10 @@ public class InfoPanel : MonoBehaviour
         int totalEntrys = (int)readerData["totalCount"];
         totalPages = 0;
         Debug.Log(totalEntrys + " total entrys");
-        while (totalEntrys > 200)
+        while (totalEntrys > 100)
         {
             totalPages++;
-            totalEntrys = totalEntrys - 200;
+            totalEntrys = totalEntrys - 100;
         }
         if (totalEntrys > 0)
         {
@@ -719,10 +719,10 @@ public class InfoPanel : MonoBehaviour
         int totalEntrys = (int)readerData["totalCount"];
         totalPages = 0;
         Debug.Log(totalEntrys + " total entrys");
-        while (totalEntrys > 200)
+        while (totalEntrys > 100)
         {
             totalPages++;
-            totalEntrys = totalEntrys - 200;
+            totalEntrys = totalEntrys - 100;
         }
         if (totalEntrys > 0)
         {
@@ -928,8 +928,11 @@ public class InfoPanel : MonoBehaviour
     {
         currentOffset = 0;
         currentpageNumber = 1;
-        unclaimed0.Reset();
-        unclaimed1.Reset();
+        if (!useDate)
+        {
+            unclaimed0.Reset();
+            unclaimed1.Reset();
+        }
         reportBtn.interactable = true;
         unclaimedViewButton.interactable = false;
         DateTime date = new DateTime(1970, 1, 1);
@@ -1298,10 +1301,10 @@ public class InfoPanel : MonoBehaviour
         totalPages = 0;
 
         Debug.Log(totalEntrys + " total entrys");
-        while (totalEntrys > 200)
+        while (totalEntrys > 100)
         {
             totalPages++;
-            totalEntrys = totalEntrys - 200;
+            totalEntrys = totalEntrys - 100;
         }
         if (totalEntrys > 0)
         {
@@ -1756,15 +1759,20 @@ public class InfoPanel : MonoBehaviour
         GameHistory temp = null;
         foreach (GameHistory gh in Aptitude.GameController.Instance.gameHistory)
         {
-            if (gh.ticketId == int.Parse(selectedTicket))
+            if (gh.ticketId.ToString() == selectedTicket)
             {
                 temp = gh;
             }
         }
+        if (temp == null)
+        {
+            return;
+        }
         int itemCount = 0;
         Vector2 itemSize = new Vector2(644, 50);
         List<GameObject> betList = new List<GameObject>();
-        betDetailsConstant.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(itemSize.x, itemSize.y * (temp.BetS.Count + (temp.BetS.Count * 35) + (temp.GroupBs.Count + (temp.GroupBs.Count * 35))));
+        int bets = temp.BetS.Count + temp.BetD.Count + temp.BetT.Count;
+        betDetailsConstant.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(itemSize.x, itemSize.y * (bets + (bets * 35) + (temp.GroupBs.Count + (temp.GroupBs.Count * 35))));
         betDetailsConstant.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
 
         foreach (Bets t in temp.BetS)
@@ -1901,15 +1909,20 @@ public class InfoPanel : MonoBehaviour
         GameHistory temp = null;
         foreach (GameHistory gh in Aptitude.GameController.Instance.gameHistory)
         {
-            if (gh.ticketId == int.Parse(selectedTicket))
+            if (gh.ticketId.ToString() == selectedTicket)
             {
                 temp = gh;
             }
         }
+        if (temp == null)
+        {
+            return;
+        }
         int itemCount = 0;
         Vector2 itemSize = new Vector2(644, 50);
         List<GameObject> betList = new List<GameObject>();
-        betDetailsConstantUC.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(itemSize.x, itemSize.y * (temp.BetS.Count + (temp.BetS.Count * 35) + (temp.GroupBs.Count + (temp.GroupBs.Count * 35))));
+        int bets = temp.BetS.Count + temp.BetD.Count + temp.BetT.Count;
+        betDetailsConstantUC.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().sizeDelta = new Vector2(itemSize.x, itemSize.y * (bets + (bets * 35) + (temp.GroupBs.Count + (temp.GroupBs.Count * 35))));
         betDetailsConstantUC.transform.GetChild(0).GetChild(0).GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
 
         foreach (Bets t in temp.BetS)
@@ -2983,7 +2996,7 @@ public class InfoPanel : MonoBehaviour
                             slot.transform.Find("ClaimTxt").GetComponent<Text>().color = Color.red;
                         }
                         slot.transform.Find("ResultTxt").transform.GetChild(0).gameObject.SetActive(true);
-                        slot.transform.Find("ResultTxt").transform.GetChild(0).GetComponent<Image>().sprite = LC12ResultProcess(gh.luckyNo);
+                        slot.transform.Find("ResultTxt").transform.GetChild(0).GetComponent<Image>().sprite = gh.luckyNo == string.Empty ? null : LC12ResultProcess(gh.luckyNo);
                         string i = gh.luckyNo == string.Empty ? string.Empty : int.Parse(gh.luckyNo).ToString();
                         if (gh.bonusSpinVal == 1)
                         {

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Aptitude;
+using Sfs2X.Entities.Data;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -203,5 +204,51 @@ public class InfoPanelTests : ClientTest
 		Do("click " + Unclaimed + "allClaimButton_UC_GH");
 		WaitUntil(() => Status == Constants.ALL_TICKETS_CLAIMED, 10, "claim all");
 		Assert.Equal(before + wins, Balance());
+	}
+
+	[Fact]
+	public void Tc1HistoryOfOverAHundredTicketsTurnsToItsSecondPageWhoseDetailsFitTheirDoubleAndTriple()
+	{
+		game = "Game90";
+		status = "txtMsg";
+		timer = "txtTimer";
+		Enter("TC1");
+		UIManager.Instance.Print = false;
+		RecordAnswers();
+		// 101 tickets of a double and a triple: one more than a page of a hundred holds.
+		SFSArray bets = new SFSArray();
+		foreach (string seat in new[] { "12", "345" })
+		{
+			SFSObject b = new SFSObject();
+			b.PutText("seat", seat);
+			b.PutInt("bet", 1);
+			bets.AddSFSObject(b);
+		}
+		SFSObject bet = new SFSObject();
+		bet.PutSFSArray("bets", bets);
+		bet.PutUtfString("cmd", "bet");
+		for (int i = 0; i < 101; i++)
+		{
+			SFSConnect.Instance.SendExtensionRequest("PRINTER_BET", bet);
+		}
+		string first = WaitAnswer("bet_saved").GetLong("ticket_id").ToString();
+		Assert.NotEqual(0, WaitAnswer("bet_saved", 101).GetLong("ticket_id"));
+
+		Do("click " + game + "/infoBtn");
+		Do("click " + Panel + "historyBtn");
+		Do("click " + History + "allHistory");
+		Do("click " + History + "historyViewBtn");
+		WaitUntil(() => !Info.gameHistoryLoadingPanel.activeSelf && Info.historyViewBtn.interactable, 10, "history loaded");
+		Assert.Equal(100, RowsOf(History + "gameHistory").childCount);
+		Assert.True(Info.hisPageControl.increaseBtn.interactable);
+		Info.hisPageControl.increaseBtn.onClick.Invoke();
+		WaitUntil(() => RowNamed(History + "gameHistory", first) != null && Info.historyViewBtn.interactable, 10, "the second page");
+
+		Do("click " + History + "gameHistoryCont/Viewport/Content/" + first);
+		Do("click " + History + "detailsBtn");
+		RectTransform content = Find<RectTransform>(History + "betDetailsTab/betDetailsConstant/Viewport/Content");
+		RectTransform triple = (RectTransform)content.Find("345D");
+		Assert.NotNull(content.Find("12D"));
+		Assert.InRange(-triple.localPosition.y + triple.sizeDelta.y, 1, content.sizeDelta.y);
 	}
 }
