@@ -71,12 +71,19 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
     {
         if (inputField.gameObject.activeSelf)
         {
-            // Any non-empty text is parsed with int.Parse, so non-digits or an overflowing value
-            // throw here; an emptied field clears the seat instead.
+            // Text that is no int (a lone minus, an overflowing value) is refused as a bet is;
+            // an emptied field clears the seat instead.
             if (chipData.Length > 0)
             {
-                var chip = int.Parse(chipData);
-                gameS.SendBetRequest(this.gameObject.name, chip, OnError);
+                int chip;
+                if (int.TryParse(chipData, out chip))
+                {
+                    gameS.SendBetRequest(this.gameObject.name, chip, OnError);
+                }
+                else
+                {
+                    OnError(new FormatException());
+                }
             }
             else
             {
@@ -137,6 +144,7 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
                         }
                         gameS.UpdateTotalBalanceGroup();
                     }
+                    parentName.RemoveAt(groupBetCount);
                 }
                 // Only the newest increment goes to the server; removing it locally is left to
                 // OnUndo.

@@ -179,6 +179,10 @@ public class SpinAndJokerTests : ClientTest
 			Assert.Equal("0", TextAt(g + "/txtInPlay"));
 			Assert.Equal(before, Balance());
 			Assert.Equal("", TextAt(g + "/groups/R1/BalanceChip"));
+			// After a group's part is undone, a seat's right click undoes its own newest bet.
+			foreach (string step in new[] { "click R1", "click R1", "rclick 11", "click 11", "rclick 11" }) Do(step);
+			Assert.Equal("100", TextAt(g + "/groups/R1/BalanceChip"));
+			Do("click clearBtn");
 
 			// A typed amount sets the seat; then every suit's row adds ten to each card.
 			UIManager.Instance.inputType = InputType.Keyboard;
