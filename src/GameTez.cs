@@ -182,7 +182,7 @@ public class GameTez : MonoBehaviour, GameCentre
                 UpdateBalance(balance);
                 UpdateStatusMsg(string.Empty);
                 // Audio was unmuted at the top only so StopWheelSpin could run. It is muted again
-                // here for the idle state.
+                // here for the idle state, until the room's init answer starts the round.
                 audioManager.Mute(true);
 
                 break;
@@ -553,6 +553,7 @@ public class GameTez : MonoBehaviour, GameCentre
         }
         scoreCard.ShowSpinHistory(spinHistoryDict);
 
+        audioManager.Mute(false);
         // When five seconds or less are left at join time, the player joins with betting already
         // closed.
         if (gameTime <= 5)
@@ -1057,9 +1058,9 @@ public class GameTez : MonoBehaviour, GameCentre
         {
             try
             {
-                // The check runs against the balance before the refund above, so an amount that
-                // only fits after the refund is rejected.
-                ValidateSingleBet(currentBet, seat);
+                // Only the change from the seat's old stake is checked against the balance; the
+                // limit applies to the new amount alone.
+                ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat);
 
                 // This overload sets a seat to an exact amount. The seat's old stake is refunded
                 // first, so only the difference is charged.
@@ -1108,10 +1109,13 @@ public class GameTez : MonoBehaviour, GameCentre
             obj.PutInt("tab_index", tripleBetTabIndex);
             obj.PutUtfString("cmd", "randomBet");
 
-            // Stakes from the last random bet are refunded before the new ones are charged. Seats
-            // over the limit are skipped and not charged.
-            balance += prevRandBets;
-            inPlay -= prevRandBets;
+            // Stakes from the last random bet are refunded before the new ones are charged, when
+            // they were cleared above. Seats over the limit are skipped and not charged.
+            if (betArray.Count > 0)
+            {
+                balance += prevRandBets;
+                inPlay -= prevRandBets;
+            }
             int currBet = 0;
             bool maxLimitReached = false;
 
@@ -1262,8 +1266,7 @@ public class GameTez : MonoBehaviour, GameCentre
                 }
 
                 // Every current stake is refunded before the previous round's bets are placed. The
-                // balance check in ValidateRebet compares the full previous total with the balance
-                // before this refund.
+                // balance check in ValidateRebet counts this refund.
                 foreach (string i in removalList)
                 {
                     seatBetDict[i] = 0;
@@ -1436,7 +1439,7 @@ public class GameTez : MonoBehaviour, GameCentre
             currentBet += entry.Value;
         }
 
-        if (currentBet > balance)
+        if (currentBet > balance + chipsRequired)
         {
             throw new NotEnoughCoinsException();
         }

@@ -61,6 +61,8 @@ public class HorseRaceTests : ClientTest
 		// Each seat knows its horse by its name; the horses carry the list's entries in order.
 		Assert.Equal(Enumerable.Range(0, 10).Select(i => i.ToString()), Game.betButton.Select(b => b.seat));
 		Assert.Equal(Game.horselist, Game.trackSection.horses.Select(h => h.horseData));
+		// The game's sounds play once the round is on.
+		Assert.False(Game.GetComponent<AudioManager_TZ>().musicAudioSource.mute);
 		int sec = init.GetInt("sec");
 		Assert.Equal(sec > 5 ? Constants.PLACE_YOUR_CHIPS : Constants.NO_MORE_PLAY, Msg());
 	}
@@ -213,6 +215,8 @@ public class HorseRaceTests : ClientTest
 
 		// A typed amount sets the seat; undo, Double and Repeat with the field still open count once.
 		UIManager.Instance.inputType = InputType.Keyboard;
+		Type(7, 5000);
+		Assert.Equal("5000", Seat(7));
 		Do("click " + G + "clearBtn");
 		Assert.Equal(0, InPlay());
 		Assert.Equal(start, Balance());
