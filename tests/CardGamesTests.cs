@@ -213,6 +213,9 @@ public class CardGamesTests : ClientTest
 		Assert.True(kept.Length < 5 && "99999".StartsWith(kept) && int.Parse(kept) <= start, kept);
 		Assert.Equal(int.Parse(kept), On(a));
 		Assert.Equal(Constants.NOT_ENOUGH_POINTS, Msg());
+		// A lower amount replaces the stake, though the balance left is below it.
+		Type(a, int.Parse(kept) - 1);
+		Assert.Equal(int.Parse(kept) - 1, On(a));
 		// Clear empties the open field too, so the next digit typed starts a new amount.
 		Do("click clearBtn");
 		Assert.Equal(start, Balance());
@@ -241,6 +244,13 @@ public class CardGamesTests : ClientTest
 		Assert.Equal(0, On("01") + On("21") + On("31"));
 		Assert.Equal(200, InPlay());
 		Assert.Equal(start - 200, Balance());
+		Do("click clearBtn");
+		// A random bet of more than half the balance is placed whole, with no alert.
+		int n = new[] { 10, 8, 6, 4 }.First(k => k * 1000 <= start);
+		Do("click chip1000");
+		Do("click random" + n);
+		Assert.False(UIManager.Instance.alertDialog.activeSelf);
+		Assert.Equal(start - n * 1000, Balance());
 		Do("click clearBtn");
 
 		// Leave 3500 free: a row of 1000s costs 4000 (four cards), so it is refused and nothing moves.
@@ -281,8 +291,11 @@ public class CardGamesTests : ClientTest
 		int start = Balance();
 		Type(a, 120);
 		Type(b, 30);
-		long id = SendBet();
-		ISFSObject saved = WaitAnswer("bet_saved");
+		// The stake goes with the ticket: none of it comes back while the ticket is saved.
+		Do("click betBtn");
+		Assert.Equal(start - 150, Balance());
+		ISFSObject saved = WaitAnswer("bet_saved", 1, 25);
+		long id = saved.GetLong("ticket_id");
 		Assert.Equal(Constants.TICKET_SAVED + id, Msg());
 		Assert.Equal(start - 150, Balance());
 		Assert.Equal(0, InPlay());

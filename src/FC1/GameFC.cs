@@ -515,6 +515,7 @@ namespace FC1 {
 			int chipsReq = 0;
 			ISFSArray reqBetArray = new SFSArray();
 			int prevChipsReq = 0;
+			int freeBalance = balance;
 
 			try {
 				ValidateRandBet(section, chip);
@@ -564,7 +565,8 @@ namespace FC1 {
 				onError(e);
 			}
 
-			if (chipsReq <= balance + prevChipsReq) {
+			// The balance from before the request, which has charged the new bets.
+			if (chipsReq <= freeBalance + prevChipsReq) {
 				return RandomBet.FULL;
 			} else {
 				if (reqBetArray.Count > 0) {
@@ -1344,7 +1346,7 @@ namespace FC1 {
 		public void SendBetRequest(string seat, int currentBet, Action<Exception> onError) {
 			if (gameState == GameState.COUNTDOWN) {
 				try {
-					ValidateSingleBet(currentBet, seat);
+					ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat);
 					if (seatBetDict.ContainsKey(seat)) {
 						inPlay -= seatBetDict[seat];
 						balance += seatBetDict[seat];
@@ -1735,7 +1737,7 @@ namespace FC1 {
 				netReBets += (int)betObj.Value;
 			}
 
-			if (netReBets > balance) {
+			if (netReBets > balance + netPreviousBet) {
 				throw new NotEnoughCoinsException();
 			}
 		}

@@ -510,6 +510,7 @@ namespace SC1
             int chipsRequired = 0;
             SFSArray betArray = new SFSArray();
             int prevBet = 0;
+            int freeBalance = balance;
 
             try
             {
@@ -570,10 +571,11 @@ namespace SC1
                 onError(e);
             }
 
-            // When validation throws, betArray is empty and chipsRequired is still 0. With a
+            // The balance from before the request is compared, as the request has charged the new
+            // bets. When validation throws, betArray is empty and chipsRequired is still 0. With a
             // balance of 0 or more this returns FULL, so RandBet adds no second alert on top of
             // the one onError already showed.
-            if (chipsRequired <= balance + prevBet)
+            if (chipsRequired <= freeBalance + prevBet)
             {
                 return RandomBet.FULL;
             }
@@ -656,7 +658,7 @@ namespace SC1
             // The bet request is built from seatBetDict, and Clear() inside SendClearRequest
             // empties it. The request must be sent first.
             SendAllBetRequest();
-            SendClearRequest();
+            SendClearRequest(true);
         }
 
         void OnClearBtnClick()
@@ -1430,7 +1432,7 @@ namespace SC1
             {
                 try
                 {
-                    ValidateSingleBet(currentBet, seat);
+                    ValidateSingleBet(currentBet - (seatBetDict.ContainsKey(seat) ? seatBetDict[seat] : 0), seat);
                     // This overload sets the seat to currentBet. The seat's old amount goes back
                     // to the balance before the new one is taken.
                     if (seatBetDict.ContainsKey(seat))
@@ -1942,9 +1944,8 @@ namespace SC1
                 prevBet += data.Value;
             }
 
-            // The previous round's total must fit the balance alone, without counting the chips
-            // being returned above.
-            if (prevBet > balance)
+            // The previous round's total must fit the balance with the chips being returned.
+            if (prevBet > balance + totRebet)
             {
                 throw new NotEnoughCoinsException();
             }
