@@ -57,6 +57,8 @@ public class WheelSTW : MonoBehaviour
     }
     public void CancelTweens()
     {
+        LeanTween.cancel(powerSpinImg.GetComponent<RectTransform>());
+        LeanTween.cancel(gameS.Result.gameObject);
         powerSpinImg.gameObject.SetActive(false);
     }
     public void ThrowCoins()
