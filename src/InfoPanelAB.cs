@@ -745,10 +745,10 @@ public class InfoPanelAB : MonoBehaviour
 
         totalPages = 0;
         Debug.Log(totalEntrys + " total entrys");
-        while (totalEntrys > 200)
+        while (totalEntrys > 100)
         {
             totalPages++;
-            totalEntrys -= 200;
+            totalEntrys -= 100;
         }
         if (totalEntrys > 0)
         {
@@ -1377,10 +1377,10 @@ public class InfoPanelAB : MonoBehaviour
 
         totalPages = 0;
         Debug.Log(totalEntrys + " total entrys");
-        while (totalEntrys > 200)
+        while (totalEntrys > 100)
         {
             totalPages++;
-            totalEntrys -= 200;
+            totalEntrys -= 100;
         }
         if (totalEntrys > 0)
         {
@@ -1569,8 +1569,8 @@ public class InfoPanelAB : MonoBehaviour
 
         Debug.Log(controller.allClaimTickets.Count + " all claim length");
 
-        long frm_date = long.Parse(gameHistory0.date);
-        long t_date = long.Parse(gameHistory1.date);
+        long frm_date = long.Parse(historyTab.activeSelf ? gameHistory0.date : unclaimed0.date);
+        long t_date = long.Parse(historyTab.activeSelf ? gameHistory1.date : unclaimed1.date);
 
         Debug.Log(frm_date + " " + t_date);
 
@@ -2288,7 +2288,7 @@ public class InfoPanelAB : MonoBehaviour
                         {
                             instance.transform.Find("ClaimTxt").GetComponent<Text>().text = "PENDING";
                             instance.transform.Find("ClaimTxt").GetComponent<Text>().color = Color.blue;
-                            allClaimButtonGH.interactable = true;
+                            allClaimButton_UC_GH.interactable = true;
 
                         }
                     }

@@ -446,17 +446,25 @@ public class ABTests : ClientTest
 		WaitUntil(() => history.Find((first + 100).ToString()) != null, 5, "the history's second page");
 		Assert.Equal("2", panel.hisPageControl.pageNumberTxt.text);
 		Assert.Null(history.Find((first + 101).ToString()));
+		Assert.True(panel.hisPageControl.increaseBtn.interactable);
 
+		// The unclaimed tab pages and claims by its own dates, not the history's.
+		PickDate("gameHistory0", DateTime.Today.AddDays(-1));
+		PickDate("gameHistory1", DateTime.Today.AddDays(-1));
 		Do("click unclaimedBtn");
 		Transform unclaimed = panel.unclaimedCont.transform.GetChild(0).GetChild(0);
 		WaitUntil(() => unclaimed.Find((first + 200).ToString()) != null, 5, "the unclaimed first page");
 		Assert.Equal(100, unclaimed.childCount);
 		Assert.True(panel.unclaimPageControl.increaseBtn.interactable);
+		Assert.True(panel.allClaimButton_UC_GH.interactable);
 		Do("click unclaimPageControl/increaseBtn");
 		WaitUntil(() => unclaimed.Find((first + 100).ToString()) != null, 5, "the unclaimed second page");
 		Assert.Equal("2", panel.unclaimPageControl.pageNumberTxt.text);
 		Assert.False(panel.unclaimPageControl.blocker.activeSelf);
 		Assert.True(panel.historyTab.activeSelf == false && panel.unclaimTab.activeSelf);
+		int balance = Balance();
+		Do("click allClaimButton_UC_GH");
+		WaitUntil(() => Balance() > balance, 5, "the claim of the unclaimed tickets");
 	}
 
 	/// <summary>Opens the calendar and clicks the day's cell, going back a month when the day is in the one before.</summary>
