@@ -375,7 +375,7 @@ public class InfoPanelAB : MonoBehaviour
         GameController controller = GameController.Instance;
         endPTotal = playTotal - totalClaim;
         totalNtp = endPTotal - commiTotal;
-        totalNtpPer = totalNtp * 100 / playTotal;
+        totalNtpPer = playTotal == 0 ? 0 : totalNtp * 100 / playTotal;
 
         userName.text = controller.userName;
         bet.text = playTotal.ToString("F");
@@ -589,7 +589,7 @@ public class InfoPanelAB : MonoBehaviour
 
         StartCoroutine(loadResult(url));
 
-        hisPageControl.blocker.SetActive(true);
+        resPageControl.blocker.SetActive(true);
     }
 
     public void ChangeUnclaimedPage(bool increase)
@@ -1496,6 +1496,7 @@ public class InfoPanelAB : MonoBehaviour
         historyBtn.GetComponent<InfoPanelBtnAB>().selected = false;
         resultBtn.GetComponent<InfoPanelBtnAB>().selected = true;
         reportBtn.GetComponent<InfoPanelBtnAB>().selected = false;
+        paySlipBtn.GetComponent<InfoPanelBtnAB>().selected = false;
 
         rulesBtn.GetComponent<InfoPanelBtnAB>().PlayAnim();
         historyBtn.GetComponent<InfoPanelBtnAB>().PlayAnim();
