@@ -9,7 +9,7 @@ using Xunit;
 /// <summary>The info panel that TC, STW, JJ, LC12, SC, FC and HR share, run through SC1 (the game's own info button).</summary>
 public class InfoPanelTests : ClientTest
 {
-	// The game whose scene the test runs: SC1 (GameSC) unless a test switches to STW1 (GameS2WPrint).
+	// The game whose scene the test runs: SC1 (GameSC) unless a test switches to STW1 (GameS2WPrint) or TC1 (Game90).
 	string game = "GameSC", status = "instructionPanel/msgTxt", timer = "timerTxt";
 	string Panel { get { return game + "/infoPanel/"; } }
 	string History { get { return Panel + "historyTab/"; } }
@@ -38,6 +38,15 @@ public class InfoPanelTests : ClientTest
 	}
 
 	void EnterSC() { Enter("SC1"); }
+
+	/// <summary>Enters the room of a game whose scene names its status and timer txtMsg and txtTimer.</summary>
+	void EnterTimerGame(string scene, string room)
+	{
+		game = scene;
+		status = "txtMsg";
+		timer = "txtTimer";
+		Enter(room);
+	}
 
 	string Saved()
 	{
@@ -178,10 +187,7 @@ public class InfoPanelTests : ClientTest
 	[Fact]
 	public void Stw1HistoryViewAndClaimAllFromTheUnclaimedTab()
 	{
-		game = "GameS2WPrint";
-		status = "txtMsg";
-		timer = "txtTimer";
-		Enter("STW1");
+		EnterTimerGame("GameS2WPrint", "STW1");
 		Do("click " + game + "/random10");
 		Do("click " + game + "/betBtn");
 		string ticket = Saved();
@@ -209,10 +215,7 @@ public class InfoPanelTests : ClientTest
 	[Fact]
 	public void Tc1HistoryOfOverAHundredTicketsTurnsToItsSecondPageWhoseDetailsFitTheirDoubleAndTriple()
 	{
-		game = "Game90";
-		status = "txtMsg";
-		timer = "txtTimer";
-		Enter("TC1");
+		EnterTimerGame("Game90", "TC1");
 		UIManager.Instance.Print = false;
 		RecordAnswers();
 		// 101 tickets of a double and a triple: one more than a page of a hundred holds.
