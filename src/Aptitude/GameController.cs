@@ -692,6 +692,7 @@ namespace Aptitude
 			// A failed download leaves the history as it was.
 			if (!string.IsNullOrEmpty(url.error))
 			{
+				url.Dispose();
 				yield break;
 			}
 
